@@ -1,0 +1,9 @@
+using TordaVan.Api.Data.Helpers;
+
+namespace TordaVan.Api.Data.Interfaces
+{
+    public interface IEmployeeForReportRepository
+    {
+        Task<ResultMessage> EmployeeForReportList(string reportType, int companyId, int partyId, int siteId, int workOrderId, int month, int year);
+    }
+}

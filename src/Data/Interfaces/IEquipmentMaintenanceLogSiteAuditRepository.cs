@@ -1,0 +1,15 @@
+using TordaVan.Api.DataTransferObjects;
+using TordaVan.Api.Models;
+
+namespace TordaVan.Api.Data.Interfaces
+{
+    public interface IEquipmentMaintenanceLogSiteAuditRepository
+    {
+        Task<List<EquipmentMaintenanceLogSiteAuditDto>> GetEquipmentMaintenanceLogSiteAuditList(int companyId);
+
+        Task<List<EquipmentMaintenanceLogSiteAuditModel>> GetAll();
+
+        Task InsertEquipmentMaintenanceLogSiteAudit(EquipmentMaintenanceLogSiteAuditModel objEquipmentMaintenanceLog);
+        Task<List<EquipmentMaintenanceLogSiteAuditModel>> EquipmentMaintenanceLogSiteAuditDetailsAsync(EquipmentMaintenanceLogSiteAuditGetModel EquipmentMaintenanceLogSiteAuditGet);
+    }
+}

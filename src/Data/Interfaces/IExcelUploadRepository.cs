@@ -1,0 +1,9 @@
+using System.Data;
+
+namespace TordaVan.Api.Data.Interfaces
+{
+    public interface IExcelUploadRepository
+    {
+        Task<bool> BulkInsertExcelData(DataTable dt);
+    }
+}

@@ -1,0 +1,11 @@
+using System.ComponentModel.DataAnnotations;
+namespace TordaVan.Api.Models
+{
+    public class DivisionDropdownModel
+    {
+        public int DivisionId { get; set; }
+
+        public string DivisionName { get; set; }
+
+    }
+}

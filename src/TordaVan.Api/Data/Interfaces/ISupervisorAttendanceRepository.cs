@@ -1,0 +1,12 @@
+using TordaVan.Api.Models;
+
+namespace TordaVan.Api.Data.Interfaces
+{
+    public interface ISupervisorAttendanceRepository
+    {
+        Task<List<SupervisorAttendanceModel>> GetAll();
+        Task InsertSupervisorAttendanceAsync(SupervisorAttendanceModel objSupervisorAttandance);
+        Task UpdateSupervisorAttendance(SupervisorAttendanceModel objSupervisorAttandance);
+        Task DeleteSupervisorAttendance(int Id);
+    }
+}

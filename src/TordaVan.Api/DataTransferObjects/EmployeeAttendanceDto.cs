@@ -1,0 +1,33 @@
+namespace TordaVan.Api.DataTransferObjects
+{
+    public class EmployeeAttendanceDto
+    {
+        public int AttendanceId {  get; set; }
+        public int CompanyId { get; set; }
+        public int PartyId { get; set; }
+        public int SiteId { get; set; }
+        public int WorkOrderId { get; set; }
+        public int EmployeeId { get; set; }
+        public string PayType {  get; set; }
+        public int AttendanceMonth { get; set; }
+        public int AttendanceYear { get; set; }
+        public decimal AttendedDays { get; set; }
+        public decimal? PaidLeaveTaken { get; set; }
+        public decimal? SpecialLeaveTaken { get; set; }
+        public decimal? CasualLeaveTaken { get; set; }
+        public decimal? SickLeaveTaken { get; set; }
+        public decimal? FestivalLeaveAndHolidayTaken { get; set; }
+        public decimal WeeklyOffDays { get; set; }
+        public decimal? OvertimeHours { get; set; }
+        public decimal? AttendedDaysOnHoliday { get; set; }
+        public decimal? AbsentDays { get; set; }
+        public bool? Locked { get; set; }
+        public string EmployeeName { get; set; }
+        public string SiteName { get; set; }
+        public string WorkOrderNo { get; set; }
+        public string PartyName { get; set; }
+        public string CompanyName { get; set; }
+        public bool SalaryProcessed { get; set; }
+        public string? DesignationName { get; set; }
+    }
+}

@@ -1,0 +1,34 @@
+namespace TordaVan.Api.DataTransferObjects
+{
+    public class MachineDto
+    {
+        public int MachineId { get; set; }
+        public int CompanyId { get; set; }
+
+        public int VendorId { get; set; }
+
+        public int UnitId { get; set; }
+
+        public int MachineGroupId { get; set; }
+
+        public int MachineTypeId { get; set; }
+
+        public string Manufacturer { get; set; }
+
+        public string MachineNo { get; set; }
+
+        public string MachineSrlNo { get; set; }
+        public string MachineGroupName { get; set; }
+
+        public string MachineTypeName { get; set; }
+
+        public string CompanyName { get; set; }
+
+        public string UnitName { get; set; }
+
+
+        public int DetailCount { get; set; }
+
+        public string VendorName { get; set; }
+    }
+}
