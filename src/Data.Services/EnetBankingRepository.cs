@@ -1,7 +1,6 @@
 using TordaVan.Api.Data.Helpers;
 using TordaVan.Api.Data.Interfaces;
 using TordaVan.Api.DataTransferObjects;
-using TordaVan.Api.EntityModels;
 using TordaVan.Api.Models;
 using Microsoft.AspNetCore.Mvc;
 using System.Data.SqlClient;

@@ -1,5 +1,4 @@
 using TordaVan.Api.Data.Interfaces;
-using TordaVan.Api.EntityModels;
 using TordaVan.Api.Models;
 using System.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;

@@ -1,6 +1,5 @@
 using TordaVan.Api.Data.Interfaces;
 using TordaVan.Api.DataTransferObjects;
-using TordaVan.Api.EntityModels;
 using TordaVan.Api.Models;
 using System.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;

@@ -7,7 +7,6 @@ namespace TordaVan.Api.Data.Interfaces
     {
         Task<List<EquipmentMaintenanceLogSiteAuditDto>> GetEquipmentMaintenanceLogSiteAuditList(int companyId);
 
-        Task<List<EquipmentMaintenanceLogSiteAuditModel>> GetAll();
 
         Task InsertEquipmentMaintenanceLogSiteAudit(EquipmentMaintenanceLogSiteAuditModel objEquipmentMaintenanceLog);
         Task<List<EquipmentMaintenanceLogSiteAuditModel>> EquipmentMaintenanceLogSiteAuditDetailsAsync(EquipmentMaintenanceLogSiteAuditGetModel EquipmentMaintenanceLogSiteAuditGet);

@@ -1,7 +1,6 @@
 using TordaVan.Api.Data.Interfaces;
 using TordaVan.Api.DataTransferObjects;
 using TordaVan.Api.Models;
-using TordaVan.Api.Services.Interface;
 using Microsoft.EntityFrameworkCore.Metadata.Internal;
 using System.Data;
 using System.Data.SqlClient;

@@ -1,6 +1,5 @@
 using TordaVan.Api.Data.Helpers;
 using TordaVan.Api.Data.Interfaces;
-using TordaVan.Api.Data.Repository;
 using TordaVan.Api.Models;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using TordaVan.Api.Data.Interfaces;
 using TordaVan.Api.Models;
-using TordaVan.Api.Services;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Threading.Tasks;

@@ -1,4 +1,3 @@
-using TordaVan.Api.Data.DataContext;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using TordaVan.Api.Data.DataContext;
 using TordaVan.Api.Data.Helpers;
 using TordaVan.Api.Data.Interfaces;
 using TordaVan.Api.DataTransferObjects;

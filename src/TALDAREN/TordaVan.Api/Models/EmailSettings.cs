@@ -3,9 +3,9 @@ namespace TordaVan.Api.Models
     public class EmailSettings
     {
         // TALDAREN
-        public string TaldarenEmail { get; set; }
+        public string CmsEmail { get; set; }
         public string TaldarenName { get; set; }
-        public string TaldarenPassword { get; set; }
+        public string CmsPassword { get; set; }
 
         // BMS
         public string BmsEmail { get; set; }

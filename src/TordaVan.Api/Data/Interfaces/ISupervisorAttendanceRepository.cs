@@ -6,7 +6,5 @@ namespace TordaVan.Api.Data.Interfaces
     {
         Task<List<SupervisorAttendanceModel>> GetAll();
         Task InsertSupervisorAttendanceAsync(SupervisorAttendanceModel objSupervisorAttandance);
-        Task UpdateSupervisorAttendance(SupervisorAttendanceModel objSupervisorAttandance);
-        Task DeleteSupervisorAttendance(int Id);
     }
 }

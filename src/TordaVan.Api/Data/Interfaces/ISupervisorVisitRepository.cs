@@ -7,7 +7,5 @@ namespace TordaVan.Api.Data.Interfaces
     {
         Task<ResultMessage> GetAll(int companyId);
         Task InsertSupervisorVisitAsync(SupervisorVisitModel objSupervisorVisit);
-        Task UpdateSupervisorVisit(SupervisorVisitModel objSupervisorVisit);
-        Task DeleteSupervisorVisit(int Id);
     }
 }

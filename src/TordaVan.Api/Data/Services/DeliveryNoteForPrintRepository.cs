@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using TordaVan.Api.Data.Interfaces;
 using TordaVan.Api.Data.Helpers;
-using TordaVan.Api.Controllers.Resources;
 using Microsoft.Extensions.Configuration;
 using System.Data.SqlClient;
 using System.Data;

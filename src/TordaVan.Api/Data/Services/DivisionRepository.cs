@@ -1,8 +1,7 @@
 using TordaVan.Api.Data.Interfaces;
 using TordaVan.Api.DataTransferObjects;
-using TordaVan.Api.Helpers;
+using TordaVan.Api.Data.Helpers;
 using TordaVan.Api.Models;
-using TordaVan.Api.Models.Roles;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
 using System.Data;

@@ -7,7 +7,6 @@ using Microsoft.Extensions.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 using Microsoft.AspNetCore.Server.IISIntegration;
-using TordaVan.Api.Data.Entities;
 
 
 namespace TordaVan.Api.Data.Services

@@ -1,7 +1,6 @@
 using TordaVan.Api.Data.Interfaces;
 using TordaVan.Api.DataTransferObjects;
 using TordaVan.Api.Models;
-using TordaVan.Api.Repository;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using System;

@@ -1,0 +1,10 @@
+namespace TordaVan.Api.Models
+{
+    public class PlumberWaterDrainageSiteAuditGetModel
+    {
+        public int? SiteId { get; set; }
+        public int? WorkOrderId { get; set; }
+        public int? UserId { get; set; }
+        public DateTime? AuditDate { get; set; }
+    }
+}

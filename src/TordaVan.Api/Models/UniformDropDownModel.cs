@@ -1,0 +1,8 @@
+namespace TordaVan.Api.Models
+{
+    public class UniformDropDownModel
+    {
+        public int UniformId { get; set; }
+        public string? UniformName { get; set; }
+    }
+}
