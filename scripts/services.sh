@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts what the program needs, all on 127.0.0.1: MariaDB (installed when missing) with the databases of db/,
-# and the SQL Server stand-in (stubs/SqlServer) on port 14330.
+# the SQL Server stand-in (stubs/SqlServer) on port 14330 and the SMTP stand-in (stubs/Smtp) on port 2525.
 # With --fresh the databases are dropped and loaded anew (the tests start from there).
 set -euo pipefail
 cd "$(dirname "$0")/.."
@@ -49,3 +49,13 @@ start() {
 
 dotnet build stubs/SqlServer -c Release -o .services/SqlServer >/dev/null
 start SqlServer 14330 dotnet .services/SqlServer/SqlServer.dll 14330 127.0.0.1 3306
+
+# The SMTP stand-in's certificate for localhost, trusted by this machine.
+if [ ! -f .services/smtp.crt ]; then
+    openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=localhost" \
+        -addext "subjectAltName=DNS:localhost,IP:127.0.0.1" -keyout .services/smtp.key -out .services/smtp.crt 2>/dev/null
+fi
+cp .services/smtp.crt /usr/local/share/ca-certificates/tordavan-smtp.crt
+update-ca-certificates >/dev/null 2>&1
+dotnet build stubs/Smtp -c Release -o .services/Smtp >/dev/null
+start Smtp 2525 dotnet .services/Smtp/Smtp.dll 2525 src/appsettings.json .services/mail .services/smtp.crt .services/smtp.key

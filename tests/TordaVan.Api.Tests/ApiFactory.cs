@@ -7,15 +7,18 @@ namespace TordaVan.Api.Tests;
 // (Startup reads wwwroot from the current directory).
 public class ApiFactory : WebApplicationFactory<Program>
 {
-    readonly string _contentRoot;
+    public static readonly string RepositoryRoot = FindRepositoryRoot();
 
-    public ApiFactory()
+    readonly string _contentRoot = Path.Combine(RepositoryRoot, "src");
+
+    public ApiFactory() => Directory.SetCurrentDirectory(_contentRoot);
+
+    static string FindRepositoryRoot()
     {
         var root = new DirectoryInfo(AppContext.BaseDirectory);
         while (!File.Exists(Path.Combine(root.FullName, "TordaVan.sln")))
             root = root.Parent!;
-        _contentRoot = Path.Combine(root.FullName, "src");
-        Directory.SetCurrentDirectory(_contentRoot);
+        return root.FullName;
     }
 
     protected override void ConfigureWebHost(IWebHostBuilder builder) => builder.UseContentRoot(_contentRoot);

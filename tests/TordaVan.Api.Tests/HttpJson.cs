@@ -12,6 +12,9 @@ static class HttpJson
         return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
     }
 
+    public static async Task<JsonElement> ReadJson(this HttpResponseMessage response) =>
+        JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+
     public static async Task<HttpResponseMessage> PostJson(this HttpClient client, string url, object body) =>
         await client.PostAsJsonAsync(url, body);
 

@@ -1,4 +1,6 @@
 using AutoMapper;
+using Microsoft.AspNetCore.Authentication.JwtBearer;
+using Microsoft.IdentityModel.Tokens;
 using TordaVan.Api.Data.Helpers;
 using TordaVan.Api.Data.Interfaces;
 using TordaVan.Api.Data.Services;
@@ -14,6 +16,7 @@ using Microsoft.Extensions.FileProviders;
 using Swashbuckle.AspNetCore.Swagger;
 using System;
 using System.IO;
+using System.Text;
 
 namespace TordaVan.Api
 {
@@ -45,6 +48,13 @@ namespace TordaVan.Api
 
             IConfigurationSection appSettingsSection = Configuration.GetSection("AppSettings");
             services.Configure<AppSettings>(appSettingsSection);
+            services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme).AddJwtBearer(options =>
+                options.TokenValidationParameters = new TokenValidationParameters
+                {
+                    IssuerSigningKey = new SymmetricSecurityKey(Encoding.ASCII.GetBytes(appSettingsSection["Secret"])),
+                    ValidateIssuer = false,
+                    ValidateAudience = false
+                });
 
             MapClassesToInterfaces(services);
             services.AddSwaggerGen(c =>
