@@ -193,7 +193,7 @@ namespace TordaVan.Api.Data.Services
                                 documentUrl = reader.IsDBNull(3) ? null : reader.GetString(3),
                                 libCategoryDetailId = reader.GetInt32(4),
                                 downloadStatus = reader.GetInt32(5),
-                                isActive = reader.GetInt32(5)
+                                isActive = reader.GetInt32(6)
                             });
                         }
 
