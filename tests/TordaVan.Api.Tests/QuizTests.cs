@@ -82,4 +82,71 @@ public class QuizTests : IClassFixture<ApiFactory>
         Assert.Equal(pdf, await FetchUpload(lectureUrl));
         Assert.Equal(pdf, await FetchUpload(worksheetUrl));
     }
+
+    // Registers a user with a mobile number of this run and gives that number.
+    async Task<string> Register(string name, string password, string state)
+    {
+        string mobile = "9" + Random.Shared.NextInt64(100_000_000, 999_999_999);
+        var registered = await Json(await _client.PostJson("/api/QuizUserRegisteration",
+            new { userName = name, mobileno = mobile, emailid = $"{name.ToLower()}@quiz.test", password, token = "first", devicetype = "android", profilePic = $"/pics/{name}.png", state }));
+        Assert.Equal(1, registered.GetProperty("status").GetInt32());
+        return mobile;
+    }
+
+    [Fact]
+    public async Task RegisteredUsersAreListedAndANoPasswordRegistrationFails()
+    {
+        string ashaMobile = await Register($"Asha{_tag}", "secret-1", "Goa");
+        string raviMobile = await Register($"Ravi{_tag}", "secret-2", "Kerala");
+
+        var users = (await _client.GetJson("/api/QuizLogin/UserList")).GetProperty("data");
+        var asha = users.Single("mobileno", ashaMobile);
+        Assert.Equal($"Asha{_tag}", asha.GetProperty("userName").GetString());
+        Assert.Equal($"asha{_tag}@quiz.test", asha.GetProperty("emailid").GetString());
+        Assert.Equal("/pics/Asha" + _tag + ".png", asha.GetProperty("profilepic").GetString());
+        Assert.Equal("Goa", asha.GetProperty("state").GetString());
+        Assert.Equal(128, asha.GetProperty("password").GetString()!.Length); // stored as a SHA-512 hash, not as typed
+        Assert.Equal(1, asha.GetProperty("isActive").GetInt32());
+        Assert.Equal(0, asha.GetProperty("isAdmin").GetInt32());
+        Assert.Equal("Kerala", users.Single("mobileno", raviMobile).GetProperty("state").GetString());
+
+        var noPassword = await Json(await _client.PostJson("/api/QuizUserRegisteration", new { userName = $"NoPassword{_tag}", mobileno = "9000000000" }));
+        Assert.Equal(0, noPassword.GetProperty("status").GetInt32());
+        Assert.DoesNotContain((await _client.GetJson("/api/QuizLogin/UserList")).GetProperty("data").EnumerateArray(),
+            u => u.GetProperty("userName").GetString() == $"NoPassword{_tag}");
+    }
+
+    [Fact]
+    public async Task UsersLogInWithTheirPasswordAndDeactivatedUsersLeaveTheCount()
+    {
+        string ashaMobile = await Register($"Asha{_tag}", "secret-1", "Goa");
+        string raviMobile = await Register($"Ravi{_tag}", "secret-2", "Kerala");
+
+        var login = await _client.GetJson($"/api/QuizLogin?mobileno={ashaMobile}&Password=secret-1&token=device-2");
+        Assert.Equal(1, login.GetProperty("status").GetInt32());
+        var user = login.GetProperty("quizLogin").GetProperty("value");
+        Assert.Equal($"Asha{_tag}", user.GetProperty("userName").GetString());
+        Assert.Equal("device-2", user.GetProperty("token").GetString());
+        int ashaId = user.GetProperty("id").GetInt32();
+
+        var wrong = await _client.GetJson($"/api/QuizLogin?mobileno={ashaMobile}&Password=secret-2");
+        Assert.Equal(0, wrong.GetProperty("status").GetInt32());
+        Assert.Equal(0, wrong.GetProperty("quizLogin").GetProperty("value").GetProperty("id").GetInt32());
+        Assert.Equal("No Record Found", (await _client.GetJson("/api/QuizLogin")).GetProperty("message").GetString());
+
+        async Task<(JsonElement Counts, JsonElement Users)> Read() =>
+            ((await _client.GetJson("/api/QuizLogin/count")).GetProperty("data").GetProperty("value"),
+             (await _client.GetJson("/api/QuizLogin/UserList")).GetProperty("data"));
+
+        var (before, users) = await Read();
+        Assert.Equal("device-2", users.Single("id", ashaId.ToString()).GetProperty("token").GetString());
+        Assert.Equal(users.EnumerateArray().Count(u => u.GetProperty("isActive").GetInt32() == 1), before.GetProperty("userCount").GetInt32());
+        Assert.Equal((await _client.GetJson("/api/QuizLibraryCategory/List")).GetArrayLength(), before.GetProperty("subjectCategoryCount").GetInt32());
+
+        (await _client.PutAsync($"/api/QuizLogin/Deactivate/{ashaId}", null)).EnsureSuccessStatusCode();
+        var (after, usersAfter) = await Read();
+        Assert.Equal(0, usersAfter.Single("id", ashaId.ToString()).GetProperty("isActive").GetInt32());
+        Assert.Equal(1, usersAfter.Single("mobileno", raviMobile).GetProperty("isActive").GetInt32());
+        Assert.Equal(before.GetProperty("userCount").GetInt32() - 1, after.GetProperty("userCount").GetInt32());
+    }
 }

@@ -28,6 +28,7 @@ namespace TordaVan.Api.Data.Services
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@mobileno", mobileno));
                     cmd.Parameters.Add(new SqlParameter("@password", EncryptedPassword));
+                    cmd.Parameters.Add(new SqlParameter("@token", token));
                     QuizLoginModel response = new QuizLoginModel();
                     await sql.OpenAsync();
 
