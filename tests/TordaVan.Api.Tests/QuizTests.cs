@@ -1,4 +1,5 @@
 using System.Net;
+using System.Net.Http.Json;
 using System.Text.Json;
 
 namespace TordaVan.Api.Tests;
@@ -148,5 +149,88 @@ public class QuizTests : IClassFixture<ApiFactory>
         Assert.Equal(0, usersAfter.Single("id", ashaId.ToString()).GetProperty("isActive").GetInt32());
         Assert.Equal(1, usersAfter.Single("mobileno", raviMobile).GetProperty("isActive").GetInt32());
         Assert.Equal(before.GetProperty("userCount").GetInt32() - 1, after.GetProperty("userCount").GetInt32());
+    }
+
+    // Quizzes are written by no job: the test puts them in.
+    int NewQuiz(string title) => Db.Insert($"INSERT INTO selsanix_quiz.Quiz (quizTitle, categoryId) VALUES ('{title} {_tag}', 1)");
+
+    async Task AddQuestion(int quizId, string question, string answer) =>
+        (await _client.PostJson("/api/QuizQuestionOption/QuestionOptionInsert",
+            new { categoryId = quizId, question, optionA = answer, optionB = "0", optionC = "-1", optionD = "1000", correctAnswer = answer })).EnsureSuccessStatusCode();
+
+    [Fact]
+    public async Task QuestionsAreAddedUpdatedDeactivatedAndDeleted()
+    {
+        int quizId = NewQuiz("Arithmetic");
+        await AddQuestion(quizId, "2 + 2?", "4");
+        await AddQuestion(quizId, "3 x 3?", "9");
+
+        string list = $"/api/QuizQuestionAnswer/{quizId}";
+        var questions = await _client.GetJson(list);
+        var sum = questions.Single("question", "2 + 2?");
+        Assert.Equal("4", sum.GetProperty("correctAnswer").GetString());
+        Assert.Equal("1000", sum.GetProperty("optionD").GetString());
+        Assert.Equal(1, sum.GetProperty("isActive").GetInt32());
+        int sumId = sum.GetProperty("id").GetInt32();
+        int productId = questions.Single("question", "3 x 3?").GetProperty("id").GetInt32();
+
+        var updated = await Json(await _client.PutAsJsonAsync("/api/QuizQuestionOption/QuestionOptionUpdate",
+            new { id = productId, categoryId = quizId, question = "3 x 4?", optionA = "12", optionB = "7", correctAnswer = "12" }));
+        Assert.Equal(1, updated.GetProperty("status").GetInt32());
+        (await _client.PutAsync($"/api/QuizQuestionOption/Deactivate/{sumId}", null)).EnsureSuccessStatusCode();
+
+        questions = await _client.GetJson(list);
+        var product = questions.Single("id", productId.ToString());
+        Assert.Equal("3 x 4?", product.GetProperty("question").GetString());
+        Assert.Equal("12", product.GetProperty("correctAnswer").GetString());
+        Assert.Equal("", product.GetProperty("optionC").GetString());
+        Assert.Equal(0, questions.Single("id", sumId.ToString()).GetProperty("isActive").GetInt32());
+        Assert.Equal(1, product.GetProperty("isActive").GetInt32());
+
+        (await _client.DeleteAsync($"/api/QuizQuestionOption/DeleteQuestionOption/{productId}")).EnsureSuccessStatusCode();
+        Assert.Equal(new[] { sumId }, (await _client.GetJson(list)).EnumerateArray().Select(q => q.GetProperty("id").GetInt32()));
+    }
+
+    [Fact]
+    public async Task QuestionsAreListedByTheirOwnQuizOnly()
+    {
+        int history = NewQuiz("History"), geography = NewQuiz("Geography");
+        await AddQuestion(history, "Year of the first moon landing?", "1969");
+        await AddQuestion(history, "Year the Berlin Wall fell?", "1989");
+        await AddQuestion(geography, "Longest river?", "Nile");
+
+        var historyQuestions = await _client.GetJson($"/api/QuizQuestionAnswer/{history}");
+        Assert.Equal(new[] { "1969", "1989" }, historyQuestions.EnumerateArray().Select(q => q.GetProperty("correctAnswer").GetString()));
+        Assert.All(historyQuestions.EnumerateArray(), q => Assert.Equal(history, q.GetProperty("categoryId").GetInt32()));
+        Assert.Equal("Nile", (await _client.GetJson($"/api/QuizQuestionAnswer/{geography}")).Single("question", "Longest river?").GetProperty("correctAnswer").GetString());
+        Assert.Equal(0, (await _client.GetJson($"/api/QuizQuestionAnswer/{NewQuiz("Empty")}")).GetArrayLength());
+    }
+
+    [Fact]
+    public async Task QuizResultsAreListedPerUserNewestFirstWithTheQuizTitle()
+    {
+        string mobile = await Register($"Meera{_tag}", "secret-3", "Assam");
+        int userId = (await _client.GetJson("/api/QuizLogin/UserList")).GetProperty("data").Single("mobileno", mobile).GetProperty("id").GetInt32();
+        int algebra = NewQuiz("Algebra"), botany = NewQuiz("Botany");
+
+        foreach (var (quiz, correct) in new[] { (algebra, 7), (botany, 10) })
+        {
+            var saved = await Json(await _client.PostJson("/api/QuizQuestionOption/QuizHistoryInsert",
+                new { userId, categoryId = quiz, totalQuestions = 10, correctAnswers = correct, score = correct * 10 }));
+            Assert.Equal(1, saved.GetProperty("status").GetInt32());
+        }
+
+        var results = await _client.GetJson($"/api/QuizQuestionOption/quizHistoryList/{userId}");
+        Assert.Equal(new[] { $"Botany {_tag}", $"Algebra {_tag}" }, results.EnumerateArray().Select(r => r.GetProperty("quizTitle").GetString()));
+        var first = results.Single("categoryId", algebra.ToString());
+        Assert.Equal(userId, first.GetProperty("userId").GetInt32());
+        Assert.Equal(7, first.GetProperty("correctAnswers").GetInt32());
+        Assert.Equal(70, first.GetProperty("score").GetInt32());
+        Assert.Equal(10, first.GetProperty("totalQuestions").GetInt32());
+        Assert.InRange(first.GetProperty("attemptDate").GetDateTime(), DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1));
+
+        var none = await _client.GetAsync($"/api/QuizQuestionOption/quizHistoryList/{userId + 1_000_000}");
+        Assert.Equal(HttpStatusCode.NotFound, none.StatusCode);
+        Assert.Contains("No quizzes found", await none.Content.ReadAsStringAsync());
     }
 }

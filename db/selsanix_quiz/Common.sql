@@ -1,0 +1,8 @@
+CREATE TABLE IF NOT EXISTS Quiz (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    quizTitle VARCHAR(200) NOT NULL,
+    quizDescription VARCHAR(1000) NULL,
+    imagePath VARCHAR(500) NULL,
+    categoryId INT NULL,
+    shuffleQuestions BOOLEAN NOT NULL DEFAULT FALSE
+);
