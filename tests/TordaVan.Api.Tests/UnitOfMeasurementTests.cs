@@ -12,24 +12,24 @@ public class UnitOfMeasurementTests : IClassFixture<ApiFactory>
     public async Task InsertsListsUpdatesAndDeletesUnits()
     {
         const string url = "/api/UnitOfMeasurement";
-        (await _client.PostJson(url, new { unitName = "Kilogram", unitDesc = "Mass", unitValue = 1000.5m })).EnsureSuccessStatusCode();
-        (await _client.PostJson(url, new { unitName = "Litre", unitDesc = "Volume" })).EnsureSuccessStatusCode();
+        string kilogram = "Kilogram " + Guid.NewGuid().ToString("N")[..8], litre = "Litre " + Guid.NewGuid().ToString("N")[..8];
+        (await _client.PostJson(url, new { unitName = kilogram, unitDesc = "Mass", unitValue = 1000.5m })).EnsureSuccessStatusCode();
+        (await _client.PostJson(url, new { unitName = litre, unitDesc = "Volume" })).EnsureSuccessStatusCode();
 
         var all = await _client.GetJson(url);
-        var kilogram = all.Single("unitName", "Kilogram");
-        Assert.Equal(1000.5m, kilogram.GetProperty("unitValue").GetDecimal());
-        int litreId = all.Single("unitName", "Litre").GetProperty("unitId").GetInt32();
+        Assert.Equal(1000.5m, all.Single("unitName", kilogram).GetProperty("unitValue").GetDecimal());
+        int litreId = all.Single("unitName", litre).GetProperty("unitId").GetInt32();
 
-        var litre = await _client.GetJson($"{url}/{litreId}");
-        Assert.Equal("Volume", litre.GetProperty("unitDesc").GetString());
+        var litreRow = await _client.GetJson($"{url}/{litreId}");
+        Assert.Equal("Volume", litreRow.GetProperty("unitDesc").GetString());
 
-        (await _client.PostJson(url, new { unitId = litreId, unitName = "Litres", unitDesc = "Volume", unitValue = 2.25m })).EnsureSuccessStatusCode();
+        (await _client.PostJson(url, new { unitId = litreId, unitName = litre + "s", unitDesc = "Volume", unitValue = 2.25m })).EnsureSuccessStatusCode();
         var updated = await _client.GetJson($"{url}/{litreId}");
-        Assert.Equal("Litres", updated.GetProperty("unitName").GetString());
+        Assert.Equal(litre + "s", updated.GetProperty("unitName").GetString());
         Assert.Equal(2.25m, updated.GetProperty("unitValue").GetDecimal());
 
         var dropDown = await _client.GetJson($"{url}/DropDown");
-        Assert.Equal(litreId, dropDown.Single("unitName", "Litres").GetProperty("unitId").GetInt32());
+        Assert.Equal(litreId, dropDown.Single("unitName", litre + "s").GetProperty("unitId").GetInt32());
 
         (await _client.DeleteAsync($"{url}/{litreId}")).EnsureSuccessStatusCode();
         Assert.DoesNotContain((await _client.GetJson(url)).EnumerateArray(), u => u.GetProperty("unitId").GetInt32() == litreId);
