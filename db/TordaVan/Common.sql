@@ -33,7 +33,8 @@ CREATE TABLE IF NOT EXISTS FinancialYear (
 
 CREATE TABLE IF NOT EXISTS Department (
     DepartmentId INT AUTO_INCREMENT PRIMARY KEY,
-    DepartmentName VARCHAR(100) NOT NULL
+    DepartmentName VARCHAR(100) NOT NULL,
+    NatureOfWorkId INT NULL
 );
 
 CREATE TABLE IF NOT EXISTS Designation (

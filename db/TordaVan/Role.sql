@@ -1,0 +1,6 @@
+CREATE TABLE IF NOT EXISTS Role (
+    RoleId INT AUTO_INCREMENT PRIMARY KEY,
+    RoleName VARCHAR(100) NOT NULL,
+    UserId INT NULL,
+    UNIQUE KEY UQ_Role_RoleName (RoleName)
+);

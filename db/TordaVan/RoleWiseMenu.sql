@@ -1,0 +1,19 @@
+CREATE TABLE IF NOT EXISTS Menu (
+    MenuId INT AUTO_INCREMENT PRIMARY KEY,
+    MenuName VARCHAR(100) NOT NULL,
+    IconClass VARCHAR(100) NULL,
+    ParentMenuId INT NULL,
+    MenuUrl VARCHAR(200) NULL,
+    DisplayOrder INT NOT NULL DEFAULT 0,
+    Active BOOLEAN NOT NULL DEFAULT TRUE,
+    UserId INT NULL
+);
+
+CREATE TABLE IF NOT EXISTS RoleWiseMenu (
+    Id INT AUTO_INCREMENT PRIMARY KEY,
+    CompanyId INT NOT NULL,
+    RoleId INT NOT NULL,
+    MenuIds VARCHAR(1000) NOT NULL,
+    UserId INT NULL,
+    UNIQUE KEY UQ_RoleWiseMenu_CompanyRole (CompanyId, RoleId)
+);

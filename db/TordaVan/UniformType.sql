@@ -1,0 +1,5 @@
+CREATE TABLE IF NOT EXISTS UniformType (
+    UniformTypeId INT AUTO_INCREMENT PRIMARY KEY,
+    UniformTypeName VARCHAR(100) NOT NULL,
+    UserId INT NULL
+);
