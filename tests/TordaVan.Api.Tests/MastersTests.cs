@@ -46,4 +46,38 @@ public class MastersTests : IClassFixture<ApiFactory>
         Assert.Equal(HttpStatusCode.InternalServerError, (await _client.PostJson(url, new { userId = 1 })).StatusCode);
         await Delete($"{url}/{aadhaarId}");
     }
+
+    [Fact]
+    public async Task EmployeeCategoriesTakeTheNatureOfWorkOfTheirDepartment()
+    {
+        const string url = "/api/EmployeeCategory";
+        int natureId = Db.Insert($"INSERT INTO NatureOfWork (NatureOfWork) VALUES ('{Name("Security")}')");
+        int guardsId = Db.Insert($"INSERT INTO Department (DepartmentName, NatureOfWorkId) VALUES ('{Name("Guards")}', {natureId})");
+        int officeId = Db.Insert($"INSERT INTO Department (DepartmentName) VALUES ('{Name("Office")}')");
+        await Post(url, new { employeeCategoryName = Name("Skilled"), departmentId = guardsId, userId = 1 });
+        await Post(url, new { employeeCategoryName = Name("Clerk"), departmentId = officeId });
+
+        var all = await _client.GetJson(url);
+        var skilled = all.Single("employeeCategoryName", Name("Skilled"));
+        Assert.Equal(Name("Guards"), skilled.GetProperty("departmentName").GetString());
+        Assert.Equal(Name("Security"), skilled.GetProperty("natureOfWork").GetString());
+        int skilledId = skilled.GetProperty("employeeCategoryId").GetInt32();
+        int clerkId = all.Single("employeeCategoryName", Name("Clerk")).GetProperty("employeeCategoryId").GetInt32();
+        var detail = await _client.GetJson($"{url}/{skilledId}");
+        Assert.Equal(guardsId, detail.GetProperty("departmentId").GetInt32());
+        Assert.Equal(natureId, detail.GetProperty("natureOfWorkId").GetInt32());
+
+        // Moved to the guards' department, the clerk shows in its drop-down and no longer in the office's.
+        await Post(url, new { employeeCategoryId = clerkId, employeeCategoryName = Name("Clerical"), departmentId = guardsId });
+        var guards = await _client.GetJson($"{url}/DropDown/{guardsId}");
+        Assert.Equal(clerkId, guards.Single("employeeCategoryName", Name("Clerical")).GetProperty("employeeCategoryId").GetInt32());
+        Assert.Empty((await _client.GetJson($"{url}/DropDown/{officeId}")).EnumerateArray());
+        Assert.Equal(Name("Security"), (await _client.GetJson(url)).Single("employeeCategoryId", clerkId.ToString())
+            .GetProperty("natureOfWork").GetString());
+
+        await Delete($"{url}/{clerkId}");
+        Assert.False(HasId(await _client.GetJson(url), "employeeCategoryId", clerkId));
+        Assert.Equal(HttpStatusCode.InternalServerError, (await _client.PostJson(url, new { departmentId = guardsId })).StatusCode);
+        await Delete($"{url}/{skilledId}");
+    }
 }
