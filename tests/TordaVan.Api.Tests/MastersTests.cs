@@ -80,4 +80,61 @@ public class MastersTests : IClassFixture<ApiFactory>
         Assert.Equal(HttpStatusCode.InternalServerError, (await _client.PostJson(url, new { departmentId = guardsId })).StatusCode);
         await Delete($"{url}/{skilledId}");
     }
+
+    [Fact]
+    public async Task MachineGroups()
+    {
+        const string url = "/api/MachineGroup";
+        await Post(url, new { machineGroupName = Name("Earth"), machineGroupDesc = Name("Earth movers"), userId = 1 });
+        await Post(url, new { machineGroupName = Name("Lift"), machineGroupDesc = Name("Lifting") });
+
+        var all = await _client.GetJson(url);
+        int earthId = all.Single("machineGroupName", Name("Earth")).GetProperty("machineGroupId").GetInt32();
+        int liftId = all.Single("machineGroupName", Name("Lift")).GetProperty("machineGroupId").GetInt32();
+        Assert.Equal(Name("Earth movers"), (await _client.GetJson($"{url}/{earthId}")).GetProperty("machineGroupDesc").GetString());
+
+        await Post(url, new { machineGroupId = liftId, machineGroupName = Name("Lifts"), machineGroupDesc = Name("Cranes") });
+        var lift = await _client.GetJson($"{url}/{liftId}");
+        Assert.Equal(Name("Lifts"), lift.GetProperty("machineGroupName").GetString());
+        // The drop-down names each group by its description.
+        Assert.Equal(liftId, (await _client.GetJson($"{url}/DropDown")).Single("machineGroupDesc", Name("Cranes"))
+            .GetProperty("machineGroupId").GetInt32());
+
+        await Delete($"{url}/{liftId}");
+        Assert.False(HasId(await _client.GetJson(url), "machineGroupId", liftId));
+        Assert.Equal(HttpStatusCode.InternalServerError,
+            (await _client.PostJson(url, new { machineGroupDesc = Name("no name") })).StatusCode);
+        await Delete($"{url}/{earthId}");
+    }
+
+    [Fact]
+    public async Task MachineTypesListWithTheirGroupAndDropDownByGroup()
+    {
+        const string url = "/api/MachineType";
+        int earthId = Db.Insert($"INSERT INTO MachineGroup (MachineGroupName, MachineGroupDesc) VALUES ('{Name("Earth")}', '{Name("Earth movers")}')");
+        int liftId = Db.Insert($"INSERT INTO MachineGroup (MachineGroupName, MachineGroupDesc) VALUES ('{Name("Lift")}', '{Name("Lifting")}')");
+        await Post(url, new { machineGroupId = earthId, machineTypeName = Name("Excavator"), userId = 1 });
+        await Post(url, new { machineGroupId = liftId, machineTypeName = Name("Crane") });
+
+        var all = await _client.GetJson(url);
+        var excavator = all.Single("machineTypeName", Name("Excavator"));
+        Assert.Equal(Name("Earth"), excavator.GetProperty("machineGroupName").GetString());
+        Assert.Equal(Name("Earth movers"), excavator.GetProperty("machineGroupDesc").GetString());
+        int excavatorId = excavator.GetProperty("machineTypeId").GetInt32();
+        int craneId = all.Single("machineTypeName", Name("Crane")).GetProperty("machineTypeId").GetInt32();
+        Assert.Equal(liftId, (await _client.GetJson($"{url}/{craneId}")).GetProperty("machineGroupId").GetInt32());
+        Assert.Equal(new[] { excavatorId },
+            (await _client.GetJson($"{url}/DropDown/{earthId}")).EnumerateArray().Select(t => t.GetProperty("machineTypeId").GetInt32()));
+
+        await Post(url, new { machineTypeId = craneId, machineGroupId = earthId, machineTypeName = Name("Loader") });
+        var crane = await _client.GetJson($"{url}/{craneId}");
+        Assert.Equal((earthId, Name("Loader")), (crane.GetProperty("machineGroupId").GetInt32(), crane.GetProperty("machineTypeName").GetString()));
+        Assert.Equal(2, (await _client.GetJson($"{url}/DropDown/{earthId}")).GetArrayLength());
+        Assert.Empty((await _client.GetJson($"{url}/DropDown/{liftId}")).EnumerateArray());
+
+        await Delete($"{url}/{craneId}");
+        Assert.False(HasId(await _client.GetJson(url), "machineTypeId", craneId));
+        Assert.Equal(HttpStatusCode.InternalServerError, (await _client.PostJson(url, new { machineGroupId = earthId })).StatusCode);
+        await Delete($"{url}/{excavatorId}");
+    }
 }
