@@ -137,4 +137,129 @@ public class MastersTests : IClassFixture<ApiFactory>
         Assert.Equal(HttpStatusCode.InternalServerError, (await _client.PostJson(url, new { machineGroupId = earthId })).StatusCode);
         await Delete($"{url}/{excavatorId}");
     }
+
+    // A company with a vendor, a unit and an excavator type to hold machines.
+    (int Company, int Vendor, int Unit, int Group, int Type) MachineSetup()
+    {
+        int company = Db.Insert($"INSERT INTO Company (CompanyName) VALUES ('{Name("Works")}')");
+        int vendor = Db.Insert("INSERT INTO Party (PartyName, PartyType, DistrictId, CityId, AreaId, Pincode) " +
+            $"VALUES ('{Name("Vendor")}', 'Vendor', 0, 0, 0, 0)");
+        int unit = Db.Insert($"INSERT INTO UnitOfMeasurement (UnitName) VALUES ('{Name("Nos")}')");
+        int group = Db.Insert($"INSERT INTO MachineGroup (MachineGroupName, MachineGroupDesc) VALUES ('{Name("Earth")}', 'Earth movers')");
+        int type = Db.Insert($"INSERT INTO MachineType (MachineGroupId, MachineTypeName) VALUES ({group}, '{Name("Excavator")}')");
+        return (company, vendor, unit, group, type);
+    }
+
+    [Fact]
+    public async Task MachinesOfACompany()
+    {
+        const string url = "/api/Machine";
+        var (company, vendor, unit, group, type) = MachineSetup();
+        int otherCompany = Db.Insert($"INSERT INTO Company (CompanyName) VALUES ('{Name("Other works")}')");
+        object Machine(int id, int companyId, string manufacturer) => new
+        {
+            machineId = id, companyId, vendorId = vendor, unitId = unit, machineGroupId = group, machineTypeId = type,
+            manufacturer, userId = 1
+        };
+        await Post(url, Machine(0, company, Name("JCB")));
+        await Post(url, Machine(0, company, Name("CAT")));
+
+        var list = await _client.GetJson($"{url}/List/{company}");
+        Assert.Equal(2, list.GetArrayLength());
+        var jcb = list.Single("manufacturer", Name("JCB"));
+        Assert.Equal(Name("Vendor"), jcb.GetProperty("vendorName").GetString());
+        Assert.Equal(Name("Works"), jcb.GetProperty("companyName").GetString());
+        Assert.Equal(Name("Nos"), jcb.GetProperty("unitName").GetString());
+        Assert.Equal(Name("Earth"), jcb.GetProperty("machineGroupName").GetString());
+        Assert.Equal(Name("Excavator"), jcb.GetProperty("machineTypeName").GetString());
+        Assert.Equal(0, jcb.GetProperty("detailCount").GetInt32());
+        int jcbId = jcb.GetProperty("machineId").GetInt32();
+        int catId = list.Single("manufacturer", Name("CAT")).GetProperty("machineId").GetInt32();
+        var detail = await _client.GetJson($"{url}/{catId}");
+        Assert.Equal((company, vendor, type), (detail.GetProperty("companyId").GetInt32(), detail.GetProperty("vendorId").GetInt32(),
+            detail.GetProperty("machineTypeId").GetInt32()));
+
+        // Without details a machine has no MRP and a purchase rate of 0.
+        var dropDown = (await _client.GetJson($"{url}/DropDown/{company}/{type}")).Single("machineId", jcbId.ToString());
+        Assert.Equal($"{Name("Excavator")} - {Name("JCB")}", dropDown.GetProperty("machineName").GetString());
+        Assert.Equal(JsonValueKind.Null, dropDown.GetProperty("mrp").ValueKind);
+        Assert.Equal(0m, dropDown.GetProperty("purchaseRate").GetDecimal());
+        Assert.Equal(unit, dropDown.GetProperty("unitId").GetInt32());
+
+        await Post(url, Machine(catId, otherCompany, Name("Caterpillar")));
+        Assert.Equal(Name("Caterpillar"), (await _client.GetJson($"{url}/{catId}")).GetProperty("manufacturer").GetString());
+        Assert.False(HasId(await _client.GetJson($"{url}/List/{company}"), "machineId", catId));
+        Assert.True(HasId(await _client.GetJson($"{url}/DropDown/{otherCompany}/{type}"), "machineId", catId));
+
+        await Delete($"{url}/{catId}");
+        Assert.Empty((await _client.GetJson($"{url}/List/{otherCompany}")).EnumerateArray());
+        // An unknown machine comes back empty.
+        Assert.Equal(0, (await _client.GetJson($"{url}/{catId}")).GetProperty("machineId").GetInt32());
+        await Delete($"{url}/{jcbId}");
+    }
+
+    [Fact]
+    public async Task MachineDetails()
+    {
+        const string url = "/api/MachineDetail";
+        var (company, vendor, unit, group, type) = MachineSetup();
+        int machine = Db.Insert("INSERT INTO Machine (CompanyId, VendorId, UnitId, MachineGroupId, MachineTypeId, Manufacturer) " +
+            $"VALUES ({company}, {vendor}, {unit}, {group}, {type}, 'JCB')");
+        await Post(url, new { machineId = machine, quantity = 2, mrp = 100m, purchaseRate = 90m, rateActiveDate = "2024-01-01", userId = 1 });
+        await Post(url, new { machineId = machine, mrp = 120.5m, purchaseRate = 110m });
+
+        var list = await _client.GetJson($"{url}/List/{machine}");
+        Assert.Equal(2, list.GetArrayLength());
+        var first = list.Single("rateActiveDateString", "01/01/2024");
+        Assert.Equal(2, first.GetProperty("quantity").GetInt32());
+        Assert.Equal($"{Name("Excavator")} - JCB", first.GetProperty("machineName").GetString());
+        int firstId = first.GetProperty("machineDetailId").GetInt32();
+        int secondId = list.Single("mrp", "120.50").GetProperty("machineDetailId").GetInt32();
+        var second = await _client.GetJson($"{url}/{secondId}");
+        Assert.Equal(110m, second.GetProperty("purchaseRate").GetDecimal());
+        Assert.Equal(JsonValueKind.Null, second.GetProperty("quantity").ValueKind);
+
+        // POST with an id changes quantity and rates; POST Update the installation, warranty and machine numbers.
+        await Post(url, new { machineDetailId = secondId, machineId = machine, quantity = 3, mrp = 130m, purchaseRate = 115m, rateActiveDate = "2024-07-01" });
+        await Post($"{url}/Update", new
+        {
+            machineDetailId = secondId, machineId = machine, machineNo = "M-7", machineSrlNo = "SN123", dateOfInstallation = "2024-07-05",
+            underAmcOrWarranty = "Warranty", warrantyFromDate = "2024-07-05", warrantyToDate = "2025-07-04"
+        });
+        second = await _client.GetJson($"{url}/{secondId}");
+        Assert.Equal((3, 130m, 115m), (second.GetProperty("quantity").GetInt32(), second.GetProperty("mrp").GetDecimal(),
+            second.GetProperty("purchaseRate").GetDecimal()));
+        Assert.Equal(("M-7", "SN123", "Warranty"), (second.GetProperty("machineNo").GetString(), second.GetProperty("machineSrlNo").GetString(),
+            second.GetProperty("underAmcOrWarranty").GetString()));
+        Assert.Equal(new DateTime(2024, 7, 5), second.GetProperty("dateOfInstallation").GetDateTime());
+        var listed = (await _client.GetJson($"{url}/List/{machine}")).Single("machineDetailId", secondId.ToString());
+        Assert.Equal("04/07/2025", listed.GetProperty("warrantyToDateString").GetString());
+        Assert.Equal($"{Name("Excavator")} - JCB - M-7", listed.GetProperty("machineName").GetString());
+
+        await Delete($"{url}/{firstId}");
+        Assert.False(HasId(await _client.GetJson($"{url}/List/{machine}"), "machineDetailId", firstId));
+        Assert.Equal(0, (await _client.GetJson($"{url}/{firstId}")).GetProperty("machineDetailId").GetInt32());
+        await Delete($"{url}/{secondId}");
+    }
+
+    [Fact]
+    public async Task AMachineTakesItsNumberCountAndLatestRatesFromItsDetails()
+    {
+        var (company, vendor, unit, group, type) = MachineSetup();
+        await Post("/api/Machine", new { companyId = company, vendorId = vendor, unitId = unit, machineGroupId = group, machineTypeId = type, manufacturer = "JCB" });
+        int machine = (await _client.GetJson($"/api/Machine/List/{company}"))[0].GetProperty("machineId").GetInt32();
+        // The latest rate-active date wins, not the latest entered.
+        await Post("/api/MachineDetail", new { machineId = machine, mrp = 130m, purchaseRate = 120m, rateActiveDate = "2024-07-01" });
+        await Post("/api/MachineDetail", new { machineId = machine, mrp = 100m, purchaseRate = 90m, rateActiveDate = "2024-01-01" });
+        int detail = (await _client.GetJson($"/api/MachineDetail/List/{machine}"))[0].GetProperty("machineDetailId").GetInt32();
+        await Post("/api/MachineDetail/Update", new { machineDetailId = detail, machineId = machine, machineNo = "M-9", machineSrlNo = "SN9" });
+
+        var listed = (await _client.GetJson($"/api/Machine/List/{company}"))[0];
+        Assert.Equal(("M-9", "SN9", 2), (listed.GetProperty("machineNo").GetString(), listed.GetProperty("machineSrlNo").GetString(),
+            listed.GetProperty("detailCount").GetInt32()));
+        var dropDown = (await _client.GetJson($"/api/Machine/DropDown/{company}/{type}"))[0];
+        Assert.Equal($"{Name("Excavator")} - JCB - M-9", dropDown.GetProperty("machineName").GetString());
+        Assert.Equal((130m, 120m), (dropDown.GetProperty("mrp").GetDecimal(), dropDown.GetProperty("purchaseRate").GetDecimal()));
+        Assert.Empty((await _client.GetJson($"/api/Machine/DropDown/{company}/{type + 1}")).EnumerateArray());
+    }
 }
