@@ -262,4 +262,44 @@ public class MastersTests : IClassFixture<ApiFactory>
         Assert.Equal((130m, 120m), (dropDown.GetProperty("mrp").GetDecimal(), dropDown.GetProperty("purchaseRate").GetDecimal()));
         Assert.Empty((await _client.GetJson($"/api/Machine/DropDown/{company}/{type + 1}")).EnumerateArray());
     }
+
+    [Fact]
+    public async Task OldMachines()
+    {
+        const string url = "/api/MachineControllerOld";
+        int group = Db.Insert($"INSERT INTO MachineGroup (MachineGroupName, MachineGroupDesc) VALUES ('{Name("Earth")}', 'Earth movers')");
+        int type = Db.Insert($"INSERT INTO MachineType (MachineGroupId, MachineTypeName) VALUES ({group}, '{Name("Excavator")}')");
+        await Post(url, new
+        {
+            machineTypeId = type, machineName = Name("Digger"), manufacturer = "JCB", modelNo = "3DX", machineNo = "D1",
+            manufacturedDate = "2020-02-03", unitPrice = 1500000.5m, underWarrantyOrAmc = true, warrantyOrAmcPeriod = "2 years",
+            warrantyOrAmcStartDate = "2021-01-01", assetCode = "A-1"
+        });
+        await Post(url, new { machineTypeId = type, machineName = Name("Pump") });
+
+        var all = await _client.GetJson(url);
+        var digger = all.Single("machineName", Name("Digger"));
+        Assert.Equal(Name("Excavator"), digger.GetProperty("machineTypeName").GetString());
+        Assert.True(digger.GetProperty("underWarrantyOrAmc").GetBoolean());
+        Assert.Equal(new DateTime(2020, 2, 3), digger.GetProperty("manufacturedDate").GetDateTime());
+        int diggerId = digger.GetProperty("machineId").GetInt32();
+        int pumpId = all.Single("machineName", Name("Pump")).GetProperty("machineId").GetInt32();
+        var pump = await _client.GetJson($"{url}/{pumpId}");
+        Assert.Equal(JsonValueKind.Null, pump.GetProperty("unitPrice").ValueKind);
+        Assert.False(pump.GetProperty("underWarrantyOrAmc").GetBoolean());
+        // The drop-down shows a machine without a price at 0.
+        var dropDown = await _client.GetJson($"{url}/DropDown");
+        Assert.Equal(0m, dropDown.Single("machineId", pumpId.ToString()).GetProperty("unitPrice").GetDecimal());
+        Assert.Equal(1500000.5m, dropDown.Single("machineId", diggerId.ToString()).GetProperty("unitPrice").GetDecimal());
+
+        await Post(url, new { machineId = pumpId, machineTypeId = type, machineName = Name("Water pump"), unitPrice = 2500m, underWarrantyOrAmc = true });
+        pump = await _client.GetJson($"{url}/{pumpId}");
+        Assert.Equal((Name("Water pump"), 2500m, true), (pump.GetProperty("machineName").GetString(), pump.GetProperty("unitPrice").GetDecimal(),
+            pump.GetProperty("underWarrantyOrAmc").GetBoolean()));
+
+        await Delete($"{url}/{pumpId}");
+        Assert.False(HasId(await _client.GetJson(url), "machineId", pumpId));
+        Assert.Equal(HttpStatusCode.InternalServerError, (await _client.PostJson(url, new { machineTypeId = type })).StatusCode);
+        await Delete($"{url}/{diggerId}");
+    }
 }
