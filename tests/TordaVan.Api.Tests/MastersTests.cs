@@ -302,4 +302,77 @@ public class MastersTests : IClassFixture<ApiFactory>
         Assert.Equal(HttpStatusCode.InternalServerError, (await _client.PostJson(url, new { machineTypeId = type })).StatusCode);
         await Delete($"{url}/{diggerId}");
     }
+
+    [Fact]
+    public async Task UniformTypes()
+    {
+        const string url = "/api/UniformType";
+        await Post(url, new { uniformTypeName = Name("Shirt"), userId = 1 });
+        await Post(url, new { uniformTypeName = Name("Trouser") });
+
+        var all = await _client.GetJson(url);
+        int shirtId = all.Single("uniformTypeName", Name("Shirt")).GetProperty("uniformTypeId").GetInt32();
+        int trouserId = all.Single("uniformTypeName", Name("Trouser")).GetProperty("uniformTypeId").GetInt32();
+        Assert.Equal(Name("Shirt"), (await _client.GetJson($"{url}/{shirtId}")).GetProperty("uniformTypeName").GetString());
+
+        await Post(url, new { uniformTypeId = trouserId, uniformTypeName = Name("Trousers") });
+        Assert.Equal(Name("Trousers"), (await _client.GetJson($"{url}/{trouserId}")).GetProperty("uniformTypeName").GetString());
+        Assert.Equal(trouserId, (await _client.GetJson($"{url}/dropdown")).Single("uniformTypeName", Name("Trousers"))
+            .GetProperty("uniformTypeId").GetInt32());
+
+        await Delete($"{url}/{trouserId}");
+        Assert.False(HasId(await _client.GetJson(url), "uniformTypeId", trouserId));
+        Assert.Equal(HttpStatusCode.InternalServerError, (await _client.PostJson(url, new { userId = 1 })).StatusCode);
+        await Delete($"{url}/{shirtId}");
+    }
+
+    // The ResultMessage of a job that answers with one: its status (1 success, 3 refused insert or update) and body.
+    async Task<(int Status, JsonElement Body)> Result(Task<HttpResponseMessage> request)
+    {
+        var response = await request;
+        response.EnsureSuccessStatusCode();
+        var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+        return (json.GetProperty("statusCode").GetInt32(), json.GetProperty("messageBody"));
+    }
+
+    async Task<JsonElement> Body(string url)
+    {
+        var (status, body) = await Result(_client.GetAsync(url));
+        Assert.Equal(1, status);
+        return body;
+    }
+
+    [Fact]
+    public async Task UniformsAndTheirDropDownByGender()
+    {
+        const string url = "/api/Uniform";
+        int shirt = Db.Insert($"INSERT INTO UniformType (UniformTypeName) VALUES ('{Name("Shirt")}')");
+        int trouser = Db.Insert($"INSERT INTO UniformType (UniformTypeName) VALUES ('{Name("Trouser")}')");
+        Assert.Equal(1, (await Result(_client.PostJson(url, new { uniformTypeId = shirt, gender = "Male", uniformSize = "L", uniformColor = "Blue", userId = 1 }))).Status);
+        Assert.Equal(1, (await Result(_client.PostJson(url, new { uniformTypeId = trouser, gender = "Female", uniformSize = "M" }))).Status);
+
+        var all = await Body($"{url}/List");
+        var blue = all.EnumerateArray().Single(u => u.GetProperty("uniformTypeId").GetInt32() == shirt);
+        Assert.Equal(Name("Shirt"), blue.GetProperty("uniformTypeName").GetString());
+        int blueId = blue.GetProperty("uniformId").GetInt32();
+        int trouserUniformId = all.EnumerateArray().Single(u => u.GetProperty("uniformTypeId").GetInt32() == trouser).GetProperty("uniformId").GetInt32();
+        var detail = await Body($"{url}/{trouserUniformId}");
+        Assert.Equal(("Female", "M"), (detail.GetProperty("gender").GetString(), detail.GetProperty("uniformSize").GetString()));
+        Assert.Equal($"{Name("Shirt")} - L - Blue", (await Body($"{url}/DropDown/Male")).Single("uniformId", blueId.ToString())
+            .GetProperty("uniformName").GetString());
+        Assert.False(HasId(await Body($"{url}/DropDown/Male"), "uniformId", trouserUniformId));
+
+        Assert.Equal(1, (await Result(_client.PostJson(url, new { uniformId = trouserUniformId, uniformTypeId = trouser, gender = "Male", uniformSize = "S", uniformColor = "Black" }))).Status);
+        Assert.Equal($"{Name("Trouser")} - S - Black", (await Body($"{url}/DropDown/Male")).Single("uniformId", trouserUniformId.ToString())
+            .GetProperty("uniformName").GetString());
+        Assert.False(HasId(await Body($"{url}/DropDown/Female"), "uniformId", trouserUniformId));
+
+        Assert.Equal(1, (await Result(_client.DeleteAsync($"{url}/{trouserUniformId}"))).Status);
+        Assert.False(HasId(await Body($"{url}/List"), "uniformId", trouserUniformId));
+        // A uniform needs a gender: the refused insert comes back as status 3 with the database's message.
+        var (status, message) = await Result(_client.PostJson(url, new { uniformTypeId = shirt }));
+        Assert.Equal(3, status);
+        Assert.Contains("Gender", message.GetString());
+        await Result(_client.DeleteAsync($"{url}/{blueId}"));
+    }
 }
