@@ -375,4 +375,43 @@ public class MastersTests : IClassFixture<ApiFactory>
         Assert.Contains("Gender", message.GetString());
         await Result(_client.DeleteAsync($"{url}/{blueId}"));
     }
+
+    [Fact]
+    public async Task ProfessionalTaxSlabsOfAState()
+    {
+        const string url = "/api/ProfessionalTaxSlab";
+        int country = Db.Insert($"INSERT INTO Country (CountryName) VALUES ('{Name("India")}')");
+        int bengal = Db.Insert($"INSERT INTO State (StateName, CountryId) VALUES ('{Name("West Bengal")}', {country})");
+        int maharashtra = Db.Insert($"INSERT INTO State (StateName, CountryId) VALUES ('{Name("Maharashtra")}', {country})");
+        int year = Db.Insert($"INSERT INTO FinancialYear (FinancialYear) VALUES ('{Name("2024-25")}')");
+        await Post(url, new { financialYearId = year, financialMonth = "April", stateId = bengal, salaryFrom = 10001, salaryTo = 15000, taxAmount = 110, userId = 1 });
+        await Post(url, new { financialYearId = year, stateId = bengal, salaryFrom = 15001, salaryTo = 2500000, taxAmount = 1300 });
+
+        var mine = (await _client.GetJson(url)).EnumerateArray().Where(s => s.GetProperty("stateId").GetInt32() == bengal).ToList();
+        Assert.Equal(2, mine.Count);
+        var top = mine.Single(s => s.GetProperty("salaryFroms").GetString() == "15,001");
+        // The list gives the amounts as text, grouped the Indian way, with the names of year, state and country.
+        Assert.Equal(("25,00,000", "1,300"), (top.GetProperty("salaryTos").GetString(), top.GetProperty("taxAmounts").GetString()));
+        Assert.Equal((Name("2024-25"), Name("West Bengal"), Name("India")), (top.GetProperty("financialYear").GetString(),
+            top.GetProperty("stateName").GetString(), top.GetProperty("countryName").GetString()));
+        int topId = top.GetProperty("ptaxSlabId").GetInt32();
+        int lowId = mine.Single(s => s.GetProperty("financialMonth").GetString() == "April").GetProperty("ptaxSlabId").GetInt32();
+        var detail = await _client.GetJson($"{url}/{topId}");
+        Assert.Equal((year, 15001, 2500000, 1300, country), (detail.GetProperty("financialYearId").GetInt32(), detail.GetProperty("salaryFrom").GetInt32(),
+            detail.GetProperty("salaryTo").GetInt32(), detail.GetProperty("taxAmount").GetInt32(), detail.GetProperty("countryId").GetInt32()));
+        Assert.Equal(new[] { (lowId, "10001 - 15000 : 110"), (topId, "15001 - 2500000 : 1300") },
+            (await _client.GetJson($"{url}/DropDown/{bengal}")).EnumerateArray()
+            .Select(s => (s.GetProperty("ptaxSlabId").GetInt32(), s.GetProperty("ptaxSlab").GetString())));
+
+        await Post(url, new { ptaxSlabId = topId, financialYearId = year, stateId = maharashtra, salaryFrom = 15001, salaryTo = 25000, taxAmount = 150 });
+        Assert.Equal(150, (await _client.GetJson($"{url}/{topId}")).GetProperty("taxAmount").GetInt32());
+        Assert.Equal(topId, (await _client.GetJson($"{url}/DropDown/{maharashtra}")).Single("ptaxSlab", "15001 - 25000 : 150").GetProperty("ptaxSlabId").GetInt32());
+        Assert.Equal(1, (await _client.GetJson($"{url}/DropDown/{bengal}")).GetArrayLength());
+
+        await Delete($"{url}/{topId}");
+        Assert.False(HasId(await _client.GetJson(url), "ptaxSlabId", topId));
+        // An unknown slab comes back empty.
+        Assert.Equal(0, (await _client.GetJson($"{url}/{topId}")).GetProperty("ptaxSlabId").GetInt32());
+        await Delete($"{url}/{lowId}");
+    }
 }
