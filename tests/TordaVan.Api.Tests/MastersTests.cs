@@ -414,4 +414,66 @@ public class MastersTests : IClassFixture<ApiFactory>
         Assert.Equal(0, (await _client.GetJson($"{url}/{topId}")).GetProperty("ptaxSlabId").GetInt32());
         await Delete($"{url}/{lowId}");
     }
+
+    [Fact]
+    public async Task RolesWithUniqueNames()
+    {
+        const string url = "/api/Role";
+        Assert.Equal(1, (await Result(_client.PostJson(url, new { roleName = Name("Admin"), userId = 1 }))).Status);
+        Assert.Equal(1, (await Result(_client.PostJson(url, new { roleName = Name("Supervisor") }))).Status);
+
+        var all = await Body($"{url}/List");
+        int adminId = all.Single("roleName", Name("Admin")).GetProperty("roleId").GetInt32();
+        int supervisorId = all.Single("roleName", Name("Supervisor")).GetProperty("roleId").GetInt32();
+        Assert.Equal(Name("Supervisor"), (await Body($"{url}/{supervisorId}")).GetProperty("roleName").GetString());
+
+        // A second role of the same name, new or renamed, is refused (status 3, the database's message).
+        var (status, message) = await Result(_client.PostJson(url, new { roleName = Name("Admin") }));
+        Assert.Equal(3, status);
+        Assert.Contains("Duplicate", message.GetString());
+        Assert.Equal(3, (await Result(_client.PostJson(url, new { roleId = supervisorId, roleName = Name("Admin") }))).Status);
+        Assert.Equal(Name("Supervisor"), (await Body($"{url}/{supervisorId}")).GetProperty("roleName").GetString());
+
+        Assert.Equal(1, (await Result(_client.PostJson(url, new { roleId = supervisorId, roleName = Name("Manager") }))).Status);
+        Assert.Equal(supervisorId, (await Body($"{url}/DropDown")).Single("roleName", Name("Manager")).GetProperty("roleId").GetInt32());
+
+        Assert.Equal(1, (await Result(_client.DeleteAsync($"{url}/{supervisorId}"))).Status);
+        Assert.False(HasId(await Body($"{url}/List"), "roleId", supervisorId));
+        Assert.Equal(0, (await Body($"{url}/{supervisorId}")).GetProperty("roleId").GetInt32());
+        await Result(_client.DeleteAsync($"{url}/{adminId}"));
+    }
+
+    [Fact]
+    public async Task RoleWiseMenusNameTheSeededMenusTheyGive()
+    {
+        const string url = "/api/RoleWiseMenu";
+        int company = Db.Insert($"INSERT INTO Company (CompanyName) VALUES ('{Name("Works")}')");
+        int admin = Db.Insert($"INSERT INTO Role (RoleName) VALUES ('{Name("Admin")}')");
+        int supervisor = Db.Insert($"INSERT INTO Role (RoleName) VALUES ('{Name("Supervisor")}')");
+        Assert.Equal(1, (await Result(_client.PostJson(url, new { companyId = company, roleId = admin, menuIds = "1,2,3,12", userId = 1 }))).Status);
+        Assert.Equal(1, (await Result(_client.PostJson(url, new { companyId = company, roleId = supervisor, menuIds = "7, 1" }))).Status);
+
+        var list = await Body($"{url}/List/{company}");
+        Assert.Equal(2, list.GetArrayLength());
+        var adminMenus = list.Single("roleId", admin.ToString());
+        Assert.Equal(("1,2,3,12", Name("Admin"), Name("Works")), (adminMenus.GetProperty("menuIds").GetString(),
+            adminMenus.GetProperty("roleName").GetString(), adminMenus.GetProperty("companyName").GetString()));
+        // The names of the menus, in their display order.
+        Assert.Equal("Dashboard, Masters, Company, Users and Roles", adminMenus.GetProperty("menuName").GetString());
+        int supervisorRow = list.Single("roleId", supervisor.ToString()).GetProperty("id").GetInt32();
+        var detail = await Body($"{url}/{supervisorRow}");
+        Assert.Equal(("7, 1", "Dashboard, Employees"), (detail.GetProperty("menuIds").GetString(), detail.GetProperty("menuName").GetString()));
+        var menus = await Body($"{url}/CompanyRoleWiseMenu?companyId={company}&roleId={supervisor}");
+        Assert.Equal("Dashboard, Employees", Assert.Single(menus.EnumerateArray()).GetProperty("menuName").GetString());
+
+        // A role has one row of menus in a company.
+        Assert.Equal(3, (await Result(_client.PostJson(url, new { companyId = company, roleId = supervisor, menuIds = "9" }))).Status);
+        Assert.Equal(1, (await Result(_client.PostJson(url, new { id = supervisorRow, companyId = company, roleId = supervisor, menuIds = "8,9" }))).Status);
+        menus = await Body($"{url}/CompanyRoleWiseMenu?companyId={company}&roleId={supervisor}");
+        Assert.Equal(("8,9", "Work Orders, Payroll"), (menus[0].GetProperty("menuIds").GetString(), menus[0].GetProperty("menuName").GetString()));
+
+        Assert.Equal(1, (await Result(_client.DeleteAsync($"{url}/{supervisorRow}"))).Status);
+        Assert.False(HasId(await Body($"{url}/List/{company}"), "id", supervisorRow));
+        Assert.Empty((await Body($"{url}/CompanyRoleWiseMenu?companyId={company}&roleId={supervisor}")).EnumerateArray());
+    }
 }
