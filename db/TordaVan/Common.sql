@@ -46,3 +46,57 @@ CREATE TABLE IF NOT EXISTS NatureOfWork (
     NatureOfWorkId INT AUTO_INCREMENT PRIMARY KEY,
     NatureOfWork VARCHAR(100) NOT NULL
 );
+
+-- Address places: zones and sub-zones, districts, cities and areas (a district's or city's state gives the country).
+CREATE TABLE IF NOT EXISTS Zone (
+    ZoneId INT AUTO_INCREMENT PRIMARY KEY,
+    ZoneName VARCHAR(100) NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS SubZone (
+    SubZoneId INT AUTO_INCREMENT PRIMARY KEY,
+    SubZoneName VARCHAR(100) NOT NULL,
+    ZoneId INT NULL
+);
+
+CREATE TABLE IF NOT EXISTS District (
+    DistrictId INT AUTO_INCREMENT PRIMARY KEY,
+    DistrictName VARCHAR(100) NOT NULL,
+    StateId INT NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS City (
+    CityId INT AUTO_INCREMENT PRIMARY KEY,
+    CityName VARCHAR(100) NOT NULL,
+    StateId INT NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS Area (
+    AreaId INT AUTO_INCREMENT PRIMARY KEY,
+    AreaName VARCHAR(100) NOT NULL,
+    CityId INT NULL,
+    StateId INT NULL
+);
+
+-- Daily attendance of an employee on a work order; AttendanceStatus is one of
+-- 'Present', 'Absent', 'Leave', 'Holiday', 'WeeklyOff'.
+CREATE TABLE IF NOT EXISTS MusterRoll (
+    MusterRollId INT AUTO_INCREMENT PRIMARY KEY,
+    CompanyId INT NOT NULL,
+    PartyId INT NOT NULL,
+    SiteId INT NOT NULL,
+    WorkOrderId INT NOT NULL,
+    EmployeeId INT NOT NULL,
+    AttendanceStatus VARCHAR(20) NOT NULL,
+    OvertimeHours DECIMAL(6, 2) NULL,
+    AttendanceDate DATE NOT NULL,
+    NoOfDaysOnHoliday DECIMAL(6, 2) NULL,
+    Remarks VARCHAR(500) NULL,
+    Approved BOOLEAN NULL,
+    ApprovedBy INT NULL,
+    ApprovedDate DATETIME NULL,
+    Verified BOOLEAN NULL,
+    VerifiedBy INT NULL,
+    VerifiedDate DATETIME NULL,
+    UserId INT NULL
+);

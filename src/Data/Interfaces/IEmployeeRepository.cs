@@ -9,7 +9,7 @@ namespace TordaVan.Api.Data.Interfaces
         Task<List<EmployeeDto>> GetEmployeeTemporaryList();
         Task<ResultMessage> GetEmployee(int companyId);
 
-        Task<List<EmployeeProfileDto>> GetEmployeeProfile(); 
+        Task<List<EmployeeProfileDto>> GetEmployeeProfile(int employeeId);
 
         Task<EmployeeDto> GetEmployeeDetails(int employeeId);
 

@@ -21,8 +21,8 @@ namespace TordaVan.Api.DataTransferObjects
         public string? PanNo { get; set; }
         public string? FatherName { get; set; }
         public string? MotherName { get; set; }
-        public int UniversalAccountNumber { get; set; }
-        public int BankAccountNumber { get; set; }
+        public string? UniversalAccountNumber { get; set; }
+        public string? BankAccountNumber { get; set; }
         public string? BankName { get; set; }
         public string? BankIfscCode { get; set; }
         public string? BranchCode { get; set; }

@@ -40,13 +40,14 @@ namespace TordaVan.Api.Data.Services
             }
         }
 
-        public async Task<List<EmployeeProfileDto>> GetEmployeeProfile()
+        public async Task<List<EmployeeProfileDto>> GetEmployeeProfile(int employeeId)
         {
             using (SqlConnection sql = new SqlConnection(_connectionString))
             {
                 using (SqlCommand cmd = new SqlCommand("udspEmployeeProfileSelect", sql))
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
+                    cmd.Parameters.Add(new SqlParameter("@EmployeeId", employeeId));
                     List<EmployeeProfileDto> response = new List<EmployeeProfileDto>();
                     await sql.OpenAsync();
 
@@ -85,8 +86,8 @@ namespace TordaVan.Api.Data.Services
                 PanNo = reader["PanNo"].ToString(),
                 FatherName = reader["FatherName"].ToString(),
                 MotherName = reader["MotherName"].ToString(),
-                UniversalAccountNumber = (int)reader["UniversalAccountNumber"],
-                BankAccountNumber = (int)reader["BankAccountNumber"],
+                UniversalAccountNumber = reader["UniversalAccountNumber"].ToString(),
+                BankAccountNumber = reader["BankAccountNumber"].ToString(),
                 BankName = reader["BankName"].ToString(),
                 BankIfscCode = reader["BankIfscCode"].ToString(),
                 BranchCode = reader["BranchCode"].ToString(),
@@ -604,6 +605,10 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@TechnicalQualification", objEmployee.TechnicalQualification));
 
                     cmd.Parameters.Add(new SqlParameter("@UANDate", objEmployee.UANDate));
+                    cmd.Parameters.Add(new SqlParameter("@SiteId", objEmployee.SiteId));
+                    cmd.Parameters.Add(new SqlParameter("@EmployeeCategoryId", objEmployee.EmployeeCategoryId));
+                    cmd.Parameters.Add(new SqlParameter("@DepartmentId", objEmployee.DepartmentId));
+                    cmd.Parameters.Add(new SqlParameter("@NatureOfWorkId", objEmployee.NatureOfWorkId));
                     cmd.Parameters.Add(new SqlParameter("@UserId", objEmployee.UserId));
                     // Employee Address Details
                     cmd.Parameters.Add(new SqlParameter("@PermanentAddress1", objEmployee.PermanentAddress1));
@@ -700,6 +705,10 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@TechnicalQualification", objEmployee.TechnicalQualification));
 
                     cmd.Parameters.Add(new SqlParameter("@UANDate", objEmployee.UANDate));
+                    cmd.Parameters.Add(new SqlParameter("@SiteId", objEmployee.SiteId));
+                    cmd.Parameters.Add(new SqlParameter("@EmployeeCategoryId", objEmployee.EmployeeCategoryId));
+                    cmd.Parameters.Add(new SqlParameter("@DepartmentId", objEmployee.DepartmentId));
+                    cmd.Parameters.Add(new SqlParameter("@NatureOfWorkId", objEmployee.NatureOfWorkId));
                     cmd.Parameters.Add(new SqlParameter("@UserId", objEmployee.UserId));
 
                     // Employee Address Details

@@ -43,14 +43,14 @@ namespace TordaVan.Api.Controllers
 
         [HttpGet]
         [Route("Profile/{employeeId}")]
-        public async Task<ActionResult<IEnumerable<EmployeeProfileDto>>> GetEmployeeProfile()
+        public async Task<ActionResult<IEnumerable<EmployeeProfileDto>>> GetEmployeeProfile(int employeeId)
         {
 
-            var result = await this._employeeRepo.GetEmployeeProfile();
+            var result = await this._employeeRepo.GetEmployeeProfile(employeeId);
 
             if (result!=null)
             {
-                var dataList = await this._employeeRepo.GetEmployeeProfile();
+                var dataList = await this._employeeRepo.GetEmployeeProfile(employeeId);
 
                 return Ok(new { status = 1, data = dataList });
             }

@@ -1,0 +1,119 @@
+using System.Net;
+using System.Text.Json;
+
+namespace TordaVan.Api.Tests;
+
+public class EmployeesTests : IClassFixture<ApiFactory>
+{
+    readonly HttpClient _client;
+
+    public EmployeesTests(ApiFactory factory) => _client = factory.CreateClient();
+
+    // Rows of tables that no employee job writes: a company of its own with a designation, places,
+    // two sites, a party and a work order, so that each test finds its own rows by company or work order.
+    record World(int Company, int Designation, int Department, int NatureOfWork, int Category, int State,
+        int District, int City, int Site, int OtherSite, int Party, int WorkOrder, string Tag);
+
+    static World NewWorld()
+    {
+        string tag = Guid.NewGuid().ToString("N")[..8];
+        var ids = Db.Scalar($"""
+            INSERT INTO Company (CompanyName) VALUES ('Company {tag}'); SET @company = LAST_INSERT_ID();
+            INSERT INTO Department (DepartmentName) VALUES ('Security {tag}'); SET @department = LAST_INSERT_ID();
+            INSERT INTO Designation (DesignationName, DepartmentId) VALUES ('Guard {tag}', @department);
+            SET @designation = LAST_INSERT_ID();
+            INSERT INTO NatureOfWork (NatureOfWork) VALUES ('Skilled {tag}'); SET @nature = LAST_INSERT_ID();
+            INSERT INTO EmployeeCategory (EmployeeCategoryName, DepartmentId) VALUES ('Field {tag}', @department);
+            SET @category = LAST_INSERT_ID();
+            INSERT INTO Country (CountryName) VALUES ('Country {tag}'); SET @country = LAST_INSERT_ID();
+            INSERT INTO State (StateName, CountryId) VALUES ('State {tag}', @country); SET @state = LAST_INSERT_ID();
+            INSERT INTO District (DistrictName, StateId) VALUES ('District {tag}', @state); SET @district = LAST_INSERT_ID();
+            INSERT INTO City (CityName, StateId) VALUES ('City {tag}', @state); SET @city = LAST_INSERT_ID();
+            INSERT INTO Site (SiteName, CompanyId) VALUES ('North {tag}', @company); SET @site = LAST_INSERT_ID();
+            INSERT INTO Site (SiteName, CompanyId) VALUES ('South {tag}', @company); SET @other = LAST_INSERT_ID();
+            INSERT INTO Party (PartyName, PartyType, CompanyId, DistrictId, CityId, AreaId, Pincode)
+            VALUES ('Party {tag}', 'Client', @company, @district, @city, 0, 700001); SET @party = LAST_INSERT_ID();
+            INSERT INTO WorkOrder (CompanyId, PartyId, SiteId, WorkOrderNo, WorkOrderDate, WorkOrderFromDate, WorkOrderToDate)
+            VALUES (@company, @party, @site, 'WO {tag}', '2024-01-01', '2024-01-01', '2030-12-31');
+            SET @workorder = LAST_INSERT_ID();
+            SELECT CONCAT_WS(',', @company, @designation, @department, @nature, @category, @state, @district, @city,
+                @site, @other, @party, @workorder);
+            """).Split(',').Select(int.Parse).ToArray();
+        return new World(ids[0], ids[1], ids[2], ids[3], ids[4], ids[5], ids[6], ids[7], ids[8], ids[9], ids[10],
+            ids[11], tag);
+    }
+
+    static object EmployeeBody(World w, string code, string firstName, int? companyId, int employeeId = 0,
+        int addressId = 0, int pincode = 711101) => new
+    {
+        employeeId, addressId, employeeCode = code, firstName, lastName = "Das", siteId = w.Site,
+        employeeStatus = "Active", designationId = w.Designation, gender = "Male", dateOfBirth = "1990-05-04",
+        contactNo = "9800000000", emailId = $"{code}@example.com", aadharNo = 123456789012L,
+        universalAccountNumber = "100200300400", bankAccountNumber = "12345678901234",
+        esiStartDate = "2020-01-01", epfStartDate = "2020-02-01", dateOfJoining = "2021-03-01", companyId,
+        employeeCategoryId = w.Category, departmentId = w.Department, natureOfWorkId = w.NatureOfWork,
+        permanentAddress1 = "12 Lake Road", permanentDistrictId = w.District, permanentCityId = w.City,
+        permanentPincode = pincode, sameAsPermanentAddress = true,
+    };
+
+    async Task<JsonElement> CompanyEmployees(int companyId)
+    {
+        var result = await _client.GetJson($"/api/Employee/List/{companyId}");
+        Assert.Equal(1, result.GetProperty("statusCode").GetInt32());
+        return result.GetProperty("messageBody");
+    }
+
+    // Puts in an employee of the world's company and gives its id.
+    async Task<int> NewEmployee(World w, string code, string firstName)
+    {
+        (await _client.PostJson("/api/Employee", EmployeeBody(w, code, firstName, w.Company))).EnsureSuccessStatusCode();
+        return (await CompanyEmployees(w.Company)).Single("employeeCode", code).GetProperty("employeeId").GetInt32();
+    }
+
+    static int Id(JsonElement row, string property) => row.GetProperty(property).GetInt32();
+
+    [Fact]
+    public async Task InsertsListsUpdatesAndDeletesEmployees()
+    {
+        var w = NewWorld();
+        int raviId = await NewEmployee(w, $"E1-{w.Tag}", "Ravi");
+        await NewEmployee(w, $"E2-{w.Tag}", "Mina");
+
+        var list = await CompanyEmployees(w.Company);
+        Assert.Equal(2, list.GetArrayLength());
+        var ravi = list.Single("employeeId", raviId.ToString());
+        Assert.Equal("Ravi Das", ravi.GetProperty("employeeName").GetString());
+        Assert.Equal($"Guard {w.Tag}", ravi.GetProperty("designationName").GetString());
+        Assert.Equal($"Field {w.Tag}", ravi.GetProperty("employeeCategoryName").GetString());
+        Assert.Equal($"Company {w.Tag}", ravi.GetProperty("companyName").GetString());
+        Assert.Equal("1990-05-04", ravi.GetProperty("dateOfBirthString").GetString());
+        // State and country follow from the permanent district.
+        Assert.Equal(w.State, Id(ravi, "permanentStateId"));
+        Assert.Equal($"Country {w.Tag}", ravi.GetProperty("permanentCountry").GetString());
+        int addressId = Id(ravi, "addressId");
+
+        var detail = await _client.GetJson($"/api/Employee/EmployeeDetail/{raviId}");
+        Assert.Equal(1, detail.GetProperty("status").GetInt32());
+        Assert.Equal($"District {w.Tag}", detail.GetProperty("data").GetProperty("permanentDistrict").GetString());
+        Assert.Equal(123456789012L, detail.GetProperty("data").GetProperty("aadharNo").GetInt64());
+
+        var profile = (await _client.GetJson($"/api/Employee/Profile/{raviId}")).GetProperty("data");
+        Assert.Equal(raviId, Id(profile.EnumerateArray().Single(), "employeeId"));
+        Assert.Equal("100200300400", profile[0].GetProperty("universalAccountNumber").GetString());
+        Assert.Equal($"North {w.Tag}", profile[0].GetProperty("siteName").GetString());
+
+        (await _client.PostJson("/api/Employee",
+            EmployeeBody(w, $"E1-{w.Tag}", "Ravindra", w.Company, raviId, addressId, 711202))).EnsureSuccessStatusCode();
+        var updated = (await _client.GetJson($"/api/Employee/EmployeeDetail/{raviId}")).GetProperty("data");
+        Assert.Equal("Ravindra", updated.GetProperty("firstName").GetString());
+        Assert.Equal(711202, updated.GetProperty("permanentPincode").GetInt32());
+
+        (await _client.DeleteAsync($"/api/Employee/{raviId}/{addressId}")).EnsureSuccessStatusCode();
+        Assert.DoesNotContain((await CompanyEmployees(w.Company)).EnumerateArray(), e => Id(e, "employeeId") == raviId);
+
+        // The table needs a first name: the insert fails and nothing is added.
+        var noName = await _client.PostJson("/api/Employee", EmployeeBody(w, $"E3-{w.Tag}", null!, w.Company));
+        Assert.Equal(HttpStatusCode.InternalServerError, noName.StatusCode);
+        Assert.Equal(1, (await CompanyEmployees(w.Company)).GetArrayLength());
+    }
+}
