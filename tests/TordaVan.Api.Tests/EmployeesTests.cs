@@ -116,4 +116,35 @@ public class EmployeesTests : IClassFixture<ApiFactory>
         Assert.Equal(HttpStatusCode.InternalServerError, noName.StatusCode);
         Assert.Equal(1, (await CompanyEmployees(w.Company)).GetArrayLength());
     }
+
+    [Fact]
+    public async Task InsertsListsAndDeletesEmployeeDocuments()
+    {
+        var w = NewWorld();
+        int employeeId = await NewEmployee(w, $"D1-{w.Tag}", "Asha");
+        int aadhaar = Db.Insert($"INSERT INTO DocumentType (DocumentTypeName) VALUES ('Aadhaar {w.Tag}')");
+        int pan = Db.Insert($"INSERT INTO DocumentType (DocumentTypeName) VALUES ('PAN {w.Tag}')");
+        const string url = "/api/EmployeeDocument";
+        (await _client.PostJson(url, new { employeeId, documentTypeId = aadhaar, documentUrl = "/docs/aadhaar.pdf" })).EnsureSuccessStatusCode();
+        (await _client.PostJson(url, new { employeeId, documentTypeId = pan, documentUrl = "/docs/pan.pdf" })).EnsureSuccessStatusCode();
+
+        var documents = await _client.GetJson($"{url}/{employeeId}");
+        Assert.Equal(2, documents.GetArrayLength());
+        var aadhaarRow = documents.Single("documentTypeName", $"Aadhaar {w.Tag}");
+        Assert.Equal("/docs/aadhaar.pdf", aadhaarRow.GetProperty("documentUrl").GetString());
+        Assert.Equal("Asha Das", aadhaarRow.GetProperty("employeeName").GetString());
+        int panDocumentId = Id(documents.Single("documentTypeName", $"PAN {w.Tag}"), "employeeDocumentId");
+
+        var detail = await _client.GetJson($"{url}/Detail/{panDocumentId}");
+        Assert.Equal(pan, Id(detail, "documentTypeId"));
+        Assert.Equal("/docs/pan.pdf", detail.GetProperty("documentUrl").GetString());
+
+        (await _client.DeleteAsync($"{url}/{panDocumentId}")).EnsureSuccessStatusCode();
+        Assert.Equal(aadhaar, Id((await _client.GetJson($"{url}/{employeeId}")).EnumerateArray().Single(), "documentTypeId"));
+
+        // A document needs its file: the insert fails.
+        var noFile = await _client.PostJson(url, new { employeeId, documentTypeId = pan });
+        Assert.Equal(HttpStatusCode.InternalServerError, noFile.StatusCode);
+        Assert.Equal(1, (await _client.GetJson($"{url}/{employeeId}")).GetArrayLength());
+    }
 }
