@@ -147,4 +147,61 @@ public class EmployeesTests : IClassFixture<ApiFactory>
         Assert.Equal(HttpStatusCode.InternalServerError, noFile.StatusCode);
         Assert.Equal(1, (await _client.GetJson($"{url}/{employeeId}")).GetArrayLength());
     }
+
+    static object Allocation(World w, int employeeId, int siteId, string fromDate, string? toDate, string shift = "Day",
+        int allocationId = 0) => new
+    {
+        allocationId, companyId = w.Company, employeeId, siteId, workOrderId = w.WorkOrder,
+        designationId = w.Designation, shift, fromDate, toDate,
+    };
+
+    static string Today(int days = 0) => DateTime.Today.AddDays(days).ToString("yyyy-MM-dd");
+
+    [Fact]
+    public async Task InsertsListsUpdatesAndDeletesEmployeeAllocations()
+    {
+        var w = NewWorld();
+        int ravi = await NewEmployee(w, $"A1-{w.Tag}", "Ravi");
+        int mina = await NewEmployee(w, $"A2-{w.Tag}", "Mina");
+        const string url = "/api/EmployeeAllocation";
+        (await _client.PostJson(url, new[]
+        {
+            Allocation(w, ravi, w.Site, "2024-01-01", "2024-06-30"),
+            Allocation(w, mina, w.OtherSite, Today(), null, "Night"),
+        })).EnsureSuccessStatusCode();
+
+        var list = await _client.GetJson($"{url}/List/{w.Company}");
+        Assert.Equal(2, list.GetArrayLength());
+        var raviRow = list.Single("employeeId", ravi.ToString());
+        Assert.Equal("Ravi Das", raviRow.GetProperty("employeeName").GetString());
+        Assert.Equal($"North {w.Tag}", raviRow.GetProperty("siteName").GetString());
+        Assert.Equal($"WO {w.Tag}", raviRow.GetProperty("workOrderNo").GetString());
+        Assert.Equal($"Party {w.Tag}", raviRow.GetProperty("partyName").GetString());
+        Assert.Equal($"Guard {w.Tag}", raviRow.GetProperty("designationName").GetString());
+        Assert.Equal("2024-06-30", raviRow.GetProperty("toDateString").GetString());
+        int raviAllocation = Id(raviRow, "allocationId");
+
+        var detail = await _client.GetJson($"{url}/{raviAllocation}");
+        Assert.Equal(w.Site, Id(detail, "siteId"));
+        Assert.Equal("Day", detail.GetProperty("shift").GetString());
+
+        // Only the allocations that hold today are the site's allocated employees.
+        var south = await _client.GetJson($"{url}/AllocatedEmployeeList/{w.OtherSite}");
+        Assert.Equal(mina, Id(south.EnumerateArray().Single(), "employeeId"));
+        Assert.Empty((await _client.GetJson($"{url}/AllocatedEmployeeList/{w.Site}")).EnumerateArray());
+
+        (await _client.PostJson(url, new[]
+        {
+            Allocation(w, ravi, w.Site, "2024-01-01", "2024-09-30", "Night", raviAllocation),
+        })).EnsureSuccessStatusCode();
+        var updated = await _client.GetJson($"{url}/{raviAllocation}");
+        Assert.Equal("Night", updated.GetProperty("shift").GetString());
+        Assert.Equal(new DateTime(2024, 9, 30), updated.GetProperty("toDate").GetDateTime());
+
+        (await _client.DeleteAsync($"{url}/{raviAllocation}")).EnsureSuccessStatusCode();
+        Assert.Equal(mina, Id((await _client.GetJson($"{url}/List/{w.Company}")).EnumerateArray().Single(), "employeeId"));
+
+        // An unknown allocation gives an empty one.
+        Assert.Equal(0, Id(await _client.GetJson($"{url}/{int.MaxValue}"), "allocationId"));
+    }
 }
