@@ -204,4 +204,37 @@ public class EmployeesTests : IClassFixture<ApiFactory>
         // An unknown allocation gives an empty one.
         Assert.Equal(0, Id(await _client.GetJson($"{url}/{int.MaxValue}"), "allocationId"));
     }
+
+    [Fact]
+    public async Task AllocationReportShowsRequisitionAndTransfersOfTheWorkOrder()
+    {
+        var w = NewWorld();
+        int ravi = await NewEmployee(w, $"R1-{w.Tag}", "Ravi");
+        int mina = await NewEmployee(w, $"R2-{w.Tag}", "Mina");
+        Db.Exec($"INSERT INTO WorkOrderManpowerRequisition (WorkOrderId, DesignationId, NumberOfEmployees) VALUES ({w.WorkOrder}, {w.Designation}, 7)");
+        (await _client.PostJson("/api/EmployeeAllocation", new[]
+        {
+            Allocation(w, ravi, w.Site, "2024-01-01", "2024-06-30"),
+            Allocation(w, ravi, w.OtherSite, "2024-07-01", null),
+            Allocation(w, mina, w.Site, "2024-03-01", null),
+        })).EnsureSuccessStatusCode();
+
+        string url = $"/api/EmployeeAllocationReport/EmployeeAllocationReport/{w.WorkOrder}";
+        var report = await _client.GetJson($"{url}?designationId={w.Designation}");
+        Assert.Equal(1, report.GetProperty("statusCode").GetInt32());
+        var rows = report.GetProperty("messageBody");
+        Assert.Equal(3, rows.GetArrayLength());
+        Assert.All(rows.EnumerateArray(), r => Assert.Equal(7, Id(r, "numberOfEmployees")));
+
+        // Ravi's move from the north site to the south site is a transfer; first postings are not.
+        var moved = rows.Single("fromDateString", "2024-07-01");
+        Assert.Equal($"North {w.Tag}", moved.GetProperty("transferFromSite").GetString());
+        Assert.Equal($"South {w.Tag}", moved.GetProperty("transferToSite").GetString());
+        Assert.Equal("2024-07-01", moved.GetProperty("transferDateString").GetString());
+        Assert.Equal("", rows.Single("fromDateString", "2024-03-01").GetProperty("transferFromSite").GetString());
+
+        // Designation 0 means any designation; another designation has none of these allocations.
+        Assert.Equal(3, (await _client.GetJson(url)).GetProperty("messageBody").GetArrayLength());
+        Assert.Empty((await _client.GetJson($"{url}?designationId={int.MaxValue}")).GetProperty("messageBody").EnumerateArray());
+    }
 }
