@@ -237,4 +237,55 @@ public class EmployeesTests : IClassFixture<ApiFactory>
         Assert.Equal(3, (await _client.GetJson(url)).GetProperty("messageBody").GetArrayLength());
         Assert.Empty((await _client.GetJson($"{url}?designationId={int.MaxValue}")).GetProperty("messageBody").EnumerateArray());
     }
+
+    static object Attendance(World w, int employeeId, int month, int year, decimal attendedDays,
+        decimal? paidLeaveTaken = null, decimal weeklyOffDays = 4, decimal? overtimeHours = null, int attendanceId = 0) => new
+    {
+        attendanceId, companyId = w.Company, partyId = w.Party, siteId = w.Site, workOrderId = w.WorkOrder, employeeId,
+        payType = "Monthly", attendanceMonth = month, attendanceYear = year, attendedDays, paidLeaveTaken,
+        weeklyOffDays, overtimeHours,
+    };
+
+    [Fact]
+    public async Task InsertsListsUpdatesAndDeletesEmployeeAttendance()
+    {
+        var w = NewWorld();
+        int ravi = await NewEmployee(w, $"T1-{w.Tag}", "Ravi");
+        int mina = await NewEmployee(w, $"T2-{w.Tag}", "Mina");
+        const string url = "/api/EmployeeAttendance";
+        (await _client.PostJson(url, new[]
+        {
+            Attendance(w, ravi, 8, 2024, 24, paidLeaveTaken: 1, overtimeHours: 6.5m),
+            Attendance(w, mina, 8, 2024, 20),
+        })).EnsureSuccessStatusCode();
+
+        var list = await _client.GetJson($"{url}/List/{w.Company}");
+        Assert.Equal(2, list.GetArrayLength());
+        var raviRow = list.Single("employeeId", ravi.ToString());
+        Assert.Equal("Ravi Das", raviRow.GetProperty("employeeName").GetString());
+        Assert.Equal($"WO {w.Tag}", raviRow.GetProperty("workOrderNo").GetString());
+        Assert.Equal($"Party {w.Tag}", raviRow.GetProperty("partyName").GetString());
+        Assert.Equal($"Guard {w.Tag}", raviRow.GetProperty("designationName").GetString());
+        Assert.Equal(6.5m, raviRow.GetProperty("overtimeHours").GetDecimal());
+        Assert.False(raviRow.GetProperty("salaryProcessed").GetBoolean());
+        // August has 31 days: 31 - 24 attended - 1 leave - 4 weekly off.
+        Assert.Equal(2m, raviRow.GetProperty("absentDays").GetDecimal());
+        int minaAttendance = Id(list.Single("employeeId", mina.ToString()), "attendanceId");
+
+        var detail = await _client.GetJson($"{url}/{minaAttendance}");
+        Assert.Equal(20m, detail.GetProperty("attendedDays").GetDecimal());
+        Assert.Equal("Mina Das", detail.GetProperty("employeeName").GetString());
+
+        (await _client.PostJson(url, new[] { Attendance(w, mina, 8, 2024, 22, paidLeaveTaken: 2, attendanceId: minaAttendance) }))
+            .EnsureSuccessStatusCode();
+        var updated = await _client.GetJson($"{url}/{minaAttendance}");
+        Assert.Equal(22m, updated.GetProperty("attendedDays").GetDecimal());
+        Assert.Equal(2m, updated.GetProperty("paidLeaveTaken").GetDecimal());
+
+        (await _client.DeleteAsync($"{url}/{minaAttendance}")).EnsureSuccessStatusCode();
+        Assert.Equal(ravi, Id((await _client.GetJson($"{url}/List/{w.Company}")).EnumerateArray().Single(), "employeeId"));
+
+        // An unknown attendance gives an empty one.
+        Assert.Equal(0, Id(await _client.GetJson($"{url}/{int.MaxValue}"), "attendanceId"));
+    }
 }
