@@ -288,4 +288,33 @@ public class EmployeesTests : IClassFixture<ApiFactory>
         // An unknown attendance gives an empty one.
         Assert.Equal(0, Id(await _client.GetJson($"{url}/{int.MaxValue}"), "attendanceId"));
     }
+
+    [Fact]
+    public async Task AttendanceReportNumbersTheWorkOrdersAttendanceOfTheMonthsAsked()
+    {
+        var w = NewWorld();
+        int ravi = await NewEmployee(w, $"S1-{w.Tag}", "Ravi");
+        int mina = await NewEmployee(w, $"S2-{w.Tag}", "Mina");
+        (await _client.PostJson("/api/EmployeeAttendance", new[]
+        {
+            Attendance(w, ravi, 7, 2024, 25),
+            Attendance(w, ravi, 8, 2024, 24, paidLeaveTaken: 1, overtimeHours: 6.5m),
+            Attendance(w, mina, 8, 2024, 20),
+            Attendance(w, mina, 10, 2024, 26),
+        })).EnsureSuccessStatusCode();
+
+        // Every day of a month inside the dates counts: mid-July to early September gives July and August.
+        var report = await _client.GetJson(
+            $"/api/EmployeeAttendanceReport/EmployeeAttendanceReport?workOrderId={w.WorkOrder}&fromDate=2024-07-15&toDate=2024-09-05");
+        Assert.Equal(1, report.GetProperty("statusCode").GetInt32());
+        var rows = report.GetProperty("messageBody").EnumerateArray().ToList();
+        Assert.Equal(new[] { 1, 2, 3 }, rows.Select(r => Id(r, "srlNo")));
+        Assert.Equal(new[] { 7, 8, 8 }, rows.Select(r => Id(r, "attendanceMonth")));
+        var minaAugust = rows.Single(r => Id(r, "employeeId") == mina);
+        Assert.Equal($"S2-{w.Tag}", minaAugust.GetProperty("employeeCode").GetString());
+        Assert.Equal(0m, minaAugust.GetProperty("paidLeaveTaken").GetDecimal());
+        Assert.Equal(0m, minaAugust.GetProperty("overtimeHours").GetDecimal());
+        Assert.Equal(7m, minaAugust.GetProperty("absentDays").GetDecimal());
+        Assert.False(minaAugust.GetProperty("locked").GetBoolean());
+    }
 }
