@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Net;
 using System.Text.Json;
 
@@ -316,5 +317,81 @@ public class EmployeesTests : IClassFixture<ApiFactory>
         Assert.Equal(0m, minaAugust.GetProperty("overtimeHours").GetDecimal());
         Assert.Equal(7m, minaAugust.GetProperty("absentDays").GetDecimal());
         Assert.False(minaAugust.GetProperty("locked").GetBoolean());
+    }
+
+    [Fact]
+    public async Task TemporaryEmployeesJoinACompanyAndUnallocatedOnesAreInTheDatabank()
+    {
+        var w = NewWorld();
+        string tempCode = $"TMP-{w.Tag}";
+        (await _client.PostJson("/api/Employee", EmployeeBody(w, tempCode, "Tina", null))).EnsureSuccessStatusCode();
+        var temporary = (await _client.GetJson("/api/Employee/EmployeeTemporaryList")).Single("employeeCode", tempCode);
+        int tina = Id(temporary, "employeeId");
+        Assert.Empty((await _client.GetJson($"/api/Employee/EmployeeDdl/{w.Company}")).EnumerateArray());
+
+        (await _client.PostJson("/api/Employee/TempStatusUpdate", new { employeeId = tina, companyId = w.Company })).EnsureSuccessStatusCode();
+        Assert.DoesNotContain((await _client.GetJson("/api/Employee/EmployeeTemporaryList")).EnumerateArray(),
+            e => Id(e, "employeeId") == tina);
+        var companyWise = (await _client.GetJson($"/api/Employee/EmployeeDdl/{w.Company}")).EnumerateArray().Single();
+        Assert.Equal(tina, Id(companyWise, "employeeId"));
+        Assert.Equal(tempCode, companyWise.GetProperty("empCode").GetString());
+        Assert.Equal($"{tempCode} - Tina Das", companyWise.GetProperty("empName").GetString());
+
+        // Allocated today, Ravi leaves the databank; Tina stays in it.
+        int ravi = await NewEmployee(w, $"B1-{w.Tag}", "Ravi");
+        (await _client.PostJson("/api/EmployeeAllocation", new[] { Allocation(w, ravi, w.Site, Today(-1), Today(1)) }))
+            .EnsureSuccessStatusCode();
+        var databank = await _client.GetJson($"/api/Employee/DatabankEmployeeDdl/{w.Company}/{w.Designation}");
+        var only = databank.EnumerateArray().Single();
+        Assert.Equal(tina, Id(only, "employeeId"));
+        Assert.Equal($"Guard {w.Tag}", only.GetProperty("designationName").GetString());
+        Assert.Empty((await _client.GetJson($"/api/Employee/DatabankEmployeeDdl/{w.Company}/{int.MaxValue}")).EnumerateArray());
+    }
+
+    [Fact]
+    public async Task AllocatedEmployeeDropDownsFollowTheAllocationsAndAttendance()
+    {
+        var w = NewWorld();
+        int ravi = await NewEmployee(w, $"M1-{w.Tag}", "Ravi");
+        int mina = await NewEmployee(w, $"M2-{w.Tag}", "Mina");
+        (await _client.PostJson("/api/EmployeeAllocation", new[]
+        {
+            Allocation(w, ravi, w.Site, "2024-01-01", "2024-06-30"),
+            Allocation(w, mina, w.Site, "2024-03-01", null),
+        })).EnsureSuccessStatusCode();
+
+        async Task<int[]> Allocated(int month) => (await _client.GetJson(
+                $"/api/Employee/AllocatedEmployeeDdl?workOrderId={w.WorkOrder}&companyId={w.Company}&designationId={w.Designation}&attendanceMonth={month}&attendanceYear=2024"))
+            .EnumerateArray().Select(e => Id(e, "employeeId")).Order().ToArray();
+        Assert.Equal(new[] { ravi }, await Allocated(2));
+        Assert.Equal(new[] { mina }, await Allocated(7));
+        var active = await _client.GetJson($"/api/Employee/WorkOrderWiseActiveEmployeeEmployeeDdl?workOrderId={w.WorkOrder}&month=4&year=2024");
+        Assert.Equal(new[] { ravi, mina }.Order(), active.EnumerateArray().Select(e => Id(e, "employeeId")).Order());
+
+        // The muster roll (no job writes it) gives the day's and the month's days; the attendance job gives its own.
+        Db.Exec($"""
+            INSERT INTO MusterRoll (CompanyId, PartyId, SiteId, WorkOrderId, EmployeeId, AttendanceStatus, OvertimeHours, AttendanceDate)
+            VALUES ({w.Company}, {w.Party}, {w.Site}, {w.WorkOrder}, {mina}, 'Present', 2, '2024-03-05'),
+                   ({w.Company}, {w.Party}, {w.Site}, {w.WorkOrder}, {mina}, 'Present', 1.5, '2024-03-06'),
+                   ({w.Company}, {w.Party}, {w.Site}, {w.WorkOrder}, {mina}, 'WeeklyOff', NULL, '2024-03-07')
+            """);
+        var day = await _client.GetJson($"/api/Employee/AllocatedEmployeeDdlForMusterRoll/{w.WorkOrder}?attendanceDate=2024-03-05");
+        Assert.Equal(1m, day.Single("employeeId", mina.ToString()).GetProperty("present").GetDecimal());
+        Assert.Equal(2m, day.Single("employeeId", mina.ToString()).GetProperty("otHours").GetDecimal());
+        Assert.Equal(0m, day.Single("employeeId", ravi.ToString()).GetProperty("present").GetDecimal());
+
+        (await _client.PostJson("/api/EmployeeAttendance", new[] { Attendance(w, mina, 3, 2024, 25, overtimeHours: 4) }))
+            .EnsureSuccessStatusCode();
+        string attendanceUrl = $"?workOrderId={w.WorkOrder}&attendanceMonth=3&attendanceYear=2024";
+        var fromMusterRoll = (await _client.GetJson($"/api/Employee/AllocatedEmployeeDdlForEmployeeAttendance/MusterRoll{attendanceUrl}"))
+            .Single("employeeId", mina.ToString());
+        Assert.Equal(2m, decimal.Parse(fromMusterRoll.GetProperty("daysAttended").GetString()!, CultureInfo.InvariantCulture));
+        Assert.Equal(1m, fromMusterRoll.GetProperty("weeklyOffDays").GetDecimal());
+        Assert.Equal(3.5m, fromMusterRoll.GetProperty("overtimeHours").GetDecimal());
+        var kept = (await _client.GetJson($"/api/Employee/AllocatedEmployeeDdlForEmployeeAttendance/Monthly{attendanceUrl}"))
+            .Single("employeeId", mina.ToString());
+        Assert.Equal(25m, decimal.Parse(kept.GetProperty("daysAttended").GetString()!, CultureInfo.InvariantCulture));
+        Assert.Equal(4m, kept.GetProperty("overtimeHours").GetDecimal());
+        Assert.Equal("Monthly", kept.GetProperty("payType").GetString());
     }
 }
