@@ -394,4 +394,47 @@ public class EmployeesTests : IClassFixture<ApiFactory>
         Assert.Equal(4m, kept.GetProperty("overtimeHours").GetDecimal());
         Assert.Equal("Monthly", kept.GetProperty("payType").GetString());
     }
+
+    static object Advance(World w, int employeeId, decimal advanceAmount, string purposeOfAdvance,
+        int employeeAdvanceId = 0) => new
+    {
+        employeeAdvanceId, partyId = w.Party, siteId = w.Site, workOrderId = w.WorkOrder, employeeId, advanceAmount,
+        noOfInstallments = 5, issueDate = "2024-08-10", remainingAmount = advanceAmount, purposeOfAdvance,
+        monthOfDeductions = "September", yearOfDeduction = 2024,
+    };
+
+    [Fact]
+    public async Task InsertsListsUpdatesAndDeletesEmployeeAdvances()
+    {
+        var w = NewWorld();
+        int ravi = await NewEmployee(w, $"V1-{w.Tag}", "Ravi");
+        const string url = "/api/EmployeeAdvance";
+        (await _client.PostJson(url, Advance(w, ravi, 5000, "Medical"))).EnsureSuccessStatusCode();
+        (await _client.PostJson(url, Advance(w, ravi, 1200.5m, "Travel"))).EnsureSuccessStatusCode();
+
+        // The company's advances are those on its work orders.
+        var list = await _client.GetJson($"{url}/List/{w.Company}");
+        Assert.Equal(2, list.GetArrayLength());
+        var medical = list.Single("purposeOfAdvance", "Medical");
+        Assert.Equal(5000m, medical.GetProperty("advanceAmount").GetDecimal());
+        Assert.Equal("2024-08-10", medical.GetProperty("issueDateString").GetString());
+        Assert.Equal("Ravi Das", medical.GetProperty("employeeName").GetString());
+        Assert.Equal($"Company {w.Tag}", medical.GetProperty("companyName").GetString());
+        Assert.Equal($"North {w.Tag}", medical.GetProperty("siteName").GetString());
+        int travelId = Id(list.Single("purposeOfAdvance", "Travel"), "employeeAdvanceId");
+
+        var detail = await _client.GetJson($"{url}/{travelId}");
+        Assert.Equal(1200.5m, detail.GetProperty("advanceAmount").GetDecimal());
+        Assert.Equal(new DateTime(2024, 8, 10), detail.GetProperty("issueDate").GetDateTime());
+
+        (await _client.PostJson(url, Advance(w, ravi, 1500, "Travel", travelId))).EnsureSuccessStatusCode();
+        Assert.Equal(1500m, (await _client.GetJson($"{url}/{travelId}")).GetProperty("remainingAmount").GetDecimal());
+
+        (await _client.DeleteAsync($"{url}/{travelId}")).EnsureSuccessStatusCode();
+        Assert.Equal("Medical", (await _client.GetJson($"{url}/List/{w.Company}")).EnumerateArray().Single()
+            .GetProperty("purposeOfAdvance").GetString());
+
+        // An unknown advance gives an empty one.
+        Assert.Equal(0, Id(await _client.GetJson($"{url}/{int.MaxValue}"), "employeeAdvanceId"));
+    }
 }
