@@ -437,4 +437,26 @@ public class EmployeesTests : IClassFixture<ApiFactory>
         // An unknown advance gives an empty one.
         Assert.Equal(0, Id(await _client.GetJson($"{url}/{int.MaxValue}"), "employeeAdvanceId"));
     }
+
+    [Fact]
+    public async Task ListsTheInstalmentsOfAnAdvanceAndDropsThemWithIt()
+    {
+        var w = NewWorld();
+        int ravi = await NewEmployee(w, $"I1-{w.Tag}", "Ravi");
+        (await _client.PostJson("/api/EmployeeAdvance", Advance(w, ravi, 3000, $"Rent {w.Tag}"))).EnsureSuccessStatusCode();
+        (await _client.PostJson("/api/EmployeeAdvance", Advance(w, ravi, 900, $"Fees {w.Tag}"))).EnsureSuccessStatusCode();
+        var advances = await _client.GetJson($"/api/EmployeeAdvance/List/{w.Company}");
+        int rent = Id(advances.Single("purposeOfAdvance", $"Rent {w.Tag}"), "employeeAdvanceId");
+        int fees = Id(advances.Single("purposeOfAdvance", $"Fees {w.Tag}"), "employeeAdvanceId");
+        // Instalments are recorded when salaries are made, which no job here does.
+        Db.Exec($"INSERT INTO EmployeeAdvanceDetail (EmployeeAdvanceId, PaidAmount, PaidDate) VALUES ({rent}, 1000, '2024-10-31'), ({rent}, 1000, '2024-09-30'), ({fees}, 300, '2024-09-30')");
+
+        var instalments = (await _client.GetJson($"/api/EmployeeAdvanceDetail/List/{rent}")).EnumerateArray().ToList();
+        Assert.Equal(new[] { new DateTime(2024, 9, 30), new DateTime(2024, 10, 31) }, instalments.Select(i => i.GetProperty("paidDate").GetDateTime()));
+        Assert.All(instalments, i => Assert.Equal(1000m, i.GetProperty("paidAmount").GetDecimal()));
+
+        (await _client.DeleteAsync($"/api/EmployeeAdvance/{rent}")).EnsureSuccessStatusCode();
+        Assert.Empty((await _client.GetJson($"/api/EmployeeAdvanceDetail/List/{rent}")).EnumerateArray());
+        Assert.Equal(300m, (await _client.GetJson($"/api/EmployeeAdvanceDetail/List/{fees}"))[0].GetProperty("paidAmount").GetDecimal());
+    }
 }
