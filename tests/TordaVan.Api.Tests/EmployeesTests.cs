@@ -459,4 +459,36 @@ public class EmployeesTests : IClassFixture<ApiFactory>
         Assert.Empty((await _client.GetJson($"/api/EmployeeAdvanceDetail/List/{rent}")).EnumerateArray());
         Assert.Equal(300m, (await _client.GetJson($"/api/EmployeeAdvanceDetail/List/{fees}"))[0].GetProperty("paidAmount").GetDecimal());
     }
+
+    [Fact]
+    public async Task InsertsListsUpdatesAndDeletesEmployeeDeductions()
+    {
+        var w = NewWorld();
+        int ravi = await NewEmployee(w, $"X1-{w.Tag}", "Ravi");
+        const string url = "/api/EmployeeDeduction";
+        (await _client.PostJson(url, new { deductionId = 3, employeeId = ravi, deductionMonth = 7, deductionYear = 2024, providentFundAmount = 1200m, totalDeduction = 1200m })).EnsureSuccessStatusCode();
+        (await _client.PostJson(url, new { deductionId = 3, employeeId = ravi, deductionMonth = 8, deductionYear = 2024, providentFundAmount = 1200m, esiAmount = 100.5m, totalDeduction = 1300.5m })).EnsureSuccessStatusCode();
+
+        var list = await _client.GetJson($"{url}/List/{ravi}");
+        Assert.Equal(2, list.GetArrayLength());
+        var august = list.Single("deductionMonth", "8");
+        Assert.Equal(100.5m, august.GetProperty("esiAmount").GetDecimal());
+        Assert.Equal(JsonValueKind.Null, august.GetProperty("loanAmount").ValueKind);
+        int julyId = Id(list.Single("deductionMonth", "7"), "deductionDetailId");
+
+        var detail = await _client.GetJson($"{url}/{julyId}");
+        Assert.Equal(1200m, detail.GetProperty("totalDeduction").GetDecimal());
+        Assert.Equal(3, Id(detail, "deductionId"));
+
+        (await _client.PostJson(url, new { deductionDetailId = julyId, deductionId = 3, employeeId = ravi, deductionMonth = 7, deductionYear = 2024, providentFundAmount = 1200m, fineAmount = 50m, totalDeduction = 1250m })).EnsureSuccessStatusCode();
+        var updated = await _client.GetJson($"{url}/{julyId}");
+        Assert.Equal(50m, updated.GetProperty("fineAmount").GetDecimal());
+        Assert.Equal(1250m, updated.GetProperty("totalDeduction").GetDecimal());
+
+        (await _client.DeleteAsync($"{url}/{julyId}")).EnsureSuccessStatusCode();
+        Assert.Equal(8, Id((await _client.GetJson($"{url}/List/{ravi}")).EnumerateArray().Single(), "deductionMonth"));
+
+        // An unknown deduction gives an empty one.
+        Assert.Equal(0, Id(await _client.GetJson($"{url}/{int.MaxValue}"), "deductionDetailId"));
+    }
 }
