@@ -491,4 +491,45 @@ public class EmployeesTests : IClassFixture<ApiFactory>
         // An unknown deduction gives an empty one.
         Assert.Equal(0, Id(await _client.GetJson($"{url}/{int.MaxValue}"), "deductionDetailId"));
     }
+
+    static object FineOrDamage(World w, int employeeId, string type, string activity, decimal amount,
+        int fineAndDamageId = 0) => new
+    {
+        fineAndDamageId, partyId = w.Party, siteId = w.Site, workOrderId = w.WorkOrder, employeeId, activity,
+        reasonGiven = "Accident", fineAndDamageAmount = amount, noOfInstallments = 3,
+        fineAndDamageRealisationDate = "2024-08-20", remainingAmount = amount, type,
+    };
+
+    [Fact]
+    public async Task InsertsListsUpdatesAndDeletesFinesAndDamagesByType()
+    {
+        var w = NewWorld();
+        int ravi = await NewEmployee(w, $"F1-{w.Tag}", "Ravi");
+        const string url = "/api/EmployeeFineAndDamage";
+        (await _client.PostJson(url, FineOrDamage(w, ravi, "Damage", $"Glass {w.Tag}", 750))).EnsureSuccessStatusCode();
+        (await _client.PostJson(url, FineOrDamage(w, ravi, "Fine", $"Late {w.Tag}", 100))).EnsureSuccessStatusCode();
+
+        // Each type lists only its own.
+        var damages = await _client.GetJson($"{url}/List/Damage");
+        var glass = damages.Single("activity", $"Glass {w.Tag}");
+        Assert.Equal(750m, glass.GetProperty("fineAndDamageAmount").GetDecimal());
+        Assert.Equal("2024-08-20", glass.GetProperty("fineAndDamageRealisationDateString").GetString());
+        Assert.Equal("Ravi Das", glass.GetProperty("employeeName").GetString());
+        Assert.Equal($"WO {w.Tag}", glass.GetProperty("workOrderNo").GetString());
+        Assert.DoesNotContain(damages.EnumerateArray(), d => d.GetProperty("activity").GetString() == $"Late {w.Tag}");
+        int lateId = Id((await _client.GetJson($"{url}/List/Fine")).Single("activity", $"Late {w.Tag}"), "fineAndDamageId");
+
+        var detail = await _client.GetJson($"{url}/{lateId}");
+        Assert.Equal("Fine", detail.GetProperty("type").GetString());
+        Assert.Equal(new DateTime(2024, 8, 20), detail.GetProperty("fineAndDamageRealisationDate").GetDateTime());
+
+        (await _client.PostJson(url, FineOrDamage(w, ravi, "Fine", $"Late {w.Tag}", 150, lateId))).EnsureSuccessStatusCode();
+        Assert.Equal(150m, (await _client.GetJson($"{url}/{lateId}")).GetProperty("fineAndDamageAmount").GetDecimal());
+
+        (await _client.DeleteAsync($"{url}/{lateId}")).EnsureSuccessStatusCode();
+        Assert.DoesNotContain((await _client.GetJson($"{url}/List/Fine")).EnumerateArray(), f => Id(f, "fineAndDamageId") == lateId);
+
+        // A type that nothing has lists nothing.
+        Assert.Empty((await _client.GetJson($"{url}/List/None-{w.Tag}")).EnumerateArray());
+    }
 }
