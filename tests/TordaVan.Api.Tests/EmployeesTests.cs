@@ -532,4 +532,26 @@ public class EmployeesTests : IClassFixture<ApiFactory>
         // A type that nothing has lists nothing.
         Assert.Empty((await _client.GetJson($"{url}/List/None-{w.Tag}")).EnumerateArray());
     }
+
+    [Fact]
+    public async Task ListsTheInstalmentsOfAFineOrDamageAndDropsThemWithIt()
+    {
+        var w = NewWorld();
+        int ravi = await NewEmployee(w, $"G1-{w.Tag}", "Ravi");
+        (await _client.PostJson("/api/EmployeeFineAndDamage", FineOrDamage(w, ravi, "Damage", $"Door {w.Tag}", 600))).EnsureSuccessStatusCode();
+        (await _client.PostJson("/api/EmployeeFineAndDamage", FineOrDamage(w, ravi, "Damage", $"Lock {w.Tag}", 90))).EnsureSuccessStatusCode();
+        var damages = await _client.GetJson("/api/EmployeeFineAndDamage/List/Damage");
+        int door = Id(damages.Single("activity", $"Door {w.Tag}"), "fineAndDamageId");
+        int lockId = Id(damages.Single("activity", $"Lock {w.Tag}"), "fineAndDamageId");
+        // Instalments are recorded when salaries are made, which no job here does.
+        Db.Exec($"INSERT INTO EmployeeFineAndDamageDetail (FineAndDamageId, PaidAmount, PaidDate) VALUES ({door}, 200, '2024-10-31'), ({door}, 200, '2024-09-30'), ({lockId}, 90, '2024-09-30')");
+
+        var instalments = (await _client.GetJson($"/api/EmployeeFineAndDamageDetail/List/{door}")).EnumerateArray().ToList();
+        Assert.Equal(new[] { new DateTime(2024, 9, 30), new DateTime(2024, 10, 31) }, instalments.Select(i => i.GetProperty("paidDate").GetDateTime()));
+        Assert.All(instalments, i => Assert.Equal(200m, i.GetProperty("paidAmount").GetDecimal()));
+
+        (await _client.DeleteAsync($"/api/EmployeeFineAndDamage/{door}")).EnsureSuccessStatusCode();
+        Assert.Empty((await _client.GetJson($"/api/EmployeeFineAndDamageDetail/List/{door}")).EnumerateArray());
+        Assert.Equal(90m, (await _client.GetJson($"/api/EmployeeFineAndDamageDetail/List/{lockId}"))[0].GetProperty("paidAmount").GetDecimal());
+    }
 }
