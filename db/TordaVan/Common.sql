@@ -47,18 +47,6 @@ CREATE TABLE IF NOT EXISTS NatureOfWork (
     NatureOfWork VARCHAR(100) NOT NULL
 );
 
--- Address places: zones and sub-zones, districts, cities and areas (a district's or city's state gives the country).
-CREATE TABLE IF NOT EXISTS Zone (
-    ZoneId INT AUTO_INCREMENT PRIMARY KEY,
-    ZoneName VARCHAR(100) NOT NULL
-);
-
-CREATE TABLE IF NOT EXISTS SubZone (
-    SubZoneId INT AUTO_INCREMENT PRIMARY KEY,
-    SubZoneName VARCHAR(100) NOT NULL,
-    ZoneId INT NULL
-);
-
 CREATE TABLE IF NOT EXISTS District (
     DistrictId INT AUTO_INCREMENT PRIMARY KEY,
     DistrictName VARCHAR(100) NOT NULL,
@@ -68,14 +56,45 @@ CREATE TABLE IF NOT EXISTS District (
 CREATE TABLE IF NOT EXISTS City (
     CityId INT AUTO_INCREMENT PRIMARY KEY,
     CityName VARCHAR(100) NOT NULL,
-    StateId INT NOT NULL
+    StateId INT NULL
 );
 
 CREATE TABLE IF NOT EXISTS Area (
     AreaId INT AUTO_INCREMENT PRIMARY KEY,
     AreaName VARCHAR(100) NOT NULL,
-    CityId INT NULL,
-    StateId INT NULL
+    CityId INT NULL
+);
+
+CREATE TABLE IF NOT EXISTS Sector (
+    SectorId INT AUTO_INCREMENT PRIMARY KEY,
+    SectorName VARCHAR(100) NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS Zone (
+    ZoneId INT AUTO_INCREMENT PRIMARY KEY,
+    ZoneName VARCHAR(100) NOT NULL,
+    SectorId INT NULL
+);
+
+CREATE TABLE IF NOT EXISTS SubZone (
+    SubZoneId INT AUTO_INCREMENT PRIMARY KEY,
+    SubZoneName VARCHAR(100) NOT NULL,
+    ZoneId INT NULL
+);
+
+CREATE TABLE IF NOT EXISTS WorkOrderType (
+    WorkOrderTypeId INT AUTO_INCREMENT PRIMARY KEY,
+    WorkOrderTypeName VARCHAR(100) NOT NULL
+);
+
+-- The terms of service of a work order (one row a work-order type); only what the jobs read.
+CREATE TABLE IF NOT EXISTS WorkOrderService (
+    ServiceId INT AUTO_INCREMENT PRIMARY KEY,
+    WorkOrderId INT NOT NULL,
+    WorkOrderTypeId INT NULL,
+    PayType VARCHAR(50) NULL,
+    PaidLeave INT NULL,
+    FestivalLeaveAndHoliday INT NULL
 );
 
 -- Daily attendance of an employee on a work order; AttendanceStatus is one of

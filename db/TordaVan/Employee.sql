@@ -343,6 +343,7 @@ BEGIN
 END //
 
 -- The company's employees of a designation who are in the databank: not allocated to any work order today.
+-- Their pay type is the one of their latest attendance.
 CREATE OR REPLACE PROCEDURE udspDatabankEmployeeDdlSelect(IN p_CompanyId INT, IN p_DesignationId INT)
 BEGIN
     SELECT e.EmployeeId, CONCAT_WS(' ', e.FirstName, NULLIF(e.MiddleName, ''), NULLIF(e.LastName, '')) AS EmployeeName,
@@ -358,15 +359,15 @@ BEGIN
     ORDER BY EmployeeName;
 END //
 
--- Employees allocated to the work order at some time in the month (company and designation 0 mean any).
+-- Employees allocated to the work order at some time in the month (company and designation 0 mean any),
+-- with the pay type of the work order's service.
 CREATE OR REPLACE PROCEDURE udspAllocatedEmployeeDdlSelect(IN p_WorkOrderId INT, IN p_CompanyId INT,
     IN p_DesignationId INT, IN p_AttendanceMonth INT, IN p_AttendanceYear INT)
 BEGIN
     DECLARE v_MonthStart DATE DEFAULT MAKEDATE(p_AttendanceYear, 1) + INTERVAL (p_AttendanceMonth - 1) MONTH;
     SELECT e.EmployeeId, CONCAT_WS(' ', e.FirstName, NULLIF(e.MiddleName, ''), NULLIF(e.LastName, '')) AS EmployeeName,
-        COALESCE((SELECT at.PayType FROM EmployeeAttendance at
-            WHERE at.EmployeeId = e.EmployeeId AND at.WorkOrderId = p_WorkOrderId
-            ORDER BY at.AttendanceYear DESC, at.AttendanceMonth DESC, at.AttendanceId DESC LIMIT 1), '') AS PayType,
+        COALESCE((SELECT ws.PayType FROM WorkOrderService ws WHERE ws.WorkOrderId = p_WorkOrderId
+            ORDER BY ws.ServiceId LIMIT 1), '') AS PayType,
         e.Gender, ea.DesignationId, dg.DesignationName
     FROM (SELECT EmployeeId, MAX(DesignationId) AS DesignationId FROM EmployeeAllocation
           WHERE WorkOrderId = p_WorkOrderId
@@ -427,15 +428,15 @@ BEGIN
 END //
 
 -- Employees allocated to the work order in the month, with the days to put on their attendance:
--- summed from the muster roll when the attendance type is 'MusterRoll', else the attendance already kept.
+-- summed from the muster roll when the attendance type is 'MusterRoll', else the attendance already kept;
+-- the pay type is the kept attendance's, else the work order service's.
 CREATE OR REPLACE PROCEDURE udspAllocatedEmployeeDdlSelectForEmployeeAttendance(IN p_WorkOrderId INT,
     IN p_AttendanceMonth INT, IN p_AttendanceYear INT, IN p_AttendanceType VARCHAR(50))
 BEGIN
     DECLARE v_MonthStart DATE DEFAULT MAKEDATE(p_AttendanceYear, 1) + INTERVAL (p_AttendanceMonth - 1) MONTH;
     SELECT e.EmployeeId, CONCAT_WS(' ', e.FirstName, NULLIF(e.MiddleName, ''), NULLIF(e.LastName, '')) AS EmployeeName,
-        COALESCE(at.PayType, (SELECT p.PayType FROM EmployeeAttendance p
-            WHERE p.EmployeeId = e.EmployeeId AND p.WorkOrderId = p_WorkOrderId
-            ORDER BY p.AttendanceYear DESC, p.AttendanceMonth DESC, p.AttendanceId DESC LIMIT 1), '') AS PayType,
+        COALESCE(at.PayType, (SELECT ws.PayType FROM WorkOrderService ws WHERE ws.WorkOrderId = p_WorkOrderId
+            ORDER BY ws.ServiceId LIMIT 1), '') AS PayType,
         CAST(IF(p_AttendanceType = 'MusterRoll', COALESCE(mr.Present, 0), COALESCE(at.AttendedDays, 0)) AS DECIMAL(6, 2))
             AS DaysAttended,
         CAST(IF(p_AttendanceType = 'MusterRoll', COALESCE(mr.`Leave`, 0), COALESCE(at.PaidLeaveTaken, 0)) AS DECIMAL(6, 2))

@@ -2,6 +2,5 @@ CREATE TABLE IF NOT EXISTS EmployeeCategory (
     EmployeeCategoryId INT AUTO_INCREMENT PRIMARY KEY,
     EmployeeCategoryName VARCHAR(100) NOT NULL,
     DepartmentId INT NOT NULL,
-    NatureOfWorkId INT NULL,
     UserId INT NULL
 );

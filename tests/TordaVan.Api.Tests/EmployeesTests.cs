@@ -360,11 +360,15 @@ public class EmployeesTests : IClassFixture<ApiFactory>
             Allocation(w, mina, w.Site, "2024-03-01", null),
         })).EnsureSuccessStatusCode();
 
-        async Task<int[]> Allocated(int month) => (await _client.GetJson(
+        // The work order's service terms (no job writes them) give the pay type.
+        Db.Exec($"INSERT INTO WorkOrderService (WorkOrderId, PayType) VALUES ({w.WorkOrder}, 'Daily')");
+        async Task<List<JsonElement>> Allocated(int month) => (await _client.GetJson(
                 $"/api/Employee/AllocatedEmployeeDdl?workOrderId={w.WorkOrder}&companyId={w.Company}&designationId={w.Designation}&attendanceMonth={month}&attendanceYear=2024"))
-            .EnumerateArray().Select(e => Id(e, "employeeId")).Order().ToArray();
-        Assert.Equal(new[] { ravi }, await Allocated(2));
-        Assert.Equal(new[] { mina }, await Allocated(7));
+            .EnumerateArray().ToList();
+        Assert.Equal(new[] { ravi }, (await Allocated(2)).Select(e => Id(e, "employeeId")));
+        var july = (await Allocated(7)).Single();
+        Assert.Equal(mina, Id(july, "employeeId"));
+        Assert.Equal("Daily", july.GetProperty("payType").GetString());
         var active = await _client.GetJson($"/api/Employee/WorkOrderWiseActiveEmployeeEmployeeDdl?workOrderId={w.WorkOrder}&month=4&year=2024");
         Assert.Equal(new[] { ravi, mina }.Order(), active.EnumerateArray().Select(e => Id(e, "employeeId")).Order());
 
