@@ -1,0 +1,23 @@
+CREATE TABLE IF NOT EXISTS EmployeeAttendance (
+    AttendanceId INT AUTO_INCREMENT PRIMARY KEY,
+    CompanyId INT NOT NULL,
+    PartyId INT NOT NULL,
+    SiteId INT NOT NULL,
+    WorkOrderId INT NOT NULL,
+    EmployeeId INT NOT NULL,
+    PayType VARCHAR(50) NULL,
+    AttendanceMonth INT NOT NULL,
+    AttendanceYear INT NOT NULL,
+    AttendedDays DECIMAL(6, 2) NOT NULL,
+    PaidLeaveTaken DECIMAL(6, 2) NULL,
+    SpecialLeaveTaken DECIMAL(6, 2) NULL,
+    CasualLeaveTaken DECIMAL(6, 2) NULL,
+    SickLeaveTaken DECIMAL(6, 2) NULL,
+    FestivalLeaveAndHolidayTaken DECIMAL(6, 2) NULL,
+    WeeklyOffDays DECIMAL(6, 2) NOT NULL,
+    OvertimeHours DECIMAL(8, 2) NULL,
+    AttendedDaysOnHoliday DECIMAL(6, 2) NULL,
+    Locked BOOLEAN NOT NULL DEFAULT FALSE,
+    SalaryProcessed BOOLEAN NOT NULL DEFAULT FALSE,
+    UserId INT NULL
+);

@@ -1,0 +1,20 @@
+CREATE TABLE IF NOT EXISTS EmployeeDeduction (
+    DeductionDetailId INT AUTO_INCREMENT PRIMARY KEY,
+    DeductionId INT NOT NULL,
+    EmployeeId INT NOT NULL,
+    DeductionMonth INT NOT NULL,
+    DeductionYear INT NOT NULL,
+    ProvidentFundAmount DECIMAL(18, 2) NULL,
+    ProfessionalTaxAmount DECIMAL(18, 2) NULL,
+    EsiAmount DECIMAL(18, 2) NULL,
+    IncomeTaxAmount DECIMAL(18, 2) NULL,
+    LabourWelfareFundAmount DECIMAL(18, 2) NULL,
+    AdvanceAmount DECIMAL(18, 2) NULL,
+    LoanAmount DECIMAL(18, 2) NULL,
+    InstallmentAmount DECIMAL(18, 2) NULL,
+    FineAmount DECIMAL(18, 2) NULL,
+    OtherDeduction1 DECIMAL(18, 2) NULL,
+    OtherDeduction2 DECIMAL(18, 2) NULL,
+    OtherDeduction3 DECIMAL(18, 2) NULL,
+    TotalDeduction DECIMAL(18, 2) NULL
+);
