@@ -125,6 +125,9 @@ namespace TordaVan.Api.Data.Services
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@CompanyId", objEmployeeEarning.CompanyId));
                     cmd.Parameters.Add(new SqlParameter("@EmployeeId", objEmployeeEarning.EmployeeId));
+                    cmd.Parameters.Add(new SqlParameter("@WorkOrderId", objEmployeeEarning.WorkOrderId));
+                    cmd.Parameters.Add(new SqlParameter("@SiteId", objEmployeeEarning.SiteId));
+                    cmd.Parameters.Add(new SqlParameter("@PartyId", objEmployeeEarning.PartyId));
                     cmd.Parameters.Add(new SqlParameter("@BasicRate", objEmployeeEarning.BasicRate));
                     cmd.Parameters.Add(new SqlParameter("@DaRate", objEmployeeEarning.DaRate));
                     cmd.Parameters.Add(new SqlParameter("@HraRate", objEmployeeEarning.HraRate));
@@ -150,6 +153,9 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@EarningId", objEmployeeEarning.EarningId));
                     cmd.Parameters.Add(new SqlParameter("@CompanyId", objEmployeeEarning.CompanyId));
                     cmd.Parameters.Add(new SqlParameter("@EmployeeId", objEmployeeEarning.EmployeeId));
+                    cmd.Parameters.Add(new SqlParameter("@WorkOrderId", objEmployeeEarning.WorkOrderId));
+                    cmd.Parameters.Add(new SqlParameter("@SiteId", objEmployeeEarning.SiteId));
+                    cmd.Parameters.Add(new SqlParameter("@PartyId", objEmployeeEarning.PartyId));
                     cmd.Parameters.Add(new SqlParameter("@BasicRate", objEmployeeEarning.BasicRate));
                     cmd.Parameters.Add(new SqlParameter("@DaRate", objEmployeeEarning.DaRate));
                     cmd.Parameters.Add(new SqlParameter("@HraRate", objEmployeeEarning.HraRate));
