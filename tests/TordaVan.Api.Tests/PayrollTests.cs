@@ -46,6 +46,13 @@ public class PayrollTests : IClassFixture<ApiFactory>
 
     static string Sql(string s) => s == null ? "NULL" : $"'{s}'";
 
+    static void Attendance(Place p, int employee, string payType, int month, int year, decimal attended,
+        decimal weeklyOff, decimal paidLeave = 0, decimal casualLeave = 0, decimal festival = 0, decimal overtime = 0) =>
+        Db.Exec("INSERT INTO EmployeeAttendance (CompanyId, PartyId, SiteId, WorkOrderId, EmployeeId, PayType, " +
+            "AttendanceMonth, AttendanceYear, AttendedDays, PaidLeaveTaken, CasualLeaveTaken, FestivalLeaveAndHolidayTaken, " +
+            $"WeeklyOffDays, OvertimeHours) VALUES ({p.Company}, {p.Party}, {p.Site}, {p.WorkOrder}, {employee}, " +
+            $"'{payType}', {month}, {year}, {attended}, {paidLeave}, {casualLeave}, {festival}, {weeklyOff}, {overtime})");
+
     async Task<int> AddEarning(Place p, int employee, object rates)
     {
         var body = JsonSerializer.SerializeToElement(rates).EnumerateObject().ToDictionary(r => r.Name, r => (object)r.Value);
@@ -58,6 +65,23 @@ public class PayrollTests : IClassFixture<ApiFactory>
         (await _client.PostJson("/api/EmployeeEarning", body)).EnsureSuccessStatusCode();
         var list = await _client.GetJson($"/api/EmployeeEarning/List/{p.Company}");
         return list.EnumerateArray().Where(e => Id(e, "employeeId") == employee).Max(e => Id(e, "earningId"));
+    }
+
+    // The month's detail of an earning (there is one a month).
+    async Task<JsonElement> Month(int earningId, int month, int year) =>
+        (await _client.GetJson($"/api/EmployeeEarningDetail/List/{earningId}")).EnumerateArray()
+            .Single(d => Id(d, "earningMonth") == month && Id(d, "earningYear") == year);
+
+    // A PF rate of 12% for the whole year, through its job; gives its id.
+    async Task<int> AddPfRate(int year)
+    {
+        (await _client.PostJson("/api/PfContribution", new
+        {
+            pfContribution = 12m, epsContribution = 8.33m, edliContribution = 0.5m, administrativeCharge = 0.5m,
+            applicableFrom = $"{year}-01-01", applicableTo = $"{year}-12-31",
+        })).EnsureSuccessStatusCode();
+        var all = (await _client.GetJson("/api/PfContribution/List")).GetProperty("messageBody");
+        return Id(all.Single("applicableFromString", $"01/01/{year}"), "contributionId");
     }
 
     [Fact]
@@ -157,6 +181,136 @@ public class PayrollTests : IClassFixture<ApiFactory>
             (await _client.GetJson($"/api/EmployeeEarning/List/{p.Company}")).EnumerateArray().Select(e => Id(e, "earningId")));
         // An unknown id gives an empty earning.
         Assert.Equal(0, Id(await _client.GetJson($"/api/EmployeeEarning/{mitaEarning}"), "earningId"));
+    }
+
+    [Fact]
+    public async Task InsertsListsUpdatesAndDeletesEarningDetailsByHand()
+    {
+        var p = NewPlace();
+        int earning = await AddEarning(p, NewEmployee(p, "Asha"), new { basicRate = 9000m });
+        const string url = "/api/EmployeeEarningDetail";
+        (await _client.PostJson(url, new { earningId = earning, earningMonth = 1, earningYear = Year, basicAmount = 9000m,
+            daAmount = 1000m, hraAmount = 500m, specialAllowance = 200m, totalEarning = 10700m })).EnsureSuccessStatusCode();
+        (await _client.PostJson(url, new { earningId = earning, earningMonth = 2, earningYear = Year, basicAmount = 8000m,
+            totalEarning = 8000m })).EnsureSuccessStatusCode();
+
+        var january = await Month(earning, 1, Year);
+        Assert.Equal(10700m, Amount(january, "totalEarning"));
+        Assert.Equal(200m, Amount(january, "specialAllowance"));
+        Assert.Equal(10700m, Amount(january, "netSalary"));
+        Assert.Equal(10000m, Amount(january, "grossWage"));
+        Assert.StartsWith("WO ", january.GetProperty("workOrderNo").GetString());
+        Assert.False(january.GetProperty("salaryProcessed").GetBoolean());
+        Assert.NotEqual(0, Id(january, "deductionDetailId"));
+        int februaryId = Id(await Month(earning, 2, Year), "earningDetailsId");
+
+        var february = await _client.GetJson($"{url}/{februaryId}");
+        Assert.Equal(8000m, Amount(february, "basicAmount"));
+
+        (await _client.PostJson(url, new { earningDetailsId = februaryId, earningId = earning, earningMonth = 2,
+            earningYear = Year, basicAmount = 8100m, specialAllowance = 300m, totalEarning = 8400m })).EnsureSuccessStatusCode();
+        var changed = await _client.GetJson($"{url}/{februaryId}");
+        Assert.Equal(8100m, Amount(changed, "basicAmount"));
+        Assert.Equal(300m, Amount(changed, "specialAllowance"));
+        Assert.Equal(8400m, Amount(changed, "totalEarning"));
+
+        (await _client.DeleteAsync($"{url}/{februaryId}")).EnsureSuccessStatusCode();
+        Assert.Equal(1, (await _client.GetJson($"{url}/List/{earning}")).GetArrayLength());
+        // An unknown id gives an empty detail.
+        Assert.Equal(0, Id(await _client.GetJson($"{url}/{februaryId}"), "earningDetailsId"));
+    }
+
+    [Fact]
+    public async Task CalculationWorksOutTheMonthFromAttendanceRatesAndDeductions()
+    {
+        int year = Year + 1;
+        int pfRate = await AddPfRate(year);
+        var p = NewPlace();
+        int ravi = NewEmployee(p, "Ravi", epf: "EPF-1", esi: "ESI-1");
+        int mita = NewEmployee(p, "Mita", esi: "ESI-2");
+        int raviEarning = await AddEarning(p, ravi, new { basicRate = 9000m, daRate = 3000m, hraRate = 1500m, overtimeRate = 50m });
+        int mitaEarning = await AddEarning(p, mita, new { basicRate = 400m, daRate = 100m });
+        Attendance(p, ravi, "Monthly", 6, year, attended: 20, weeklyOff: 4, paidLeave: 2, casualLeave: 1, festival: 1, overtime: 10);
+        Attendance(p, mita, "Daily", 6, year, attended: 10, weeklyOff: 2);
+        Db.Exec($"INSERT INTO EmployeeDeduction (DeductionId, EmployeeId, DeductionMonth, DeductionYear, EsiAmount) VALUES " +
+            $"(1, {ravi}, 6, {year}, 80), (1, {ravi}, 7, {year}, 999)");
+        Db.Exec("INSERT INTO EmployeeAdvance (PartyId, SiteId, WorkOrderId, EmployeeId, AdvanceAmount, NoOfInstallments, " +
+            $"IssueDate, MonthOfDeductions, YearOfDeduction) VALUES ({p.Party}, {p.Site}, {p.WorkOrder}, {ravi}, 1200, 3, " +
+            $"'{year}-05-01', '5, 6,7', {year}), ({p.Party}, {p.Site}, {p.WorkOrder}, {ravi}, 500, 2, '{year}-05-01', '7,8', {year})");
+        Db.Exec("INSERT INTO EmployeeFineAndDamage (PartyId, SiteId, WorkOrderId, EmployeeId, FineAndDamageAmount, " +
+            $"NoOfInstallments, FineAndDamageRealisationDate) VALUES ({p.Party}, {p.Site}, {p.WorkOrder}, {ravi}, 300, 2, '{year}-05-15')");
+
+        (await _client.GetAsync($"/api/EmployeeEarningDetail/EarningCalculation/{ravi}/6/{year}/{raviEarning}/{p.WorkOrder}")).EnsureSuccessStatusCode();
+        // June has 30 days; Ravi is paid monthly for 20 + 2 + 1 + 1 + 4 = 28 days: basic 9000 x 28/30 = 8400,
+        // DA 2800, HRA 1400, overtime 10 h x 50 = 500: 13100. PF 12% of 8400 + 2800 = 1344; P-tax of the 10001..15000
+        // slab 150; ESI 80 (June's deduction); advance 1200 / 3 = 400 (June is one of its months); fine 300 / 2 = 150
+        // (May and June): 2124 deducted, 10976 net.
+        var r = await Month(raviEarning, 6, year);
+        Assert.Equal(new[] { 8400m, 2800m, 1400m, 500m, 13100m },
+            new[] { "basicAmount", "daAmount", "hraAmount", "overTimeAmount", "totalEarning" }.Select(f => Amount(r, f)));
+        Assert.Equal(new[] { 1344m, 150m, 80m, 400m, 150m, 2124m, 10976m },
+            new[] { "pfAmount", "professionalTaxAmount", "esiAmount", "advanceAmount", "fineAmount", "totalDeduction", "netSalary" }
+                .Select(f => Amount(r, f)));
+        Assert.True(r.GetProperty("salaryProcessed").GetBoolean());
+        Assert.True(r.GetProperty("bothEsiPfDeduction").GetBoolean());
+
+        // The whole work order's month: Mita is paid by the day, (400 + 100) x (10 + 2) = 6000, has no EPF number
+        // (no PF) and earns below every slab (no P-tax).
+        (await _client.PostJson("/api/EmployeeEarning/GenerateEarning", new
+        {
+            siteId = p.Site, workOrderId = p.WorkOrder, earningMonth = 6, earningYear = year,
+        })).EnsureSuccessStatusCode();
+        var m = await Month(mitaEarning, 6, year);
+        Assert.Equal(new[] { 4800m, 1200m, 6000m, 0m, 0m, 6000m },
+            new[] { "basicAmount", "daAmount", "totalEarning", "pfAmount", "professionalTaxAmount", "netSalary" }.Select(f => Amount(m, f)));
+        Assert.True(m.GetProperty("onlyEsiDeduction").GetBoolean());
+        Assert.Equal(10976m, Amount(await Month(raviEarning, 6, year), "netSalary"));
+
+        (await _client.DeleteAsync($"/api/PfContribution/{pfRate}")).EnsureSuccessStatusCode();
+    }
+
+    [Fact]
+    public async Task BonusAndTheAllowancesAndDeductionsPutInByHandChangeTheTotals()
+    {
+        int year = Year + 2;
+        var p = NewPlace();
+        int ravi = NewEmployee(p, "Ravi");
+        int earning = await AddEarning(p, ravi, new { basicRate = 9000m, daRate = 3000m, bonusRate = 8.33m, bonusCapAmount = 500m });
+        Attendance(p, ravi, "Monthly", 4, year, attended: 26, weeklyOff: 4);
+        (await _client.GetAsync($"/api/EmployeeEarningDetail/EarningCalculation/{ravi}/4/{year}/{earning}/{p.WorkOrder}")).EnsureSuccessStatusCode();
+        var april = await Month(earning, 4, year);
+        int detailId = Id(april, "earningDetailsId"), deductionId = Id(april, "deductionDetailId");
+        // 30 of April's 30 days: 9000 + 3000 = 12000, P-tax 150.
+        Assert.Equal(12000m, Amount(april, "totalEarning"));
+
+        // Bonus: 8.33% of 12000 = 999.60, at most the cap of 500; 12500 is still in the 150 slab.
+        const string url = "/api/EmployeeEarningDetail";
+        (await _client.PostJson($"{url}/EmployeeBonusUpdate", new { earningDetailsId = detailId, employeeId = ravi, workOrderId = p.WorkOrder }))
+            .EnsureSuccessStatusCode();
+        // Other allowances 250.50 + 100: 12850.50, rounded to 12851 (round-off 0.50).
+        (await _client.PostJson($"{url}/EmployeeOtherAllowanceUpdate", new { earningDetailsId = detailId, reason = "Night duty",
+            otherAllowance1 = 250.50m, otherAllowance2 = 100m })).EnsureSuccessStatusCode();
+        var allowance = await _client.GetJson($"{url}/GetOtherAllowance/{detailId}");
+        Assert.Equal("Night duty", allowance.GetProperty("reason").GetString());
+        Assert.Equal(new[] { 250.50m, 100m, 0m }, new[] { "otherAllowance1", "otherAllowance2", "otherAllowance3" }.Select(f => Amount(allowance, f)));
+        // Other deduction 49.70: 150 + 49.70 = 199.70, rounded to 200 (round-off 0.30); net 12851 - 200 = 12651.
+        (await _client.PostJson($"{url}/EmployeeDeductionDetailUpdate", new { earningDetailsId = detailId, deductionDetailId = deductionId,
+            otherDeduction1 = 49.70m, reason = "Uniform" })).EnsureSuccessStatusCode();
+        var after = await Month(earning, 4, year);
+        Assert.Equal(new[] { 500m, 12851m, 0.50m, 49.70m, 200m, 12651m },
+            new[] { "bonusAmount", "totalEarning", "roundoff", "otherDeduction1", "totalDeduction", "netSalary" }.Select(f => Amount(after, f)));
+        Assert.Equal("Uniform", after.GetProperty("deductionReason").GetString());
+
+        // Working the month out again keeps them; the detail's save puts other allowances in as the form does:
+        // 12000 + 500 + 3000 = 15500 falls in the 200 slab: 249.70 deducted, rounded to 250; 15250 net.
+        (await _client.GetAsync($"{url}/EarningCalculation/{ravi}/4/{year}/{earning}/{p.WorkOrder}")).EnsureSuccessStatusCode();
+        Assert.Equal(12651m, Amount(await Month(earning, 4, year), "netSalary"));
+        (await _client.PostJson($"{url}/EmployeeEarningDetailUpdate", new { earningDetailsId = detailId, reason = "Festival",
+            otherAllowance3 = 3000m })).EnsureSuccessStatusCode();
+        var saved = await Month(earning, 4, year);
+        Assert.Equal(new[] { 15500m, 200m, 250m, 15250m },
+            new[] { "totalEarning", "professionalTaxAmount", "totalDeduction", "netSalary" }.Select(f => Amount(saved, f)));
+        Assert.Equal("Festival", saved.GetProperty("reason").GetString());
     }
 
 }

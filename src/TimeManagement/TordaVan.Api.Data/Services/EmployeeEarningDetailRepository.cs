@@ -184,6 +184,7 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@BasicAmount", objEmployeeEarningDetail.BasicAmount));
                     cmd.Parameters.Add(new SqlParameter("@DaAmount", objEmployeeEarningDetail.DaAmount));
                     cmd.Parameters.Add(new SqlParameter("@HraAmount", objEmployeeEarningDetail.HraAmount));
+                    cmd.Parameters.Add(new SqlParameter("@SpecialAllowance", objEmployeeEarningDetail.SpecialAllowance));
                     cmd.Parameters.Add(new SqlParameter("@ConveyanceAmount", objEmployeeEarningDetail.ConveyanceAmount));
                     cmd.Parameters.Add(new SqlParameter("@GroomingAllowanceAmount", objEmployeeEarningDetail.GroomingAllowanceAmount));
                     cmd.Parameters.Add(new SqlParameter("@WelfareAllowanceAmount", objEmployeeEarningDetail.WelfareAllowanceAmount));
