@@ -313,4 +313,48 @@ public class PayrollTests : IClassFixture<ApiFactory>
         Assert.Equal("Festival", saved.GetProperty("reason").GetString());
     }
 
+    [Fact]
+    public async Task PaySlipsShowTheWorkOrdersMonth()
+    {
+        int year = Year + 3;
+        int pfRate = await AddPfRate(year);
+        var p = NewPlace();
+        int ravi = NewEmployee(p, "Ravi", epf: "EPF-1", esi: "ESI-1");
+        int mita = NewEmployee(p, "Mita");
+        int noEarning = NewEmployee(p, "Nobody");
+        await AddEarning(p, ravi, new { basicRate = 9000m, daRate = 3000m, hraRate = 1500m, overtimeRate = 50m });
+        await AddEarning(p, mita, new { basicRate = 400m });
+        Attendance(p, ravi, "Monthly", 6, year, attended: 20, weeklyOff: 4, paidLeave: 2, casualLeave: 1, festival: 1, overtime: 10);
+        Attendance(p, mita, "Daily", 6, year, attended: 10, weeklyOff: 2);
+        Attendance(p, noEarning, "Daily", 6, year, attended: 5, weeklyOff: 1);
+        (await _client.PostJson("/api/EmployeeEarning/GenerateEarning", new
+        {
+            siteId = p.Site, workOrderId = p.WorkOrder, earningMonth = 6, earningYear = year,
+        })).EnsureSuccessStatusCode();
+
+        var slips = (await _client.GetJson($"/api/PaySlip/PaySlipList/{p.WorkOrder}/6/{year}")).GetProperty("messageBody");
+        // Nobody has no earning, so no slip.
+        Assert.Equal(new[] { "Mita Das", "Ravi Das" }, slips.EnumerateArray().Select(s => s.GetProperty("employeeName").GetString()));
+        // Ravi as in the calculation: 13100 earned, PF 1344 + P-tax 150 = 1494 deducted, 11606 to pay; 28 paid
+        // days of June's 30, 2 absent.
+        var r = slips.Single("employeeName", "Ravi Das");
+        Assert.Equal(new[] { 28m, 2m, 20m, 9000m, 8400m, 13100m, 1344m, 150m, 1494m, 11606m, 10m },
+            new[] { "totalPaidDays", "absentDays", "attendedDays", "basicPay", "basicAmount", "totalEarning", "providentFundAmount",
+                "professionalTaxAmount", "totalDeduction", "totalPaybleAmount", "overtimeHours" }.Select(f => Amount(r, f)));
+        Assert.Equal("Monthly", r.GetProperty("payType").GetString());
+        Assert.Equal("Guard", r.GetProperty("designationName").GetString());
+        Assert.Equal("Security", r.GetProperty("departmentName").GetString());
+        Assert.Equal("EPF-1", r.GetProperty("epfNumber").GetString());
+        Assert.Equal("UAN-Ravi", r.GetProperty("universalAccountNumber").GetString());
+        Assert.StartsWith("Company ", r.GetProperty("companyName").GetString());
+        // Mita: (10 + 2) days x 400 = 4800.
+        Assert.Equal(4800m, Amount(slips.Single("employeeName", "Mita Das"), "totalPaybleAmount"));
+
+        var one = (await _client.GetJson($"/api/PaySlip/PaySlipList/{p.WorkOrder}/6/{year}?employeeIds={mita}")).GetProperty("messageBody");
+        Assert.Equal(new[] { "Mita Das" }, one.EnumerateArray().Select(s => s.GetProperty("employeeName").GetString()));
+        Assert.Empty((await _client.GetJson($"/api/PaySlip/PaySlipList/{p.WorkOrder}/7/{year}")).GetProperty("messageBody").EnumerateArray());
+
+        (await _client.DeleteAsync($"/api/PfContribution/{pfRate}")).EnsureSuccessStatusCode();
+    }
+
 }
