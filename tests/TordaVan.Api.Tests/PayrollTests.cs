@@ -357,4 +357,52 @@ public class PayrollTests : IClassFixture<ApiFactory>
         (await _client.DeleteAsync($"/api/PfContribution/{pfRate}")).EnsureSuccessStatusCode();
     }
 
+    [Fact]
+    public async Task PTaxReportsSumTheTaxDeductedByEmployeeMonthAndSlab()
+    {
+        int year = Year + 4;
+        var p = NewPlace();
+        int asha = NewEmployee(p, "Asha"), bina = NewEmployee(p, "Bina");
+        await AddEarning(p, asha, new { basicRate = 12000m });
+        await AddEarning(p, bina, new { basicRate = 20000m });
+        // April (30 days): Asha 12000 (tax 150), Bina half the month, 10000 (below every slab).
+        // May (31 days): Asha 12000 (150), Bina 20000 (200).
+        Attendance(p, asha, "Monthly", 4, year, attended: 26, weeklyOff: 4);
+        Attendance(p, bina, "Monthly", 4, year, attended: 13, weeklyOff: 2);
+        Attendance(p, asha, "Monthly", 5, year, attended: 27, weeklyOff: 4);
+        Attendance(p, bina, "Monthly", 5, year, attended: 27, weeklyOff: 4);
+        foreach (int month in new[] { 4, 5 })
+            (await _client.PostJson("/api/EmployeeEarning/GenerateEarning", new
+            {
+                siteId = p.Site, workOrderId = p.WorkOrder, earningMonth = month, earningYear = year,
+            })).EnsureSuccessStatusCode();
+
+        string report = $"/api/PTaxReport/PTaxReportList/{p.Company}";
+        var may = (await _client.GetJson($"{report}/Monthly?reportMonth=5&reportYear={year}")).GetProperty("messageBody");
+        Assert.Equal(new[] { (1L, "Asha Das", 12000m, 150m), (2L, "Bina Das", 20000m, 200m) }, may.EnumerateArray().Select(Row));
+        var wholeYear = (await _client.GetJson($"{report}/Yearly?reportYear={year}&stateId={p.State}&workOrderId={p.WorkOrder}"))
+            .GetProperty("messageBody");
+        Assert.Equal(new[] { (1L, "Asha Das", 24000m, 300m), (2L, "Bina Das", 30000m, 200m) }, wholeYear.EnumerateArray().Select(Row));
+        Assert.Empty((await _client.GetJson($"{report}/Yearly?reportYear={year}&stateId={p.State + 1}")).GetProperty("messageBody").EnumerateArray());
+
+        string range = $"fromDate={year}-04-01&toDate={year}-05-31";
+        var byMonth = (await _client.GetJson($"/api/PTaxTotalAmountDeductedReport/PTaxTotalAmountDeductedReportList/{p.Company}?{range}"))
+            .GetProperty("messageBody");
+        Assert.Equal(new[] { (4, 22000m, 150m), (5, 32000m, 350m) }, byMonth.EnumerateArray()
+            .Select(m => (Id(m, "earningMonth"), Amount(m, "totalEarning"), Amount(m, "professionalTaxAmount"))));
+
+        // Asha is in the 150 slab in both months (one employee, 300 tax); Bina in the 200 slab once.
+        var slabs = (await _client.GetJson($"/api/PTaxTotalEmployeeCountSlabReport/PTaxTotalEmployeeCountSlabReportList/{p.Company}?{range}"))
+            .GetProperty("messageBody");
+        var counts = slabs.EnumerateArray().Where(s => Id(s, "employeeCount") > 0)
+            .Select(s => (Id(s, "salaryFrom"), Id(s, "taxAmount"), Id(s, "employeeCount"), Amount(s, "totalTaxAmount")));
+        Assert.Equal(new[] { (10001, 150, 1, 300m), (15001, 200, 1, 200m) }, counts);
+
+        // Without the dates the repository reports the failure.
+        var noDates = await _client.GetJson($"/api/PTaxTotalEmployeeCountSlabReport/PTaxTotalEmployeeCountSlabReportList/{p.Company}");
+        Assert.Equal(0, Id(noDates, "statusCode"));
+    }
+
+    static (long, string, decimal, decimal) Row(JsonElement e) => (e.GetProperty("slNo").GetInt64(),
+        e.GetProperty("employeeName").GetString()!, Amount(e, "totalEarning"), Amount(e, "professionalTaxAmount"));
 }
