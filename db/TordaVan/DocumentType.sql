@@ -1,0 +1,5 @@
+CREATE TABLE IF NOT EXISTS DocumentType (
+    DocumentTypeId INT AUTO_INCREMENT PRIMARY KEY,
+    DocumentTypeName VARCHAR(100) NOT NULL,
+    UserId INT NULL
+);
