@@ -81,3 +81,18 @@ CREATE TABLE IF NOT EXISTS SubZone (
     SubZoneName VARCHAR(100) NOT NULL,
     ZoneId INT NULL
 );
+
+CREATE TABLE IF NOT EXISTS WorkOrderType (
+    WorkOrderTypeId INT AUTO_INCREMENT PRIMARY KEY,
+    WorkOrderTypeName VARCHAR(100) NOT NULL
+);
+
+-- The terms of service of a work order (one row a work-order type); only what the jobs read.
+CREATE TABLE IF NOT EXISTS WorkOrderService (
+    ServiceId INT AUTO_INCREMENT PRIMARY KEY,
+    WorkOrderId INT NOT NULL,
+    WorkOrderTypeId INT NULL,
+    PayType VARCHAR(50) NULL,
+    PaidLeave INT NULL,
+    FestivalLeaveAndHoliday INT NULL
+);

@@ -176,4 +176,109 @@ public class PartiesTests : IClassFixture<ApiFactory>
         var withoutFile = await _client.PostJson(url, new { partyId, siteId = site, documentTypeId = gst });
         Assert.Equal(HttpStatusCode.InternalServerError, withoutFile.StatusCode);
     }
+
+    // A work order of a new site of the company, for a new client; gives its id (and the site's).
+    async Task<(int WorkOrder, int Site)> AddWorkOrder(int companyId, string number, string types = "1")
+    {
+        int site = Db.Insert($"INSERT INTO Site (SiteName, CompanyId) VALUES ('{Unique("Site")}', {companyId})");
+        int party = await AddParty(Unique("Client"), "Client", companyId);
+        var response = await _client.PostJson("/api/WorkOrder", new
+        {
+            companyId, partyType = "Client", partyId = party, siteId = site, workOrderTypeId = types, workOrderNo = number,
+            workOrderDate = "2026-01-02", workOrderFromDate = "2026-01-05", workOrderToDate = "2026-12-31",
+        });
+        var body = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+        Assert.Equal(1, Id(body, "statusCode"));
+        return (Id(body, "messageBody"), site);
+    }
+
+    [Fact]
+    public async Task InsertsListsUpdatesAndDeletesWorkOrders()
+    {
+        var place = Place();
+        int manpower = Db.Insert($"INSERT INTO WorkOrderType (WorkOrderTypeName) VALUES ('{Unique("Manpower")}')");
+        int machinery = Db.Insert($"INSERT INTO WorkOrderType (WorkOrderTypeName) VALUES ('{Unique("Machinery")}')");
+        string typeNames = string.Join(", ", new[] { manpower, machinery }.Select(t => Db.Scalar($"SELECT WorkOrderTypeName FROM WorkOrderType WHERE WorkOrderTypeId = {t}")));
+        var (first, site) = await AddWorkOrder(place.Company, Unique("WO"), $"{manpower},{machinery}");
+        string partyName = (await _client.GetJson("/api/Party/List")).EnumerateArray()
+            .Single(p => p.GetProperty("companyId").ToString() == place.Company.ToString()).GetProperty("partyName").GetString()!;
+        var today = DateTime.Today;
+        var response = await _client.PostJson("/api/WorkOrder", new
+        {
+            companyId = place.Company, partyType = "Client", partyId = 0, siteId = site, workOrderTypeId = $"{manpower}",
+            workOrderNo = "WO-SECOND", workOrderDate = today, workOrderFromDate = today, workOrderToDate = today.AddDays(10),
+            totalValue = 99000.75m, licenseNo = "LIC-7", licenseExpiryDate = "2027-03-31",
+        });
+        int second = Id(JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement, "messageBody");
+
+        var list = await _client.GetJson($"/api/WorkOrder/{place.Company}");
+        Assert.Equal(new[] { first, second }.Order(), list.EnumerateArray().Select(w => Id(w, "workOrderId")).Order());
+        var one = list.Single("workOrderId", first.ToString());
+        Assert.Equal(typeNames, one.GetProperty("workOrderTypeName").GetString());
+        Assert.Equal(partyName, one.GetProperty("partyName").GetString());
+        Assert.Equal("05/01/2026", one.GetProperty("workOrderFromDateString").GetString());
+        Assert.Equal($"TWO/{first:00000}", one.GetProperty("temporaryWorkOrderNo").GetString());
+        var two = list.Single("workOrderId", second.ToString());
+        Assert.Equal(10, Id(two, "remainingDaysToExpire"));
+        Assert.Equal("31/03/2027", two.GetProperty("licenseExpiryDateString").GetString());
+
+        var detail = await _client.GetJson($"/api/WorkOrder/Details/{second}");
+        Assert.Equal(99000.75m, detail.GetProperty("totalValue").GetDecimal());
+        Assert.Equal("LIC-7", detail.GetProperty("licenseNo").GetString());
+
+        (await _client.PostJson("/api/WorkOrder", new
+        {
+            workOrderId = second, workOrderTypeId = $"{machinery}", workOrderNo = "WO-SECOND-A", workOrderDate = "2026-02-01",
+            workOrderFromDate = "2026-02-01", workOrderToDate = "2026-06-30", totalValue = 5m,
+        })).EnsureSuccessStatusCode();
+        detail = await _client.GetJson($"/api/WorkOrder/Details/{second}");
+        Assert.Equal("WO-SECOND-A", detail.GetProperty("workOrderNo").GetString());
+        Assert.Equal(new DateTime(2026, 6, 30), detail.GetProperty("workOrderToDate").GetDateTime());
+        Assert.Equal(site, Id(detail, "siteId"));
+
+        var dropDown = await _client.GetJson($"/api/WorkOrder/DropDown/{site}");
+        Assert.Equal(new[] { first, second }, dropDown.EnumerateArray().Select(w => Id(w, "workOrderId")));
+
+        (await _client.DeleteAsync($"/api/WorkOrder/{second}")).EnsureSuccessStatusCode();
+        Assert.Equal(new[] { first }, (await _client.GetJson($"/api/WorkOrder/{place.Company}")).EnumerateArray().Select(w => Id(w, "workOrderId")));
+
+        // A work order whose dates are not dates is refused before it reaches the database.
+        var badDate = await _client.PostJson("/api/WorkOrder", new { companyId = place.Company, workOrderDate = "soon" });
+        Assert.Equal(HttpStatusCode.BadRequest, badDate.StatusCode);
+    }
+
+    [Fact]
+    public async Task AWorkOrderNumberIsTakenOnceACompanyAndTheDropDownCarriesThePayTerms()
+    {
+        var place = Place();
+        string number = Unique("WO");
+        var (workOrder, site) = await AddWorkOrder(place.Company, number);
+
+        var again = await _client.PostJson("/api/WorkOrder", new
+        {
+            companyId = place.Company, partyId = 1, siteId = site, workOrderNo = number,
+            workOrderDate = "2026-01-02", workOrderFromDate = "2026-01-02", workOrderToDate = "2026-03-02",
+        });
+        var body = JsonDocument.Parse(await again.Content.ReadAsStringAsync()).RootElement;
+        Assert.Equal(0, Id(body, "statusCode"));
+        Assert.Single((await _client.GetJson($"/api/WorkOrder/{place.Company}")).EnumerateArray());
+        // Another company may use the same number.
+        await AddWorkOrder(Place().Company, number);
+
+        Db.Exec($"INSERT INTO WorkOrderService (WorkOrderId, WorkOrderTypeId, PayType, PaidLeave, FestivalLeaveAndHoliday) VALUES ({workOrder}, 1, 'Monthly', 12, 8)");
+        var option = (await _client.GetJson($"/api/WorkOrder/DropDown/{site}")).Single("workOrderId", workOrder.ToString());
+        Assert.Equal(number, option.GetProperty("workOrderNo").GetString());
+        Assert.Equal("Monthly", option.GetProperty("payType").GetString());
+        Assert.Equal(12, Id(option, "paidLeave"));
+        Assert.Equal(8, Id(option, "festivalLeaveAndHoliday"));
+
+        int guard = Db.Insert("INSERT INTO Designation (DesignationName) VALUES ('Guard')");
+        int supervisor = Db.Insert("INSERT INTO Designation (DesignationName) VALUES ('Supervisor')");
+        Db.Exec($"INSERT INTO WorkOrderManpowerRequisition (WorkOrderId, DesignationId, NumberOfEmployees) VALUES ({workOrder}, {guard}, 6), ({workOrder}, {supervisor}, 1)");
+        var manpower = await _client.GetJson($"/api/WorkOrder/ManpowerRequisition/{workOrder}");
+        Assert.Equal(6, Id(manpower.Single("designationName", "Guard"), "numberOfEmployees"));
+        var supervisors = manpower.Single("designationId", supervisor.ToString());
+        Assert.Equal(1, Id(supervisors, "numberOfEmployees"));
+        Assert.Equal(new DateTime(2026, 1, 5), supervisors.GetProperty("workOrderFromDate").GetDateTime());
+    }
 }
