@@ -96,3 +96,62 @@ CREATE TABLE IF NOT EXISTS WorkOrderService (
     PaidLeave INT NULL,
     FestivalLeaveAndHoliday INT NULL
 );
+
+CREATE TABLE IF NOT EXISTS ItemType (
+    ItemTypeId INT AUTO_INCREMENT PRIMARY KEY,
+    ItemTypeName VARCHAR(100) NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS StockGroup (
+    StockGroupId INT AUTO_INCREMENT PRIMARY KEY,
+    StockGroupName VARCHAR(100) NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS Consumable (
+    ConsumableId INT AUTO_INCREMENT PRIMARY KEY,
+    ConsumableName VARCHAR(200) NOT NULL,
+    StockGroupId INT NULL,
+    CompanyId INT NULL,
+    UnitId INT NULL
+);
+
+CREATE TABLE IF NOT EXISTS ConsumableDetail (
+    ConsumableDetailId INT AUTO_INCREMENT PRIMARY KEY,
+    ConsumableId INT NOT NULL,
+    PurchaseRate DECIMAL(18, 2) NOT NULL,
+    RateActiveDate DATE NULL
+);
+
+CREATE TABLE IF NOT EXISTS SpareParts (
+    SparePartsId INT AUTO_INCREMENT PRIMARY KEY,
+    SparePartsName VARCHAR(200) NOT NULL,
+    MachineGroupId INT NULL,
+    MachineTypeId INT NULL,
+    MachineId INT NULL,
+    CompanyId INT NULL,
+    UnitId INT NULL
+);
+
+CREATE TABLE IF NOT EXISTS SparePartsDetail (
+    SparePartsDetailId INT AUTO_INCREMENT PRIMARY KEY,
+    SparePartsId INT NOT NULL,
+    PurchaseRate DECIMAL(18, 2) NOT NULL,
+    RateActiveDate DATE NULL
+);
+
+CREATE TABLE IF NOT EXISTS Accessories (
+    AccessoryId INT AUTO_INCREMENT PRIMARY KEY,
+    AccessoryName VARCHAR(200) NOT NULL,
+    MachineGroupId INT NULL,
+    MachineTypeId INT NULL,
+    MachineId INT NULL,
+    CompanyId INT NULL,
+    UnitId INT NULL
+);
+
+CREATE TABLE IF NOT EXISTS AccessoriesDetail (
+    AccessoryDetailId INT AUTO_INCREMENT PRIMARY KEY,
+    AccessoryId INT NOT NULL,
+    PurchaseRate DECIMAL(18, 2) NOT NULL,
+    RateActiveDate DATE NULL
+);
