@@ -281,4 +281,262 @@ public class PartiesTests : IClassFixture<ApiFactory>
         Assert.Equal(1, Id(supervisors, "numberOfEmployees"));
         Assert.Equal(new DateTime(2026, 1, 5), supervisors.GetProperty("workOrderFromDate").GetDateTime());
     }
+
+    // Items to budget and requisition: a consumable bought at 10 from January and 12 from June, and a machine at 90.
+    record Stock(int Goods, int Machinery, int ConsumableType, int MachineType, int Consumable, int Machine, int Litre, int Nos, string MachineName);
+
+    static Stock AddStock()
+    {
+        int goods = Db.Insert($"INSERT INTO WorkOrderType (WorkOrderTypeName) VALUES ('{Unique("Goods")}')");
+        int machinery = Db.Insert($"INSERT INTO WorkOrderType (WorkOrderTypeName) VALUES ('{Unique("Machinery")}')");
+        int consumableType = Db.Insert("INSERT INTO ItemType (ItemTypeName) VALUES ('Consumable')");
+        int machineType = Db.Insert("INSERT INTO ItemType (ItemTypeName) VALUES ('Machine')");
+        int stockGroup = Db.Insert("INSERT INTO StockGroup (StockGroupName) VALUES ('Cleaning')");
+        int consumable = Db.Insert($"INSERT INTO Consumable (ConsumableName, StockGroupId) VALUES ('Phenyl', {stockGroup})");
+        Db.Exec($"INSERT INTO ConsumableDetail (ConsumableId, PurchaseRate, RateActiveDate) VALUES ({consumable}, 10, '2026-01-01'), ({consumable}, 12, '2026-06-01')");
+        int group = Db.Insert("INSERT INTO MachineGroup (MachineGroupName) VALUES ('Floor care')");
+        int type = Db.Insert($"INSERT INTO MachineType (MachineGroupId, MachineTypeName) VALUES ({group}, 'Scrubber')");
+        string number = Unique("M");
+        int machine = Db.Insert($"INSERT INTO Machine (CompanyId, VendorId, UnitId, MachineGroupId, MachineTypeId, Manufacturer, MachineNo) VALUES (1, 1, 1, {group}, {type}, 'Karcher', '{number}')");
+        Db.Exec($"INSERT INTO MachineDetail (MachineId, Mrp, PurchaseRate, RateActiveDate, LatestUpdatedDate) VALUES ({machine}, 100, 90, '2026-01-01', NOW())");
+        int litre = Db.Insert("INSERT INTO UnitOfMeasurement (UnitName) VALUES ('Litre')");
+        int nos = Db.Insert("INSERT INTO UnitOfMeasurement (UnitName) VALUES ('Nos')");
+        return new Stock(goods, machinery, consumableType, machineType, consumable, machine, litre, nos, $"Scrubber - Karcher - {number}");
+    }
+
+    // Budgets 10 litres of the consumable (goods, 500 in all) and 2 machines (machinery, 1000 in all) for the work order.
+    async Task Budget(int workOrder, Stock stock)
+    {
+        const string url = "/api/WorkOrderGoodsAndMachinery";
+        (await _client.PostJson(url, new
+        {
+            workOrderId = workOrder, workOrderTypeId = stock.Goods, itemTypeId = stock.ConsumableType, consumableId = stock.Consumable,
+            unitRate = 11m, quantity = 10, unitOfMeasurementId = stock.Litre, amount = 110m, totalBudget = 500m,
+        })).EnsureSuccessStatusCode();
+        (await _client.PostJson(url, new
+        {
+            workOrderId = workOrder, workOrderTypeId = stock.Machinery, itemTypeId = stock.MachineType, machineId = stock.Machine,
+            unitRate = 95m, quantity = 2, unitOfMeasurementId = stock.Nos, amount = 190m, totalBudget = 1000m,
+        })).EnsureSuccessStatusCode();
+    }
+
+    [Fact]
+    public async Task BudgetsTheGoodsAndMachineryOfAWorkOrder()
+    {
+        var stock = AddStock();
+        var place = Place();
+        var (workOrder, _) = await AddWorkOrder(place.Company, Unique("WO"), $"{stock.Goods},{stock.Machinery}");
+        Db.Exec($"INSERT INTO WorkOrderService (WorkOrderId, WorkOrderTypeId, PayType) VALUES ({workOrder}, {stock.Goods}, 'Lump sum')");
+        await Budget(workOrder, stock);
+        const string url = "/api/WorkOrderGoodsAndMachinery";
+
+        var goods = await _client.GetJson($"{url}/{workOrder}/{stock.Goods}");
+        var phenyl = Assert.Single(goods.EnumerateArray());
+        Assert.Equal("Phenyl", phenyl.GetProperty("itemName").GetString());
+        Assert.Equal("Consumable", phenyl.GetProperty("itemTypeName").GetString());
+        Assert.Equal("Litre", phenyl.GetProperty("unitName").GetString());
+        Assert.Equal("Cleaning", phenyl.GetProperty("stockGroup").GetString());
+        Assert.Equal("Lump sum", phenyl.GetProperty("payType").GetString());
+        Assert.Equal(12m, phenyl.GetProperty("latestRate").GetDecimal());
+        Assert.Equal(110m, phenyl.GetProperty("amount").GetDecimal());
+        var machinery = Assert.Single((await _client.GetJson($"{url}/{workOrder}/{stock.Machinery}")).EnumerateArray());
+        Assert.Equal(stock.MachineName, machinery.GetProperty("itemName").GetString());
+        Assert.Equal("Floor care", machinery.GetProperty("machineGroup").GetString());
+        int machineRow = Id(machinery, "goodsMachineryId");
+
+        var detail = await _client.GetJson($"{url}/Details/{machineRow}");
+        Assert.Equal(stock.Machine, Id(detail, "machineId"));
+        Assert.Equal(2, Id(detail, "quantity"));
+        Assert.Equal(90m, detail.GetProperty("latestRate").GetDecimal());
+
+        (await _client.PostJson(url, new
+        {
+            goodsMachineryId = machineRow, workOrderId = workOrder, workOrderTypeId = stock.Machinery, itemTypeId = stock.MachineType,
+            machineId = stock.Machine, unitRate = 95m, quantity = 3, unitOfMeasurementId = stock.Nos, amount = 285m, totalBudget = 1000m,
+        })).EnsureSuccessStatusCode();
+        detail = await _client.GetJson($"{url}/Details/{machineRow}");
+        Assert.Equal(3, Id(detail, "quantity"));
+        Assert.Equal(285m, detail.GetProperty("amount").GetDecimal());
+
+        // An amendment gives the whole type a new total budget, and leaves the other type alone.
+        (await _client.PostJson($"{url}/Update", new
+        {
+            workOrderId = workOrder, workOrderTypeId = stock.Machinery, amendmentTotalBudget = 1200m, isAmendment = true, remarks = "Third machine",
+        })).EnsureSuccessStatusCode();
+        detail = await _client.GetJson($"{url}/Details/{machineRow}");
+        Assert.Equal(1200m, detail.GetProperty("totalBudget").GetDecimal());
+        Assert.True(detail.GetProperty("isAmendment").GetBoolean());
+        Assert.Equal("Third machine", detail.GetProperty("remarks").GetString());
+        var goodsAfter = Assert.Single((await _client.GetJson($"{url}/{workOrder}/{stock.Goods}")).EnumerateArray());
+        Assert.Equal(500m, goodsAfter.GetProperty("totalBudget").GetDecimal());
+        Assert.False(goodsAfter.GetProperty("isAmendment").GetBoolean());
+
+        Assert.Equal(2, (await _client.GetJson($"{url}/{workOrder}/0")).GetArrayLength());
+        (await _client.DeleteAsync($"{url}/{machineRow}")).EnsureSuccessStatusCode();
+        Assert.Empty((await _client.GetJson($"{url}/{workOrder}/{stock.Machinery}")).EnumerateArray());
+
+        // An id that is not there gives an empty row.
+        Assert.Equal(0, Id(await _client.GetJson($"{url}/Details/{machineRow}"), "goodsMachineryId"));
+    }
+
+    [Fact]
+    public async Task TheBudgetListForARequisitionTakesTheRatesAndTheRequisitionOfItsDay()
+    {
+        var stock = AddStock();
+        var place = Place();
+        var (workOrder, site) = await AddWorkOrder(place.Company, Unique("WO"), $"{stock.Goods},{stock.Machinery}");
+        await Budget(workOrder, stock);
+        string url = $"/api/WorkOrderGoodsAndMachinery/List/{workOrder}";
+
+        var march = await _client.GetJson($"{url}/2026-03-01");
+        Assert.Equal(2, march.GetArrayLength());
+        var phenyl = march.Single("itemName", "Phenyl");
+        Assert.Equal(10m, phenyl.GetProperty("purchaseRate").GetDecimal());
+        Assert.Equal(12m, phenyl.GetProperty("latestRate").GetDecimal());
+        Assert.Equal(10, Id(phenyl, "requiredQuantity"));
+        Assert.Equal(500m, phenyl.GetProperty("goodsTotalBudget").GetDecimal());
+        Assert.Equal(1000m, phenyl.GetProperty("machineriesTotalBudget").GetDecimal());
+        Assert.Equal(0, Id(phenyl, "detailsCount"));
+        Assert.Equal("", phenyl.GetProperty("requisitionNo").GetString());
+        Assert.Equal(12m, (await _client.GetJson($"{url}/2026-07-01")).Single("itemName", "Phenyl").GetProperty("purchaseRate").GetDecimal());
+
+        string number = Unique("REQ");
+        (await _client.PostJson("/api/MaterialAndMachineRequisition", new
+        {
+            companyId = place.Company, partyId = 1, siteId = site, workOrderId = workOrder, requisitionNo = number, requisitionDate = "2026-03-01",
+            detailList = new[] { new { consumableId = stock.Consumable, requiredQuantity = 4 }, new { consumableId = stock.Consumable, requiredQuantity = 1 } },
+        })).EnsureSuccessStatusCode();
+        var machine = (await _client.GetJson($"{url}/2026-03-01")).Single("itemName", stock.MachineName);
+        Assert.Equal(number, machine.GetProperty("requisitionNo").GetString());
+        Assert.Equal(2, Id(machine, "detailsCount"));
+        Assert.Equal(0, Id((await _client.GetJson($"{url}/2026-03-02")).Single("itemName", stock.MachineName), "detailsCount"));
+    }
+
+    [Fact]
+    public async Task RaisesListsUpdatesAndDeletesRequisitions()
+    {
+        var stock = AddStock();
+        var place = Place();
+        var (workOrder, site) = await AddWorkOrder(place.Company, Unique("WO"));
+        int party = Id(await _client.GetJson($"/api/WorkOrder/Details/{workOrder}"), "partyId");
+        const string url = "/api/MaterialAndMachineRequisition";
+        string first = Unique("REQ"), second = Unique("REQ");
+        (await _client.PostJson(url, new
+        {
+            companyId = place.Company, partyId = party, siteId = site, workOrderId = workOrder, requisitionNo = first,
+            requisitionDate = "2026-04-10", totalBudget = 1500m, goodsBudget = 500m, machineryBudget = 1000m,
+            detailList = new object[]
+            {
+                new { itemTypeId = stock.ConsumableType, consumableId = stock.Consumable, requiredQuantity = 4, unitOfMeasurementId = stock.Litre, unitRate = 11m, amount = 44m },
+                new { itemTypeId = stock.MachineType, machineId = stock.Machine, requiredQuantity = 1, unitOfMeasurementId = stock.Nos, unitRate = 95m, amount = 95m },
+            },
+        })).EnsureSuccessStatusCode();
+        // A requisition may be raised before its details are known.
+        (await _client.PostJson(url, new
+        {
+            companyId = place.Company, partyId = party, siteId = site, workOrderId = workOrder, requisitionNo = second, requisitionDate = "2026-04-11",
+        })).EnsureSuccessStatusCode();
+
+        var list = await _client.GetJson($"{url}/List/{place.Company}");
+        Assert.Equal(new[] { second, first }, list.EnumerateArray().Select(r => r.GetProperty("requisitionNo").GetString()));
+        var one = list.Single("requisitionNo", first);
+        Assert.Equal("10/04/2026", one.GetProperty("requisitionDateString").GetString());
+        Assert.Equal(44m, one.GetProperty("goodsAmount").GetDecimal());
+        Assert.Equal(95m, one.GetProperty("machineryAmount").GetDecimal());
+        Assert.Equal(1000m, one.GetProperty("machineryBudget").GetDecimal());
+        Assert.Equal(site, Id(one, "siteId"));
+        int firstId = Id(one, "requisitionId"), secondId = Id(list.Single("requisitionNo", second), "requisitionId");
+        Assert.Equal(JsonValueKind.Null, list.Single("requisitionNo", second).GetProperty("goodsAmount").ValueKind);
+
+        var detail = await _client.GetJson($"{url}/{firstId}");
+        Assert.Equal(new DateTime(2026, 4, 10), detail.GetProperty("requisitionDate").GetDateTime());
+        Assert.False(detail.GetProperty("requisitionClose").GetBoolean());
+        Assert.Equal(2, (await _client.GetJson($"/api/MaterialAndMachineRequisitionDetail/List/{firstId}")).GetArrayLength());
+
+        (await _client.PostJson(url, new
+        {
+            requisitionId = secondId, companyId = place.Company, partyId = party, siteId = site, workOrderId = workOrder,
+            requisitionNo = second + "A", requisitionDate = "2026-04-12", totalBudget = 700m,
+        })).EnsureSuccessStatusCode();
+        detail = await _client.GetJson($"{url}/{secondId}");
+        Assert.Equal(second + "A", detail.GetProperty("requisitionNo").GetString());
+        Assert.Equal(700m, detail.GetProperty("totalBudget").GetDecimal());
+
+        var dropDown = await _client.GetJson($"{url}/DropDown?workOrderId={workOrder}");
+        Assert.Equal(new[] { firstId, secondId }, dropDown.EnumerateArray().Select(r => Id(r, "requisitionId")));
+
+        // Deleting a requisition takes its details with it.
+        (await _client.DeleteAsync($"{url}/{firstId}")).EnsureSuccessStatusCode();
+        Assert.Equal(new[] { secondId }, (await _client.GetJson($"{url}/List/{place.Company}")).EnumerateArray().Select(r => Id(r, "requisitionId")));
+        Assert.Empty((await _client.GetJson($"/api/MaterialAndMachineRequisitionDetail/List/{firstId}")).EnumerateArray());
+
+        var numberless = await _client.PostJson(url, new { companyId = place.Company, partyId = party, siteId = site, workOrderId = workOrder, requisitionDate = "2026-04-13" });
+        Assert.Equal(HttpStatusCode.InternalServerError, numberless.StatusCode);
+    }
+
+    [Fact]
+    public async Task KeepsTheItemsOfARequisitionAndWhatIsLeftToDeliver()
+    {
+        var stock = AddStock();
+        var place = Place();
+        var (workOrder, site) = await AddWorkOrder(place.Company, Unique("WO"));
+        string number = Unique("REQ");
+        (await _client.PostJson("/api/MaterialAndMachineRequisition", new
+        {
+            companyId = place.Company, partyId = 1, siteId = site, workOrderId = workOrder, requisitionNo = number, requisitionDate = "2026-03-15",
+            goodsBudget = 300m, machineryBudget = 900m,
+        })).EnsureSuccessStatusCode();
+        int requisition = Id((await _client.GetJson($"/api/MaterialAndMachineRequisition/List/{place.Company}")).Single("requisitionNo", number), "requisitionId");
+        const string url = "/api/MaterialAndMachineRequisitionDetail";
+        (await _client.PostJson(url, new
+        {
+            requisitionId = requisition, itemTypeId = stock.ConsumableType, consumableId = stock.Consumable, requiredQuantity = 5,
+            unitOfMeasurementId = stock.Litre, unitRate = 11m, amount = 55m,
+        })).EnsureSuccessStatusCode();
+        (await _client.PostJson(url, new
+        {
+            requisitionId = requisition, itemTypeId = stock.MachineType, machineId = stock.Machine, requiredQuantity = 2,
+            unitOfMeasurementId = stock.Nos, unitRate = 95m, amount = 190m,
+        })).EnsureSuccessStatusCode();
+
+        var items = await _client.GetJson($"{url}/List/{requisition}");
+        var phenyl = items.Single("itemName", "Phenyl");
+        Assert.Equal(stock.Consumable, Id(phenyl, "itemId"));
+        Assert.Equal("Consumable", phenyl.GetProperty("itemTypeName").GetString());
+        Assert.Equal("Litre", phenyl.GetProperty("unitName").GetString());
+        Assert.Equal(0, Id(phenyl, "totalIssuedQuantity"));
+        Assert.Equal(5, Id(phenyl, "remainingQuantity"));
+        Assert.Equal(place.Company, Id(phenyl, "companyId"));
+        Assert.Equal(55m, phenyl.GetProperty("goodsAmount").GetDecimal());
+        Assert.Equal(190m, phenyl.GetProperty("machineryAmount").GetDecimal());
+        Assert.Equal(300m, phenyl.GetProperty("goodsBudget").GetDecimal());
+        int phenylId = Id(phenyl, "requisitionDetailId");
+        int machineId = Id(items.Single("itemName", stock.MachineName), "requisitionDetailId");
+
+        var detail = await _client.GetJson($"{url}/{phenylId}");
+        Assert.Equal(10m, detail.GetProperty("purchaseRate").GetDecimal());
+        Assert.Equal(12m, detail.GetProperty("latestRate").GetDecimal());
+        Assert.Equal(55m, detail.GetProperty("amount").GetDecimal());
+        var machine = await _client.GetJson($"{url}/{machineId}");
+        Assert.Equal(stock.Machine, Id(machine, "machineId"));
+        Assert.Equal(90m, machine.GetProperty("purchaseRate").GetDecimal());
+        Assert.Equal(Db.Scalar($"SELECT MachineTypeId FROM Machine WHERE MachineId = {stock.Machine}"), Id(machine, "machineTypeId").ToString());
+
+        // The delivery challan offers only what is still to deliver: nothing is left of an item asked for 0 times.
+        (await _client.PostJson(url, new
+        {
+            requisitionDetailId = phenylId, requisitionId = requisition, itemTypeId = stock.ConsumableType, consumableId = stock.Consumable,
+            requiredQuantity = 0, unitOfMeasurementId = stock.Litre, unitRate = 11m, amount = 0m,
+        })).EnsureSuccessStatusCode();
+        Assert.Equal(0, Id(await _client.GetJson($"{url}/{phenylId}"), "requiredQuantity"));
+        var challan = await _client.GetJson($"{url}/MaterialandMachineDetailListForDeliveryChallan/{requisition}");
+        Assert.Equal(new[] { machineId }, challan.EnumerateArray().Select(d => Id(d, "requisitionDetailId")));
+        Assert.Equal(2, Id(challan[0], "remainingQuantity"));
+
+        (await _client.DeleteAsync($"{url}/{machineId}")).EnsureSuccessStatusCode();
+        Assert.Equal(new[] { phenylId }, (await _client.GetJson($"{url}/List/{requisition}")).EnumerateArray().Select(d => Id(d, "requisitionDetailId")));
+
+        // An id that is not there gives an empty item.
+        Assert.Equal(0, Id(await _client.GetJson($"{url}/{machineId}"), "requisitionDetailId"));
+    }
 }
