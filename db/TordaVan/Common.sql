@@ -155,3 +155,9 @@ CREATE TABLE IF NOT EXISTS AccessoriesDetail (
     PurchaseRate DECIMAL(18, 2) NOT NULL,
     RateActiveDate DATE NULL
 );
+
+CREATE TABLE IF NOT EXISTS CheckingPoint (
+    CheckingPointId INT AUTO_INCREMENT PRIMARY KEY,
+    CheckingPointFor VARCHAR(100) NULL,
+    CheckingPoint VARCHAR(200) NOT NULL
+);

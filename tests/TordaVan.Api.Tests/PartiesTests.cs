@@ -11,16 +11,17 @@ public class PartiesTests : IClassFixture<ApiFactory>
 
     static string Unique(string name) => $"{name} {Guid.NewGuid():N}"[..(name.Length + 9)];
 
-    // A company, and a state with a district, city and area in it.
-    static (int Company, int State, int District, int City, int Area) Place()
+    // A company, and a state with a district, city and area in it; their names end in the tag.
+    static (int Company, int State, int District, int City, int Area, string Tag) Place()
     {
-        int company = Db.Insert($"INSERT INTO Company (CompanyName) VALUES ('{Unique("Company")}')");
-        int country = Db.Insert("INSERT INTO Country (CountryName) VALUES ('India')");
-        int state = Db.Insert($"INSERT INTO State (StateName, CountryId) VALUES ('West Bengal', {country})");
-        int district = Db.Insert($"INSERT INTO District (DistrictName, StateId) VALUES ('Howrah', {state})");
-        int city = Db.Insert($"INSERT INTO City (CityName, StateId) VALUES ('Howrah City', {state})");
-        int area = Db.Insert($"INSERT INTO Area (AreaName, CityId) VALUES ('Shibpur', {city})");
-        return (company, state, district, city, area);
+        string tag = Guid.NewGuid().ToString("N")[..8];
+        int company = Db.Insert($"INSERT INTO Company (CompanyName) VALUES ('Company {tag}')");
+        int country = Db.Insert($"INSERT INTO Country (CountryName) VALUES ('Country {tag}')");
+        int state = Db.Insert($"INSERT INTO State (StateName, CountryId) VALUES ('State {tag}', {country})");
+        int district = Db.Insert($"INSERT INTO District (DistrictName, StateId) VALUES ('Howrah {tag}', {state})");
+        int city = Db.Insert($"INSERT INTO City (CityName, StateId) VALUES ('Howrah City {tag}', {state})");
+        int area = Db.Insert($"INSERT INTO Area (AreaName, CityId) VALUES ('Shibpur {tag}', {city})");
+        return (company, state, district, city, area, tag);
     }
 
     async Task<int> AddParty(string name, string type, int companyId, int districtId = 0)
@@ -38,7 +39,7 @@ public class PartiesTests : IClassFixture<ApiFactory>
     public async Task InsertsListsUpdatesAndDeletesParties()
     {
         var place = Place();
-        int sector = Db.Insert("INSERT INTO Sector (SectorName) VALUES ('East')");
+        int sector = Db.Insert($"INSERT INTO Sector (SectorName) VALUES ('East {place.Tag}')");
         string alpha = Unique("Alpha"), beta = Unique("Beta");
         (await _client.PostJson("/api/Party", new
         {
@@ -51,9 +52,9 @@ public class PartiesTests : IClassFixture<ApiFactory>
         var list = await _client.GetJson("/api/Party/List");
         var a = list.Single("partyName", alpha);
         Assert.Equal("Client", a.GetProperty("partyType").GetString());
-        Assert.Equal("East", a.GetProperty("sectorName").GetString());
-        Assert.Equal("Howrah", a.GetProperty("districtName").GetString());
-        Assert.Equal("Shibpur", a.GetProperty("areaName").GetString());
+        Assert.Equal($"East {place.Tag}", a.GetProperty("sectorName").GetString());
+        Assert.Equal($"Howrah {place.Tag}", a.GetProperty("districtName").GetString());
+        Assert.Equal($"Shibpur {place.Tag}", a.GetProperty("areaName").GetString());
         Assert.Equal(50000, Id(a, "creditLimit"));
         Assert.True(a.GetProperty("operational").GetBoolean());
         int alphaId = Id(a, "partyId");
@@ -64,7 +65,7 @@ public class PartiesTests : IClassFixture<ApiFactory>
 
         var address = await _client.GetJson($"/api/Party/RegisteredAddress/{alphaId}");
         Assert.Equal("12 Main Road", address.GetProperty("address1").GetString());
-        Assert.Equal("Howrah City", address.GetProperty("cityName").GetString());
+        Assert.Equal($"Howrah City {place.Tag}", address.GetProperty("cityName").GetString());
         Assert.Equal(711101, Id(address, "pincode"));
 
         (await _client.PostJson("/api/Party", new
@@ -151,9 +152,10 @@ public class PartiesTests : IClassFixture<ApiFactory>
     {
         var place = Place();
         int partyId = await AddParty(Unique("Documented"), "Client", place.Company);
-        int site = Db.Insert($"INSERT INTO Site (SiteName, CompanyId) VALUES ('Dock Site', {place.Company})");
-        int gst = Db.Insert("INSERT INTO DocumentType (DocumentTypeName) VALUES ('GST certificate')");
-        int pan = Db.Insert("INSERT INTO DocumentType (DocumentTypeName) VALUES ('PAN card')");
+        string siteName = Unique("Dock Site"), gstName = Unique("GST certificate");
+        int site = Db.Insert($"INSERT INTO Site (SiteName, CompanyId) VALUES ('{siteName}', {place.Company})");
+        int gst = Db.Insert($"INSERT INTO DocumentType (DocumentTypeName) VALUES ('{gstName}')");
+        int pan = Db.Insert($"INSERT INTO DocumentType (DocumentTypeName) VALUES ('{Unique("PAN card")}')");
         string url = "/api/PartyDocument";
         (await _client.PostJson(url, new { partyId, siteId = site, documentTypeId = gst, documentUrl = "docs/gst.pdf" })).EnsureSuccessStatusCode();
         (await _client.PostJson(url, new { partyId, siteId = site, documentTypeId = pan, documentUrl = "docs/pan.pdf" })).EnsureSuccessStatusCode();
@@ -161,8 +163,8 @@ public class PartiesTests : IClassFixture<ApiFactory>
         var documents = await _client.GetJson($"{url}/{partyId}");
         Assert.Equal(2, documents.GetArrayLength());
         var gstDocument = documents.Single("documentUrl", "docs/gst.pdf");
-        Assert.Equal("GST certificate", gstDocument.GetProperty("documentTypeName").GetString());
-        Assert.Equal("Dock Site", gstDocument.GetProperty("siteName").GetString());
+        Assert.Equal(gstName, gstDocument.GetProperty("documentTypeName").GetString());
+        Assert.Equal(siteName, gstDocument.GetProperty("siteName").GetString());
         int panId = Id(documents.Single("documentUrl", "docs/pan.pdf"), "partyDocumentId");
 
         (await _client.PostJson(url, new { partyDocumentId = panId, partyId, siteId = site, documentTypeId = pan, documentUrl = "docs/pan-2.pdf" })).EnsureSuccessStatusCode();
@@ -272,36 +274,82 @@ public class PartiesTests : IClassFixture<ApiFactory>
         Assert.Equal(12, Id(option, "paidLeave"));
         Assert.Equal(8, Id(option, "festivalLeaveAndHoliday"));
 
-        int guard = Db.Insert("INSERT INTO Designation (DesignationName) VALUES ('Guard')");
-        int supervisor = Db.Insert("INSERT INTO Designation (DesignationName) VALUES ('Supervisor')");
+        string guardName = Unique("Guard");
+        int guard = Db.Insert($"INSERT INTO Designation (DesignationName) VALUES ('{guardName}')");
+        int supervisor = Db.Insert($"INSERT INTO Designation (DesignationName) VALUES ('{Unique("Supervisor")}')");
         Db.Exec($"INSERT INTO WorkOrderManpowerRequisition (WorkOrderId, DesignationId, NumberOfEmployees) VALUES ({workOrder}, {guard}, 6), ({workOrder}, {supervisor}, 1)");
         var manpower = await _client.GetJson($"/api/WorkOrder/ManpowerRequisition/{workOrder}");
-        Assert.Equal(6, Id(manpower.Single("designationName", "Guard"), "numberOfEmployees"));
+        Assert.Equal(6, Id(manpower.Single("designationName", guardName), "numberOfEmployees"));
         var supervisors = manpower.Single("designationId", supervisor.ToString());
         Assert.Equal(1, Id(supervisors, "numberOfEmployees"));
         Assert.Equal(new DateTime(2026, 1, 5), supervisors.GetProperty("workOrderFromDate").GetDateTime());
     }
 
     // Items to budget and requisition: a consumable bought at 10 from January and 12 from June, and a machine at 90.
-    record Stock(int Goods, int Machinery, int ConsumableType, int MachineType, int Consumable, int Machine, int Litre, int Nos, string MachineName);
+    record Stock(int Goods, int Machinery, int ConsumableType, int MachineType, int Consumable, int Machine, int Litre, int Nos, string MachineName, string Tag);
 
     static Stock AddStock()
     {
         int goods = Db.Insert($"INSERT INTO WorkOrderType (WorkOrderTypeName) VALUES ('{Unique("Goods")}')");
         int machinery = Db.Insert($"INSERT INTO WorkOrderType (WorkOrderTypeName) VALUES ('{Unique("Machinery")}')");
-        int consumableType = Db.Insert("INSERT INTO ItemType (ItemTypeName) VALUES ('Consumable')");
-        int machineType = Db.Insert("INSERT INTO ItemType (ItemTypeName) VALUES ('Machine')");
-        int stockGroup = Db.Insert("INSERT INTO StockGroup (StockGroupName) VALUES ('Cleaning')");
+        string tag = Guid.NewGuid().ToString("N")[..8];
+        int consumableType = Db.Insert($"INSERT INTO ItemType (ItemTypeName) VALUES ('Consumable {tag}')");
+        int machineType = Db.Insert($"INSERT INTO ItemType (ItemTypeName) VALUES ('Machine {tag}')");
+        int stockGroup = Db.Insert($"INSERT INTO StockGroup (StockGroupName) VALUES ('Cleaning {tag}')");
         int consumable = Db.Insert($"INSERT INTO Consumable (ConsumableName, StockGroupId) VALUES ('Phenyl', {stockGroup})");
         Db.Exec($"INSERT INTO ConsumableDetail (ConsumableId, PurchaseRate, RateActiveDate) VALUES ({consumable}, 10, '2026-01-01'), ({consumable}, 12, '2026-06-01')");
-        int group = Db.Insert("INSERT INTO MachineGroup (MachineGroupName) VALUES ('Floor care')");
-        int type = Db.Insert($"INSERT INTO MachineType (MachineGroupId, MachineTypeName) VALUES ({group}, 'Scrubber')");
-        string number = Unique("M");
-        int machine = Db.Insert($"INSERT INTO Machine (CompanyId, VendorId, UnitId, MachineGroupId, MachineTypeId, Manufacturer, MachineNo) VALUES (1, 1, 1, {group}, {type}, 'Karcher', '{number}')");
-        Db.Exec($"INSERT INTO MachineDetail (MachineId, Mrp, PurchaseRate, RateActiveDate, LatestUpdatedDate) VALUES ({machine}, 100, 90, '2026-01-01', NOW())");
-        int litre = Db.Insert("INSERT INTO UnitOfMeasurement (UnitName) VALUES ('Litre')");
-        int nos = Db.Insert("INSERT INTO UnitOfMeasurement (UnitName) VALUES ('Nos')");
-        return new Stock(goods, machinery, consumableType, machineType, consumable, machine, litre, nos, $"Scrubber - Karcher - {number}");
+        var machine = AddMachine();
+        Db.Exec($"INSERT INTO MachineDetail (MachineId, Mrp, PurchaseRate, RateActiveDate, LatestUpdatedDate) VALUES ({machine.Machine}, 100, 90, '2026-01-01', NOW())");
+        int litre = Db.Insert($"INSERT INTO UnitOfMeasurement (UnitName) VALUES ('Litre {tag}')");
+        int nos = Db.Insert($"INSERT INTO UnitOfMeasurement (UnitName) VALUES ('Nos {tag}')");
+        return new Stock(goods, machinery, consumableType, machineType, consumable, machine.Machine, litre, nos, machine.Name, tag);
+    }
+
+    // A scrubber (of a floor care group) made by Karcher; the names of its group and type, and its number, end in a tag of its own.
+    static (int Group, int Type, int Machine, string Number, string Name) AddMachine()
+    {
+        string tag = Guid.NewGuid().ToString("N")[..8];
+        int group = Db.Insert($"INSERT INTO MachineGroup (MachineGroupName, MachineGroupDesc) VALUES ('Floor care {tag}', 'Cleans floors')");
+        int type = Db.Insert($"INSERT INTO MachineType (MachineGroupId, MachineTypeName) VALUES ({group}, 'Scrubber {tag}')");
+        int machine = Db.Insert($"INSERT INTO Machine (CompanyId, VendorId, UnitId, MachineGroupId, MachineTypeId, Manufacturer, MachineNo) VALUES (1, 1, 1, {group}, {type}, 'Karcher', 'M-{tag}')");
+        return (group, type, machine, $"M-{tag}", $"Scrubber {tag} - Karcher - M-{tag}");
+    }
+
+    static (int Id, string Name) AddUser()
+    {
+        string name = Unique("operator");
+        return (Db.Insert($"INSERT INTO Users (UserName) VALUES ('{name}')"), name);
+    }
+
+    async Task<JsonElement> PostForm(string url, Dictionary<string, string> form)
+    {
+        var response = await _client.PostAsync(url, new FormUrlEncodedContent(form));
+        response.EnsureSuccessStatusCode();
+        return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+    }
+
+    // A work order of a new company with a machine at its site, and a user who works it: the fields every site log posts.
+    async Task<(int Company, int Machine, string MachineName, string UserName, Dictionary<string, string> Form)> SiteLog()
+    {
+        var place = Place();
+        var (workOrder, site) = await AddWorkOrder(place.Company, Unique("WO"));
+        int party = Id(await _client.GetJson($"/api/WorkOrder/Details/{workOrder}"), "partyId");
+        var machine = AddMachine();
+        var user = AddUser();
+        return (place.Company, machine.Machine, machine.Name, user.Name, new Dictionary<string, string>
+        {
+            ["companyId"] = $"{place.Company}", ["partyId"] = $"{party}", ["siteId"] = $"{site}", ["workOrderId"] = $"{workOrder}",
+            ["machineGroupId"] = $"{machine.Group}", ["machineTypeId"] = $"{machine.Type}", ["machineId"] = $"{machine.Machine}",
+            ["userId"] = $"{user.Id}",
+        });
+    }
+
+    static Dictionary<string, string> With(Dictionary<string, string> form, params (string Key, string Value)[] fields)
+    {
+        var copy = new Dictionary<string, string>(form);
+        foreach (var (key, value) in fields)
+            copy[key] = value;
+        return copy;
     }
 
     // Budgets 10 litres of the consumable (goods, 500 in all) and 2 machines (machinery, 1000 in all) for the work order.
@@ -333,15 +381,15 @@ public class PartiesTests : IClassFixture<ApiFactory>
         var goods = await _client.GetJson($"{url}/{workOrder}/{stock.Goods}");
         var phenyl = Assert.Single(goods.EnumerateArray());
         Assert.Equal("Phenyl", phenyl.GetProperty("itemName").GetString());
-        Assert.Equal("Consumable", phenyl.GetProperty("itemTypeName").GetString());
-        Assert.Equal("Litre", phenyl.GetProperty("unitName").GetString());
-        Assert.Equal("Cleaning", phenyl.GetProperty("stockGroup").GetString());
+        Assert.Equal($"Consumable {stock.Tag}", phenyl.GetProperty("itemTypeName").GetString());
+        Assert.Equal($"Litre {stock.Tag}", phenyl.GetProperty("unitName").GetString());
+        Assert.Equal($"Cleaning {stock.Tag}", phenyl.GetProperty("stockGroup").GetString());
         Assert.Equal("Lump sum", phenyl.GetProperty("payType").GetString());
         Assert.Equal(12m, phenyl.GetProperty("latestRate").GetDecimal());
         Assert.Equal(110m, phenyl.GetProperty("amount").GetDecimal());
         var machinery = Assert.Single((await _client.GetJson($"{url}/{workOrder}/{stock.Machinery}")).EnumerateArray());
         Assert.Equal(stock.MachineName, machinery.GetProperty("itemName").GetString());
-        Assert.Equal("Floor care", machinery.GetProperty("machineGroup").GetString());
+        Assert.StartsWith("Floor care ", machinery.GetProperty("machineGroup").GetString());
         int machineRow = Id(machinery, "goodsMachineryId");
 
         var detail = await _client.GetJson($"{url}/Details/{machineRow}");
@@ -502,8 +550,8 @@ public class PartiesTests : IClassFixture<ApiFactory>
         var items = await _client.GetJson($"{url}/List/{requisition}");
         var phenyl = items.Single("itemName", "Phenyl");
         Assert.Equal(stock.Consumable, Id(phenyl, "itemId"));
-        Assert.Equal("Consumable", phenyl.GetProperty("itemTypeName").GetString());
-        Assert.Equal("Litre", phenyl.GetProperty("unitName").GetString());
+        Assert.Equal($"Consumable {stock.Tag}", phenyl.GetProperty("itemTypeName").GetString());
+        Assert.Equal($"Litre {stock.Tag}", phenyl.GetProperty("unitName").GetString());
         Assert.Equal(0, Id(phenyl, "totalIssuedQuantity"));
         Assert.Equal(5, Id(phenyl, "remainingQuantity"));
         Assert.Equal(place.Company, Id(phenyl, "companyId"));
@@ -538,5 +586,120 @@ public class PartiesTests : IClassFixture<ApiFactory>
 
         // An id that is not there gives an empty item.
         Assert.Equal(0, Id(await _client.GetJson($"{url}/{machineId}"), "requisitionDetailId"));
+    }
+
+    [Fact]
+    public async Task LogsTheWorkingOfMachines()
+    {
+        var log = await SiteLog();
+        const string url = "/api/MachineLogSheet";
+        var saved = await PostForm(url, With(log.Form, ("logDate", "2026-03-01"), ("machineStartTime", "2026-03-01T08:00"),
+            ("machineEndTime", "2026-03-01T12:30"), ("operatingHours", "4.5"), ("operatedBy", "Ravi"), ("status", "Running"), ("areaName", "Lobby")));
+        Assert.Equal(1, Id(saved, "statusCode"));
+        Assert.Equal(1, Id(await PostForm(url, With(log.Form, ("logDate", "2026-03-02"), ("machineStartTime", "2026-03-02T14:00"),
+            ("machineEndTime", "2026-03-02T16:00"), ("operatingHours", "2"), ("operatedBy", "Sunil"), ("handedOverTo", "Ravi"))), "statusCode"));
+
+        var list = await _client.GetJson($"{url}/GetMachineLogSheetList/{log.Company}");
+        Assert.Equal(1, Id(list, "statusCode"));
+        var logs = list.GetProperty("messageBody");
+        Assert.Equal(new[] { "Sunil", "Ravi" }, logs.EnumerateArray().Select(l => l.GetProperty("operatedBy").GetString()));
+        var ravi = logs[1];
+        Assert.Equal(log.MachineName, ravi.GetProperty("machineName").GetString());
+        Assert.Equal(log.UserName, ravi.GetProperty("userName").GetString());
+        Assert.Equal("01/03/2026", ravi.GetProperty("logDateString").GetString());
+        Assert.Equal("01/03/2026 12:30", ravi.GetProperty("machineEndTimeString").GetString());
+        Assert.Equal(4.5m, ravi.GetProperty("operatingHours").GetDecimal());
+        Assert.Equal("Lobby", ravi.GetProperty("areaName").GetString());
+
+        var all = (await _client.GetJson($"{url}/List")).GetProperty("messageBody").EnumerateArray()
+            .Where(l => Id(l, "machineId") == log.Machine).ToList();
+        Assert.Equal(2, all.Count);
+        Assert.Equal("Cleans floors", all[0].GetProperty("machineGroupDesc").GetString());
+        Assert.Equal("Ravi", all[0].GetProperty("handedOverTo").GetString());
+        Assert.Equal(new DateTime(2026, 3, 2, 14, 0, 0), all[0].GetProperty("machineStartTime").GetDateTime());
+
+        // Who operated the machine must be told: the log is refused, and the answer says why.
+        var refused = await PostForm(url, With(log.Form, ("logDate", "2026-03-03"), ("machineStartTime", "2026-03-03T08:00"), ("machineEndTime", "2026-03-03T09:00")));
+        Assert.Equal(3, Id(refused, "statusCode"));
+        Assert.Contains("OperatedBy", refused.GetProperty("messageBody").GetString());
+        Assert.Equal(2, (await _client.GetJson($"{url}/GetMachineLogSheetList/{log.Company}")).GetProperty("messageBody").GetArrayLength());
+    }
+
+    [Fact]
+    public async Task LogsTheMaintenanceOfMachines()
+    {
+        var log = await SiteLog();
+        int oil = Db.Insert("INSERT INTO CheckingPoint (CheckingPointFor, CheckingPoint) VALUES ('Scrubber', 'Oil level')");
+        int brush = Db.Insert("INSERT INTO CheckingPoint (CheckingPointFor, CheckingPoint) VALUES ('Scrubber', 'Brush wear')");
+        const string url = "/api/MachineMaintenanceLog";
+        var saved = await PostForm(url, With(log.Form, ("maintenanceMonth", "3"), ("maintenanceYear", "2026"), ("checkingPointId", $"{oil}"),
+            ("frequencyOfVisit", "Weekly"), ("status", "OK")));
+        Assert.Equal(1, Id(saved.GetProperty("result"), "statusCode"));
+        await PostForm(url, With(log.Form, ("maintenanceMonth", "4"), ("maintenanceYear", "2026"), ("checkingPointId", $"{brush}"),
+            ("frequencyOfVisit", "Monthly"), ("status", "Not OK"), ("breakdownDetails", "Brush worn out")));
+
+        var list = (await _client.GetJson($"{url}/MachineMaintenanceLogList/{log.Company}")).GetProperty("messageBody");
+        Assert.Equal(new[] { "Brush wear", "Oil level" }, list.EnumerateArray().Select(l => l.GetProperty("checkingPoint").GetString()));
+        var brushLog = list[0];
+        Assert.Equal("Scrubber", brushLog.GetProperty("checkingPointFor").GetString());
+        Assert.Equal(log.MachineName, brushLog.GetProperty("machineName").GetString());
+        Assert.Equal(log.UserName, brushLog.GetProperty("userName").GetString());
+        Assert.Equal(4, Id(brushLog, "maintenanceMonth"));
+        int brushId = Id(brushLog, "maintenanceLogId");
+
+        var all = (await _client.GetJson($"{url}/List")).GetProperty("messageBody").EnumerateArray()
+            .Where(l => Id(l, "machineId") == log.Machine).ToList();
+        Assert.Equal(2, all.Count);
+        Assert.Equal("Oil level", all[1].GetProperty("checkingPoint").GetString());
+
+        var detail = Assert.Single((await _client.GetJson($"{url}/{brushId}")).GetProperty("messageBody").EnumerateArray());
+        Assert.Equal("Brush worn out", detail.GetProperty("breakdownDetails").GetString());
+        Assert.Equal("Not OK", detail.GetProperty("status").GetString());
+        Assert.Equal("Cleans floors", detail.GetProperty("machineGroupDesc").GetString());
+
+        // A log that is not there gives an empty list.
+        var missing = await _client.GetJson($"{url}/{brushId + 100000}");
+        Assert.Equal(1, Id(missing, "statusCode"));
+        Assert.Empty(missing.GetProperty("messageBody").EnumerateArray());
+    }
+
+    [Fact]
+    public async Task KeepsThePlumbingAuditsOfASiteAndTheirObservations()
+    {
+        var log = await SiteLog();
+        var other = AddUser();
+        string site = log.Form["siteId"];
+        const string url = "/api/PlumbingWaterSiteAudit";
+        var audit = With(log.Form, ("auditDate", "2026-05-04"), ("checkin", "2026-05-04T09:00"), ("checkout", "2026-05-04T10:15"),
+            ("detailList[0].statementTextId", "1"), ("detailList[0].statementText", "Do the taps leak?"), ("detailList[0].observation", "No"),
+            ("detailList[1].statementTextId", "2"), ("detailList[1].statementText", "Do the drains run freely?"), ("detailList[1].observation", "Slowly"),
+            ("detailList[1].remaks", "Clean the trap"));
+        (await _client.PostAsync(url, new FormUrlEncodedContent(audit))).EnsureSuccessStatusCode();
+        // An audit may be saved before anything is observed.
+        (await _client.PostAsync(url, new FormUrlEncodedContent(With(log.Form, ("userId", $"{other.Id}"), ("auditDate", "2026-05-05"),
+            ("checkin", "2026-05-05T11:00"), ("checkout", "2026-05-05T11:30"))))).EnsureSuccessStatusCode();
+
+        var audits = await _client.GetJson($"{url}?siteId={site}");
+        Assert.Equal(new[] { "05/05/2026", "04/05/2026" }, audits.EnumerateArray().Select(a => a.GetProperty("auditDateString").GetString()));
+        var first = audits[1];
+        Assert.Equal("04/05/2026 10:15", first.GetProperty("checkoutString").GetString());
+        Assert.Equal(log.UserName, first.GetProperty("userName").GetString());
+        Assert.Equal(Db.Scalar($"SELECT CompanyName FROM Company WHERE CompanyId = {log.Company}"), first.GetProperty("companyName").GetString());
+        Assert.Equal(new DateTime(2026, 5, 4, 9, 0, 0), first.GetProperty("checkin").GetDateTime());
+
+        var onDay = await _client.GetJson($"{url}?siteId={site}&auditDate=2026-05-05");
+        Assert.Equal(other.Name, Assert.Single(onDay.EnumerateArray()).GetProperty("userName").GetString());
+        var byUser = await _client.GetJson($"{url}?siteId={site}&userId={log.Form["userId"]}&workOrderId={log.Form["workOrderId"]}");
+        Assert.Equal(Id(first, "plumbingWaterSiteAuditId"), Id(Assert.Single(byUser.EnumerateArray()), "plumbingWaterSiteAuditId"));
+
+        var observations = await _client.GetJson($"{url}/DetailList/{Id(first, "plumbingWaterSiteAuditId")}");
+        Assert.Equal(new[] { "No", "Slowly" }, observations.EnumerateArray().Select(o => o.GetProperty("observation").GetString()));
+        Assert.Equal("Clean the trap", observations[1].GetProperty("remaks").GetString());
+        Assert.Empty((await _client.GetJson($"{url}/DetailList/{Id(audits[0], "plumbingWaterSiteAuditId")}")).EnumerateArray());
+
+        // An audit without its check-out time is refused, and nothing is saved.
+        var refused = await _client.PostAsync(url, new FormUrlEncodedContent(With(log.Form, ("auditDate", "2026-05-06"), ("checkin", "2026-05-06T09:00"))));
+        Assert.Equal(HttpStatusCode.InternalServerError, refused.StatusCode);
+        Assert.Equal(2, (await _client.GetJson($"{url}?siteId={site}")).GetArrayLength());
     }
 }

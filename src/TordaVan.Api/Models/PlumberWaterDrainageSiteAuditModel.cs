@@ -17,6 +17,6 @@ namespace TordaVan.Api.Models
         public string? AuditDateString { get; set; }
         public string? PartyName { get; set; }
         public string? CompanyName { get; set; }
-        public List<PlumberWaterDrainageSiteAuditDetailModel> DetailList { get; set; }
+        public List<PlumberWaterDrainageSiteAuditDetailModel> DetailList { get; set; } = new();
     }
 }
