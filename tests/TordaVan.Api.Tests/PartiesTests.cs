@@ -483,6 +483,7 @@ public class PartiesTests : IClassFixture<ApiFactory>
         (await _client.PostJson(url, new
         {
             companyId = place.Company, partyId = party, siteId = site, workOrderId = workOrder, requisitionNo = second, requisitionDate = "2026-04-11",
+            detailList = Array.Empty<object>(),
         })).EnsureSuccessStatusCode();
 
         var list = await _client.GetJson($"{url}/List/{place.Company}");
@@ -532,7 +533,7 @@ public class PartiesTests : IClassFixture<ApiFactory>
         (await _client.PostJson("/api/MaterialAndMachineRequisition", new
         {
             companyId = place.Company, partyId = 1, siteId = site, workOrderId = workOrder, requisitionNo = number, requisitionDate = "2026-03-15",
-            goodsBudget = 300m, machineryBudget = 900m,
+            goodsBudget = 300m, machineryBudget = 900m, detailList = Array.Empty<object>(),
         })).EnsureSuccessStatusCode();
         int requisition = Id((await _client.GetJson($"/api/MaterialAndMachineRequisition/List/{place.Company}")).Single("requisitionNo", number), "requisitionId");
         const string url = "/api/MaterialAndMachineRequisitionDetail";

@@ -44,7 +44,7 @@ namespace TordaVan.Api.Controllers
 				int requisitionId = await _materialAndMachineRequisitionRepo.InsertMaterialAndMachineRequisition(objMaterialAndMachineRequisition);
 				if (requisitionId > 0)
 				{
-					if (objMaterialAndMachineRequisition.DetailList?.Count > 0)
+					if (objMaterialAndMachineRequisition.DetailList.Count > 0)
 					{
 						foreach (var detail in objMaterialAndMachineRequisition.DetailList)
 						{
