@@ -10,12 +10,13 @@ public class EmployeesTests : IClassFixture<ApiFactory>
 
     public EmployeesTests(ApiFactory factory) => _client = factory.CreateClient();
 
-    // Rows of tables that no employee job writes: a company of its own with a designation, places,
-    // two sites, a party and a work order, so that each test finds its own rows by company or work order.
+    // A company of its own with a designation, places, two sites, a party and a work order, so that each test
+    // finds its own rows by company or work order. Rows of tables that no job writes are put in directly; the
+    // employee category, party and work order through their jobs.
     record World(int Company, int Designation, int Department, int NatureOfWork, int Category, int State,
         int District, int City, int Site, int OtherSite, int Party, int WorkOrder, string Tag);
 
-    static World NewWorld()
+    async Task<World> NewWorld()
     {
         string tag = Guid.NewGuid().ToString("N")[..8];
         var ids = Db.Scalar($"""
@@ -24,24 +25,20 @@ public class EmployeesTests : IClassFixture<ApiFactory>
             INSERT INTO Designation (DesignationName, DepartmentId) VALUES ('Guard {tag}', @department);
             SET @designation = LAST_INSERT_ID();
             INSERT INTO NatureOfWork (NatureOfWork) VALUES ('Skilled {tag}'); SET @nature = LAST_INSERT_ID();
-            INSERT INTO EmployeeCategory (EmployeeCategoryName, DepartmentId) VALUES ('Field {tag}', @department);
-            SET @category = LAST_INSERT_ID();
             INSERT INTO Country (CountryName) VALUES ('Country {tag}'); SET @country = LAST_INSERT_ID();
             INSERT INTO State (StateName, CountryId) VALUES ('State {tag}', @country); SET @state = LAST_INSERT_ID();
             INSERT INTO District (DistrictName, StateId) VALUES ('District {tag}', @state); SET @district = LAST_INSERT_ID();
             INSERT INTO City (CityName, StateId) VALUES ('City {tag}', @state); SET @city = LAST_INSERT_ID();
             INSERT INTO Site (SiteName, CompanyId) VALUES ('North {tag}', @company); SET @site = LAST_INSERT_ID();
             INSERT INTO Site (SiteName, CompanyId) VALUES ('South {tag}', @company); SET @other = LAST_INSERT_ID();
-            INSERT INTO Party (PartyName, PartyType, CompanyId, DistrictId, CityId, AreaId, Pincode)
-            VALUES ('Party {tag}', 'Client', @company, @district, @city, 0, 700001); SET @party = LAST_INSERT_ID();
-            INSERT INTO WorkOrder (CompanyId, PartyId, SiteId, WorkOrderNo, WorkOrderDate, WorkOrderFromDate, WorkOrderToDate)
-            VALUES (@company, @party, @site, 'WO {tag}', '2024-01-01', '2024-01-01', '2030-12-31');
-            SET @workorder = LAST_INSERT_ID();
-            SELECT CONCAT_WS(',', @company, @designation, @department, @nature, @category, @state, @district, @city,
-                @site, @other, @party, @workorder);
+            SELECT CONCAT_WS(',', @company, @designation, @department, @nature, @state, @district, @city, @site, @other);
             """).Split(',').Select(int.Parse).ToArray();
-        return new World(ids[0], ids[1], ids[2], ids[3], ids[4], ids[5], ids[6], ids[7], ids[8], ids[9], ids[10],
-            ids[11], tag);
+        int company = ids[0], department = ids[2], district = ids[5], site = ids[7];
+        int category = await Jobs.AddEmployeeCategory(_client, $"Field {tag}", department);
+        int party = await Jobs.AddParty(_client, $"Party {tag}", "Client", company, district);
+        int workOrder = await Jobs.AddWorkOrder(_client, company, party, site, $"WO {tag}", "2024-01-01", "2024-01-01", "2030-12-31");
+        return new World(company, ids[1], department, ids[3], category, ids[4], district, ids[6], site, ids[8], party,
+            workOrder, tag);
     }
 
     static object EmployeeBody(World w, string code, string firstName, int? companyId, int employeeId = 0,
@@ -65,18 +62,15 @@ public class EmployeesTests : IClassFixture<ApiFactory>
     }
 
     // Puts in an employee of the world's company and gives its id.
-    async Task<int> NewEmployee(World w, string code, string firstName)
-    {
-        (await _client.PostJson("/api/Employee", EmployeeBody(w, code, firstName, w.Company))).EnsureSuccessStatusCode();
-        return (await CompanyEmployees(w.Company)).Single("employeeCode", code).GetProperty("employeeId").GetInt32();
-    }
+    Task<int> NewEmployee(World w, string code, string firstName) =>
+        Jobs.AddEmployee(_client, w.Company, code, EmployeeBody(w, code, firstName, w.Company));
 
     static int Id(JsonElement row, string property) => row.GetProperty(property).GetInt32();
 
     [Fact]
     public async Task InsertsListsUpdatesAndDeletesEmployees()
     {
-        var w = NewWorld();
+        var w = await NewWorld();
         int raviId = await NewEmployee(w, $"E1-{w.Tag}", "Ravi");
         await NewEmployee(w, $"E2-{w.Tag}", "Mina");
 
@@ -121,10 +115,10 @@ public class EmployeesTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task InsertsListsAndDeletesEmployeeDocuments()
     {
-        var w = NewWorld();
+        var w = await NewWorld();
         int employeeId = await NewEmployee(w, $"D1-{w.Tag}", "Asha");
-        int aadhaar = Db.Insert($"INSERT INTO DocumentType (DocumentTypeName) VALUES ('Aadhaar {w.Tag}')");
-        int pan = Db.Insert($"INSERT INTO DocumentType (DocumentTypeName) VALUES ('PAN {w.Tag}')");
+        int aadhaar = await Jobs.AddDocumentType(_client, $"Aadhaar {w.Tag}");
+        int pan = await Jobs.AddDocumentType(_client, $"PAN {w.Tag}");
         const string url = "/api/EmployeeDocument";
         (await _client.PostJson(url, new { employeeId, documentTypeId = aadhaar, documentUrl = "/docs/aadhaar.pdf" })).EnsureSuccessStatusCode();
         (await _client.PostJson(url, new { employeeId, documentTypeId = pan, documentUrl = "/docs/pan.pdf" })).EnsureSuccessStatusCode();
@@ -161,7 +155,7 @@ public class EmployeesTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task InsertsListsUpdatesAndDeletesEmployeeAllocations()
     {
-        var w = NewWorld();
+        var w = await NewWorld();
         int ravi = await NewEmployee(w, $"A1-{w.Tag}", "Ravi");
         int mina = await NewEmployee(w, $"A2-{w.Tag}", "Mina");
         const string url = "/api/EmployeeAllocation";
@@ -209,7 +203,7 @@ public class EmployeesTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task AllocationReportShowsRequisitionAndTransfersOfTheWorkOrder()
     {
-        var w = NewWorld();
+        var w = await NewWorld();
         int ravi = await NewEmployee(w, $"R1-{w.Tag}", "Ravi");
         int mina = await NewEmployee(w, $"R2-{w.Tag}", "Mina");
         Db.Exec($"INSERT INTO WorkOrderManpowerRequisition (WorkOrderId, DesignationId, NumberOfEmployees) VALUES ({w.WorkOrder}, {w.Designation}, 7)");
@@ -250,7 +244,7 @@ public class EmployeesTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task InsertsListsUpdatesAndDeletesEmployeeAttendance()
     {
-        var w = NewWorld();
+        var w = await NewWorld();
         int ravi = await NewEmployee(w, $"T1-{w.Tag}", "Ravi");
         int mina = await NewEmployee(w, $"T2-{w.Tag}", "Mina");
         const string url = "/api/EmployeeAttendance";
@@ -293,7 +287,7 @@ public class EmployeesTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task AttendanceReportNumbersTheWorkOrdersAttendanceOfTheMonthsAsked()
     {
-        var w = NewWorld();
+        var w = await NewWorld();
         int ravi = await NewEmployee(w, $"S1-{w.Tag}", "Ravi");
         int mina = await NewEmployee(w, $"S2-{w.Tag}", "Mina");
         (await _client.PostJson("/api/EmployeeAttendance", new[]
@@ -322,7 +316,7 @@ public class EmployeesTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task TemporaryEmployeesJoinACompanyAndUnallocatedOnesAreInTheDatabank()
     {
-        var w = NewWorld();
+        var w = await NewWorld();
         string tempCode = $"TMP-{w.Tag}";
         (await _client.PostJson("/api/Employee", EmployeeBody(w, tempCode, "Tina", null))).EnsureSuccessStatusCode();
         var temporary = (await _client.GetJson("/api/Employee/EmployeeTemporaryList")).Single("employeeCode", tempCode);
@@ -351,7 +345,7 @@ public class EmployeesTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task AllocatedEmployeeDropDownsFollowTheAllocationsAndAttendance()
     {
-        var w = NewWorld();
+        var w = await NewWorld();
         int ravi = await NewEmployee(w, $"M1-{w.Tag}", "Ravi");
         int mina = await NewEmployee(w, $"M2-{w.Tag}", "Mina");
         (await _client.PostJson("/api/EmployeeAllocation", new[]
@@ -410,7 +404,7 @@ public class EmployeesTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task InsertsListsUpdatesAndDeletesEmployeeAdvances()
     {
-        var w = NewWorld();
+        var w = await NewWorld();
         int ravi = await NewEmployee(w, $"V1-{w.Tag}", "Ravi");
         const string url = "/api/EmployeeAdvance";
         (await _client.PostJson(url, Advance(w, ravi, 5000, "Medical"))).EnsureSuccessStatusCode();
@@ -445,7 +439,7 @@ public class EmployeesTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task ListsTheInstalmentsOfAnAdvanceAndDropsThemWithIt()
     {
-        var w = NewWorld();
+        var w = await NewWorld();
         int ravi = await NewEmployee(w, $"I1-{w.Tag}", "Ravi");
         (await _client.PostJson("/api/EmployeeAdvance", Advance(w, ravi, 3000, $"Rent {w.Tag}"))).EnsureSuccessStatusCode();
         (await _client.PostJson("/api/EmployeeAdvance", Advance(w, ravi, 900, $"Fees {w.Tag}"))).EnsureSuccessStatusCode();
@@ -467,7 +461,7 @@ public class EmployeesTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task InsertsListsUpdatesAndDeletesEmployeeDeductions()
     {
-        var w = NewWorld();
+        var w = await NewWorld();
         int ravi = await NewEmployee(w, $"X1-{w.Tag}", "Ravi");
         const string url = "/api/EmployeeDeduction";
         (await _client.PostJson(url, new { deductionId = 3, employeeId = ravi, deductionMonth = 7, deductionYear = 2024, providentFundAmount = 1200m, totalDeduction = 1200m })).EnsureSuccessStatusCode();
@@ -507,7 +501,7 @@ public class EmployeesTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task InsertsListsUpdatesAndDeletesFinesAndDamagesByType()
     {
-        var w = NewWorld();
+        var w = await NewWorld();
         int ravi = await NewEmployee(w, $"F1-{w.Tag}", "Ravi");
         const string url = "/api/EmployeeFineAndDamage";
         (await _client.PostJson(url, FineOrDamage(w, ravi, "Damage", $"Glass {w.Tag}", 750))).EnsureSuccessStatusCode();
@@ -540,7 +534,7 @@ public class EmployeesTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task ListsTheInstalmentsOfAFineOrDamageAndDropsThemWithIt()
     {
-        var w = NewWorld();
+        var w = await NewWorld();
         int ravi = await NewEmployee(w, $"G1-{w.Tag}", "Ravi");
         (await _client.PostJson("/api/EmployeeFineAndDamage", FineOrDamage(w, ravi, "Damage", $"Door {w.Tag}", 600))).EnsureSuccessStatusCode();
         (await _client.PostJson("/api/EmployeeFineAndDamage", FineOrDamage(w, ravi, "Damage", $"Lock {w.Tag}", 90))).EnsureSuccessStatusCode();

@@ -111,8 +111,8 @@ public class MastersTests : IClassFixture<ApiFactory>
     public async Task MachineTypesListWithTheirGroupAndDropDownByGroup()
     {
         const string url = "/api/MachineType";
-        int earthId = Db.Insert($"INSERT INTO MachineGroup (MachineGroupName, MachineGroupDesc) VALUES ('{Name("Earth")}', '{Name("Earth movers")}')");
-        int liftId = Db.Insert($"INSERT INTO MachineGroup (MachineGroupName, MachineGroupDesc) VALUES ('{Name("Lift")}', '{Name("Lifting")}')");
+        int earthId = await Jobs.AddMachineGroup(_client, Name("Earth"), Name("Earth movers"));
+        int liftId = await Jobs.AddMachineGroup(_client, Name("Lift"), Name("Lifting"));
         await Post(url, new { machineGroupId = earthId, machineTypeName = Name("Excavator"), userId = 1 });
         await Post(url, new { machineGroupId = liftId, machineTypeName = Name("Crane") });
 
@@ -139,14 +139,13 @@ public class MastersTests : IClassFixture<ApiFactory>
     }
 
     // A company with a vendor, a unit and an excavator type to hold machines.
-    (int Company, int Vendor, int Unit, int Group, int Type) MachineSetup()
+    async Task<(int Company, int Vendor, int Unit, int Group, int Type)> MachineSetup()
     {
         int company = Db.Insert($"INSERT INTO Company (CompanyName) VALUES ('{Name("Works")}')");
-        int vendor = Db.Insert("INSERT INTO Party (PartyName, PartyType, DistrictId, CityId, AreaId, Pincode) " +
-            $"VALUES ('{Name("Vendor")}', 'Vendor', 0, 0, 0, 0)");
-        int unit = Db.Insert($"INSERT INTO UnitOfMeasurement (UnitName) VALUES ('{Name("Nos")}')");
-        int group = Db.Insert($"INSERT INTO MachineGroup (MachineGroupName, MachineGroupDesc) VALUES ('{Name("Earth")}', 'Earth movers')");
-        int type = Db.Insert($"INSERT INTO MachineType (MachineGroupId, MachineTypeName) VALUES ({group}, '{Name("Excavator")}')");
+        int vendor = await Jobs.AddParty(_client, Name("Vendor"), "Vendor", company);
+        int unit = await Jobs.AddUnit(_client, Name("Nos"));
+        int group = await Jobs.AddMachineGroup(_client, Name("Earth"), "Earth movers");
+        int type = await Jobs.AddMachineType(_client, group, Name("Excavator"));
         return (company, vendor, unit, group, type);
     }
 
@@ -154,7 +153,7 @@ public class MastersTests : IClassFixture<ApiFactory>
     public async Task MachinesOfACompany()
     {
         const string url = "/api/Machine";
-        var (company, vendor, unit, group, type) = MachineSetup();
+        var (company, vendor, unit, group, type) = await MachineSetup();
         int otherCompany = Db.Insert($"INSERT INTO Company (CompanyName) VALUES ('{Name("Other works")}')");
         object Machine(int id, int companyId, string manufacturer) => new
         {
@@ -202,9 +201,8 @@ public class MastersTests : IClassFixture<ApiFactory>
     public async Task MachineDetails()
     {
         const string url = "/api/MachineDetail";
-        var (company, vendor, unit, group, type) = MachineSetup();
-        int machine = Db.Insert("INSERT INTO Machine (CompanyId, VendorId, UnitId, MachineGroupId, MachineTypeId, Manufacturer) " +
-            $"VALUES ({company}, {vendor}, {unit}, {group}, {type}, 'JCB')");
+        var (company, vendor, unit, group, type) = await MachineSetup();
+        int machine = await Jobs.AddMachine(_client, company, vendor, unit, group, type, "JCB");
         await Post(url, new { machineId = machine, quantity = 2, mrp = 100m, purchaseRate = 90m, rateActiveDate = "2024-01-01", userId = 1 });
         await Post(url, new { machineId = machine, mrp = 120.5m, purchaseRate = 110m });
 
@@ -245,7 +243,7 @@ public class MastersTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task AMachineTakesItsNumberCountAndLatestRatesFromItsDetails()
     {
-        var (company, vendor, unit, group, type) = MachineSetup();
+        var (company, vendor, unit, group, type) = await MachineSetup();
         await Post("/api/Machine", new { companyId = company, vendorId = vendor, unitId = unit, machineGroupId = group, machineTypeId = type, manufacturer = "JCB" });
         int machine = (await _client.GetJson($"/api/Machine/List/{company}"))[0].GetProperty("machineId").GetInt32();
         // The latest rate-active date wins, not the latest entered.
@@ -267,8 +265,8 @@ public class MastersTests : IClassFixture<ApiFactory>
     public async Task OldMachines()
     {
         const string url = "/api/MachineControllerOld";
-        int group = Db.Insert($"INSERT INTO MachineGroup (MachineGroupName, MachineGroupDesc) VALUES ('{Name("Earth")}', 'Earth movers')");
-        int type = Db.Insert($"INSERT INTO MachineType (MachineGroupId, MachineTypeName) VALUES ({group}, '{Name("Excavator")}')");
+        int group = await Jobs.AddMachineGroup(_client, Name("Earth"), "Earth movers");
+        int type = await Jobs.AddMachineType(_client, group, Name("Excavator"));
         await Post(url, new
         {
             machineTypeId = type, machineName = Name("Digger"), manufacturer = "JCB", modelNo = "3DX", machineNo = "D1",
@@ -346,8 +344,8 @@ public class MastersTests : IClassFixture<ApiFactory>
     public async Task UniformsAndTheirDropDownByGender()
     {
         const string url = "/api/Uniform";
-        int shirt = Db.Insert($"INSERT INTO UniformType (UniformTypeName) VALUES ('{Name("Shirt")}')");
-        int trouser = Db.Insert($"INSERT INTO UniformType (UniformTypeName) VALUES ('{Name("Trouser")}')");
+        int shirt = await Jobs.AddUniformType(_client, Name("Shirt"));
+        int trouser = await Jobs.AddUniformType(_client, Name("Trouser"));
         Assert.Equal(1, (await Result(_client.PostJson(url, new { uniformTypeId = shirt, gender = "Male", uniformSize = "L", uniformColor = "Blue", userId = 1 }))).Status);
         Assert.Equal(1, (await Result(_client.PostJson(url, new { uniformTypeId = trouser, gender = "Female", uniformSize = "M" }))).Status);
 
@@ -448,8 +446,8 @@ public class MastersTests : IClassFixture<ApiFactory>
     {
         const string url = "/api/RoleWiseMenu";
         int company = Db.Insert($"INSERT INTO Company (CompanyName) VALUES ('{Name("Works")}')");
-        int admin = Db.Insert($"INSERT INTO Role (RoleName) VALUES ('{Name("Admin")}')");
-        int supervisor = Db.Insert($"INSERT INTO Role (RoleName) VALUES ('{Name("Supervisor")}')");
+        int admin = await Jobs.AddRole(_client, Name("Admin"));
+        int supervisor = await Jobs.AddRole(_client, Name("Supervisor"));
         Assert.Equal(1, (await Result(_client.PostJson(url, new { companyId = company, roleId = admin, menuIds = "1,2,3,12", userId = 1 }))).Status);
         Assert.Equal(1, (await Result(_client.PostJson(url, new { companyId = company, roleId = supervisor, menuIds = "7, 1" }))).Status);
 

@@ -24,15 +24,6 @@ public class PartiesTests : IClassFixture<ApiFactory>
         return (company, state, district, city, area, tag);
     }
 
-    async Task<int> AddParty(string name, string type, int companyId, int districtId = 0)
-    {
-        (await _client.PostJson("/api/Party", new
-        {
-            partyCode = "C-" + name[^4..], partyName = name, partyType = type, companyId, districtId, pincode = 711101,
-        })).EnsureSuccessStatusCode();
-        return (await _client.GetJson("/api/Party/List")).Single("partyName", name).GetProperty("partyId").GetInt32();
-    }
-
     static int Id(JsonElement e, string property) => e.GetProperty(property).GetInt32();
 
     [Fact]
@@ -47,7 +38,7 @@ public class PartiesTests : IClassFixture<ApiFactory>
             address1 = "12 Main Road", districtId = place.District, cityId = place.City, areaId = place.Area,
             pincode = 711101, gstiNumber = "19ABCDE1234F1Z5", creditLimit = 50000, creditDays = 30,
         })).EnsureSuccessStatusCode();
-        int betaId = await AddParty(beta, "Vendor", place.Company);
+        int betaId = await Jobs.AddParty(_client, beta, "Vendor", place.Company);
 
         var list = await _client.GetJson("/api/Party/List");
         var a = list.Single("partyName", alpha);
@@ -91,10 +82,10 @@ public class PartiesTests : IClassFixture<ApiFactory>
         var here = Place();
         var there = Place();
         string client = Unique("Client"), vendor = Unique("Vendor"), closed = Unique("Closed"), away = Unique("Away");
-        int clientId = await AddParty(client, "Client", here.Company, here.District);
-        int vendorId = await AddParty(vendor, "Vendor", here.Company, here.District);
-        int closedId = await AddParty(closed, "Client", here.Company, here.District);
-        int awayId = await AddParty(away, "Client", here.Company, there.District);
+        int clientId = await Jobs.AddParty(_client, client, "Client", here.Company, here.District);
+        int vendorId = await Jobs.AddParty(_client, vendor, "Vendor", here.Company, here.District);
+        int closedId = await Jobs.AddParty(_client, closed, "Client", here.Company, here.District);
+        int awayId = await Jobs.AddParty(_client, away, "Client", here.Company, there.District);
         (await _client.PostJson("/api/Party", new
         {
             partyId = closedId, partyName = closed, partyType = "Client", companyId = here.Company,
@@ -116,7 +107,7 @@ public class PartiesTests : IClassFixture<ApiFactory>
     {
         var place = Place();
         string party = Unique("Banked");
-        int partyId = await AddParty(party, "Client", place.Company);
+        int partyId = await Jobs.AddParty(_client, party, "Client", place.Company);
         string url = "/api/PartyBank";
         (await _client.PostJson(url, new { partyId, accountName = "Main account", bankName = "SBI", accountNo = "1001", routingNumber = 42 })).EnsureSuccessStatusCode();
         (await _client.PostJson(url, new { partyId, accountName = "Salary account", bankName = "HDFC", accountNo = "2002" })).EnsureSuccessStatusCode();
@@ -151,11 +142,11 @@ public class PartiesTests : IClassFixture<ApiFactory>
     public async Task KeepsTheDocumentsOfAParty()
     {
         var place = Place();
-        int partyId = await AddParty(Unique("Documented"), "Client", place.Company);
+        int partyId = await Jobs.AddParty(_client, Unique("Documented"), "Client", place.Company);
         string siteName = Unique("Dock Site"), gstName = Unique("GST certificate");
         int site = Db.Insert($"INSERT INTO Site (SiteName, CompanyId) VALUES ('{siteName}', {place.Company})");
-        int gst = Db.Insert($"INSERT INTO DocumentType (DocumentTypeName) VALUES ('{gstName}')");
-        int pan = Db.Insert($"INSERT INTO DocumentType (DocumentTypeName) VALUES ('{Unique("PAN card")}')");
+        int gst = await Jobs.AddDocumentType(_client, gstName);
+        int pan = await Jobs.AddDocumentType(_client, Unique("PAN card"));
         string url = "/api/PartyDocument";
         (await _client.PostJson(url, new { partyId, siteId = site, documentTypeId = gst, documentUrl = "docs/gst.pdf" })).EnsureSuccessStatusCode();
         (await _client.PostJson(url, new { partyId, siteId = site, documentTypeId = pan, documentUrl = "docs/pan.pdf" })).EnsureSuccessStatusCode();
@@ -183,15 +174,8 @@ public class PartiesTests : IClassFixture<ApiFactory>
     async Task<(int WorkOrder, int Site)> AddWorkOrder(int companyId, string number, string types = "1")
     {
         int site = Db.Insert($"INSERT INTO Site (SiteName, CompanyId) VALUES ('{Unique("Site")}', {companyId})");
-        int party = await AddParty(Unique("Client"), "Client", companyId);
-        var response = await _client.PostJson("/api/WorkOrder", new
-        {
-            companyId, partyType = "Client", partyId = party, siteId = site, workOrderTypeId = types, workOrderNo = number,
-            workOrderDate = "2026-01-02", workOrderFromDate = "2026-01-05", workOrderToDate = "2026-12-31",
-        });
-        var body = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
-        Assert.Equal(1, Id(body, "statusCode"));
-        return (Id(body, "messageBody"), site);
+        int party = await Jobs.AddParty(_client, Unique("Client"), "Client", companyId);
+        return (await Jobs.AddWorkOrder(_client, companyId, party, site, number, "2026-01-02", "2026-01-05", "2026-12-31", types), site);
     }
 
     [Fact]
@@ -288,7 +272,7 @@ public class PartiesTests : IClassFixture<ApiFactory>
     // Items to budget and requisition: a consumable bought at 10 from January and 12 from June, and a machine at 90.
     record Stock(int Goods, int Machinery, int ConsumableType, int MachineType, int Consumable, int Machine, int Litre, int Nos, string MachineName, string Tag);
 
-    static Stock AddStock()
+    async Task<Stock> AddStock()
     {
         int goods = Db.Insert($"INSERT INTO WorkOrderType (WorkOrderTypeName) VALUES ('{Unique("Goods")}')");
         int machinery = Db.Insert($"INSERT INTO WorkOrderType (WorkOrderTypeName) VALUES ('{Unique("Machinery")}')");
@@ -298,27 +282,43 @@ public class PartiesTests : IClassFixture<ApiFactory>
         int stockGroup = Db.Insert($"INSERT INTO StockGroup (StockGroupName) VALUES ('Cleaning {tag}')");
         int consumable = Db.Insert($"INSERT INTO Consumable (ConsumableName, StockGroupId) VALUES ('Phenyl', {stockGroup})");
         Db.Exec($"INSERT INTO ConsumableDetail (ConsumableId, PurchaseRate, RateActiveDate) VALUES ({consumable}, 10, '2026-01-01'), ({consumable}, 12, '2026-06-01')");
-        var machine = AddMachine();
-        Db.Exec($"INSERT INTO MachineDetail (MachineId, Mrp, PurchaseRate, RateActiveDate, LatestUpdatedDate) VALUES ({machine.Machine}, 100, 90, '2026-01-01', NOW())");
-        int litre = Db.Insert($"INSERT INTO UnitOfMeasurement (UnitName) VALUES ('Litre {tag}')");
-        int nos = Db.Insert($"INSERT INTO UnitOfMeasurement (UnitName) VALUES ('Nos {tag}')");
+        var machine = await AddMachine();
+        int litre = await Jobs.AddUnit(_client, $"Litre {tag}");
+        int nos = await Jobs.AddUnit(_client, $"Nos {tag}");
         return new Stock(goods, machinery, consumableType, machineType, consumable, machine.Machine, litre, nos, machine.Name, tag);
     }
 
-    // A scrubber (of a floor care group) made by Karcher; the names of its group and type, and its number, end in a tag of its own.
-    static (int Group, int Type, int Machine, string Number, string Name) AddMachine()
+    // A scrubber (of a floor care group) made by Karcher, bought at 90 (MRP 100) from January 2026; the names of its
+    // group and type, and its number (given with its detail), end in a tag of its own.
+    async Task<(int Group, int Type, int Machine, string Number, string Name)> AddMachine()
     {
         string tag = Guid.NewGuid().ToString("N")[..8];
-        int group = Db.Insert($"INSERT INTO MachineGroup (MachineGroupName, MachineGroupDesc) VALUES ('Floor care {tag}', 'Cleans floors')");
-        int type = Db.Insert($"INSERT INTO MachineType (MachineGroupId, MachineTypeName) VALUES ({group}, 'Scrubber {tag}')");
-        int machine = Db.Insert($"INSERT INTO Machine (CompanyId, VendorId, UnitId, MachineGroupId, MachineTypeId, Manufacturer, MachineNo) VALUES (1, 1, 1, {group}, {type}, 'Karcher', 'M-{tag}')");
+        int group = await Jobs.AddMachineGroup(_client, $"Floor care {tag}", "Cleans floors");
+        int type = await Jobs.AddMachineType(_client, group, $"Scrubber {tag}");
+        int machine = await Jobs.AddMachine(_client, 1, 1, 1, group, type, "Karcher");
+        (await _client.PostJson("/api/MachineDetail", new { machineId = machine, mrp = 100m, purchaseRate = 90m, rateActiveDate = "2026-01-01" }))
+            .EnsureSuccessStatusCode();
+        int detail = Id((await _client.GetJson($"/api/MachineDetail/List/{machine}"))[0], "machineDetailId");
+        (await _client.PostJson("/api/MachineDetail/Update", new { machineDetailId = detail, machineId = machine, machineNo = $"M-{tag}" }))
+            .EnsureSuccessStatusCode();
         return (group, type, machine, $"M-{tag}", $"Scrubber {tag} - Karcher - M-{tag}");
     }
 
-    static (int Id, string Name) AddUser()
+    // A user of the company, registered through the users job (which answers before its insert is done).
+    async Task<(int Id, string Name)> AddUser(int companyId)
     {
         string name = Unique("operator");
-        return (Db.Insert($"INSERT INTO Users (UserName) VALUES ('{name}')"), name);
+        (await _client.PostJson("/api/Users/register", new { userName = name, password = "pw", companyId, emailTo = "operator@example.test", subject = "Hi " + name }))
+            .EnsureSuccessStatusCode();
+        for (int i = 0; i < 50; i++)
+        {
+            var users = (await _client.GetJson($"/api/UserList/UserList/{companyId}")).GetProperty("messageBody");
+            var user = users.EnumerateArray().FirstOrDefault(u => u.GetProperty("userName").GetString() == name);
+            if (user.ValueKind != JsonValueKind.Undefined)
+                return (Id(user, "userId"), name);
+            await Task.Delay(100);
+        }
+        throw new InvalidOperationException(name + " was not registered");
     }
 
     async Task<JsonElement> PostForm(string url, Dictionary<string, string> form)
@@ -334,8 +334,8 @@ public class PartiesTests : IClassFixture<ApiFactory>
         var place = Place();
         var (workOrder, site) = await AddWorkOrder(place.Company, Unique("WO"));
         int party = Id(await _client.GetJson($"/api/WorkOrder/Details/{workOrder}"), "partyId");
-        var machine = AddMachine();
-        var user = AddUser();
+        var machine = await AddMachine();
+        var user = await AddUser(place.Company);
         return (place.Company, machine.Machine, machine.Name, user.Name, new Dictionary<string, string>
         {
             ["companyId"] = $"{place.Company}", ["partyId"] = $"{party}", ["siteId"] = $"{site}", ["workOrderId"] = $"{workOrder}",
@@ -371,7 +371,7 @@ public class PartiesTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task BudgetsTheGoodsAndMachineryOfAWorkOrder()
     {
-        var stock = AddStock();
+        var stock = await AddStock();
         var place = Place();
         var (workOrder, _) = await AddWorkOrder(place.Company, Unique("WO"), $"{stock.Goods},{stock.Machinery}");
         Db.Exec($"INSERT INTO WorkOrderService (WorkOrderId, WorkOrderTypeId, PayType) VALUES ({workOrder}, {stock.Goods}, 'Lump sum')");
@@ -430,7 +430,7 @@ public class PartiesTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task TheBudgetListForARequisitionTakesTheRatesAndTheRequisitionOfItsDay()
     {
-        var stock = AddStock();
+        var stock = await AddStock();
         var place = Place();
         var (workOrder, site) = await AddWorkOrder(place.Company, Unique("WO"), $"{stock.Goods},{stock.Machinery}");
         await Budget(workOrder, stock);
@@ -463,7 +463,7 @@ public class PartiesTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task RaisesListsUpdatesAndDeletesRequisitions()
     {
-        var stock = AddStock();
+        var stock = await AddStock();
         var place = Place();
         var (workOrder, site) = await AddWorkOrder(place.Company, Unique("WO"));
         int party = Id(await _client.GetJson($"/api/WorkOrder/Details/{workOrder}"), "partyId");
@@ -526,7 +526,7 @@ public class PartiesTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task KeepsTheItemsOfARequisitionAndWhatIsLeftToDeliver()
     {
-        var stock = AddStock();
+        var stock = await AddStock();
         var place = Place();
         var (workOrder, site) = await AddWorkOrder(place.Company, Unique("WO"));
         string number = Unique("REQ");
@@ -569,7 +569,7 @@ public class PartiesTests : IClassFixture<ApiFactory>
         var machine = await _client.GetJson($"{url}/{machineId}");
         Assert.Equal(stock.Machine, Id(machine, "machineId"));
         Assert.Equal(90m, machine.GetProperty("purchaseRate").GetDecimal());
-        Assert.Equal(Db.Scalar($"SELECT MachineTypeId FROM Machine WHERE MachineId = {stock.Machine}"), Id(machine, "machineTypeId").ToString());
+        Assert.Equal(Id(await _client.GetJson($"/api/Machine/{stock.Machine}"), "machineTypeId"), Id(machine, "machineTypeId"));
 
         // The delivery challan offers only what is still to deliver: nothing is left of an item asked for 0 times.
         (await _client.PostJson(url, new
@@ -668,7 +668,7 @@ public class PartiesTests : IClassFixture<ApiFactory>
     public async Task KeepsThePlumbingAuditsOfASiteAndTheirObservations()
     {
         var log = await SiteLog();
-        var other = AddUser();
+        var other = await AddUser(log.Company);
         string site = log.Form["siteId"];
         const string url = "/api/PlumbingWaterSiteAudit";
         var audit = With(log.Form, ("auditDate", "2026-05-04"), ("checkin", "2026-05-04T09:00"), ("checkout", "2026-05-04T10:15"),

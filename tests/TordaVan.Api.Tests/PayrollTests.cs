@@ -18,40 +18,50 @@ public class PayrollTests : IClassFixture<ApiFactory>
     static decimal Amount(JsonElement e, string property) => e.GetProperty(property).GetDecimal();
 
     // A company with a work order of a party at a site, in a state of its own, with P-tax slabs of that state
-    // (10001..15000: 150, 15001..25000: 200) and one of another state that must not count.
+    // (10001..15000: 150, 15001..25000: 200) and one of another state that must not count. The party, work order
+    // and slabs go in through their jobs.
     sealed record Place(int Company, int State, int Site, int Party, int WorkOrder, int Designation, int Department);
 
-    static Place NewPlace()
+    async Task<Place> NewPlace()
     {
         int company = Db.Insert($"INSERT INTO Company (CompanyName) VALUES ('{Unique("Company")}')");
         int state = Db.Insert($"INSERT INTO State (StateName, CountryId) VALUES ('{Unique("State")}', 1)");
         int site = Db.Insert($"INSERT INTO Site (SiteName, CompanyId, StateId) VALUES ('{Unique("Site")}', {company}, {state})");
-        int party = Db.Insert("INSERT INTO Party (PartyName, PartyType, DistrictId, CityId, AreaId, Pincode) " +
-            $"VALUES ('{Unique("Party")}', 'Client', 1, 1, 1, 700001)");
-        int workOrder = Db.Insert("INSERT INTO WorkOrder (CompanyId, PartyId, SiteId, WorkOrderNo, WorkOrderDate, " +
-            $"WorkOrderFromDate, WorkOrderToDate) VALUES ({company}, {party}, {site}, '{Unique("WO")}', '2200-01-01', " +
-            "'2200-01-01', '9999-12-31')");
+        int party = await Jobs.AddParty(_client, Unique("Party"), "Client", company);
+        int workOrder = await Jobs.AddWorkOrder(_client, company, party, site, Unique("WO"), "2200-01-01", "2200-01-01", "9999-12-31");
         int designation = Db.Insert("INSERT INTO Designation (DesignationName) VALUES ('Guard')");
         int department = Db.Insert("INSERT INTO Department (DepartmentName) VALUES ('Security')");
-        Db.Exec("INSERT INTO ProfessionalTaxSlab (FinancialYearId, StateId, SalaryFrom, SalaryTo, TaxAmount) VALUES " +
-            $"(1, {state}, 10001, 15000, 150), (1, {state}, 15001, 25000, 200), (1, {state + 100000}, 10001, 15000, 999)");
+        foreach (var (stateId, salaryFrom, salaryTo, taxAmount) in new[]
+            { (state, 10001, 15000, 150), (state, 15001, 25000, 200), (state + 100000, 10001, 15000, 999) })
+            (await _client.PostJson("/api/ProfessionalTaxSlab", new { financialYearId = 1, stateId, salaryFrom, salaryTo, taxAmount }))
+                .EnsureSuccessStatusCode();
         return new(company, state, site, party, workOrder, designation, department);
     }
 
-    static int NewEmployee(Place p, string firstName, string epf = null, string esi = null) =>
-        Db.Insert("INSERT INTO Employee (EmployeeCode, FirstName, LastName, DesignationId, DateOfBirth, AadharNo, " +
-            "CompanyId, EmployeeCategoryId, DepartmentId, NatureOfWorkId, EpfNumber, EsiNumber, UniversalAccountNumber) " +
-            $"VALUES ('{Unique("E")}', '{firstName}', 'Das', {p.Designation}, '1990-01-01', 1, {p.Company}, 1, " +
-            $"{p.Department}, 1, {Sql(epf)}, {Sql(esi)}, 'UAN-{firstName}')");
+    Task<int> NewEmployee(Place p, string firstName, string epf = null, string esi = null)
+    {
+        string code = Unique("E");
+        return Jobs.AddEmployee(_client, p.Company, code, new
+        {
+            employeeCode = code, firstName, lastName = "Das", designationId = p.Designation, dateOfBirth = "1990-01-01",
+            contactNo = "9800000000", aadharNo = 1, companyId = p.Company, employeeCategoryId = 1, departmentId = p.Department,
+            natureOfWorkId = 1, epfNumber = epf, esiNumber = esi, universalAccountNumber = $"UAN-{firstName}",
+            permanentDistrictId = 1, permanentPincode = 700001,
+        });
+    }
 
-    static string Sql(string s) => s == null ? "NULL" : $"'{s}'";
-
-    static void Attendance(Place p, int employee, string payType, int month, int year, decimal attended,
+    async Task Attendance(Place p, int employee, string payType, int month, int year, decimal attended,
         decimal weeklyOff, decimal paidLeave = 0, decimal casualLeave = 0, decimal festival = 0, decimal overtime = 0) =>
-        Db.Exec("INSERT INTO EmployeeAttendance (CompanyId, PartyId, SiteId, WorkOrderId, EmployeeId, PayType, " +
-            "AttendanceMonth, AttendanceYear, AttendedDays, PaidLeaveTaken, CasualLeaveTaken, FestivalLeaveAndHolidayTaken, " +
-            $"WeeklyOffDays, OvertimeHours) VALUES ({p.Company}, {p.Party}, {p.Site}, {p.WorkOrder}, {employee}, " +
-            $"'{payType}', {month}, {year}, {attended}, {paidLeave}, {casualLeave}, {festival}, {weeklyOff}, {overtime})");
+        (await _client.PostJson("/api/EmployeeAttendance", new[]
+        {
+            new
+            {
+                companyId = p.Company, partyId = p.Party, siteId = p.Site, workOrderId = p.WorkOrder, employeeId = employee,
+                payType, attendanceMonth = month, attendanceYear = year, attendedDays = attended, paidLeaveTaken = paidLeave,
+                casualLeaveTaken = casualLeave, festivalLeaveAndHolidayTaken = festival, weeklyOffDays = weeklyOff,
+                overtimeHours = overtime,
+            },
+        })).EnsureSuccessStatusCode();
 
     async Task<int> AddEarning(Place p, int employee, object rates)
     {
@@ -136,8 +146,8 @@ public class PayrollTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task InsertsListsSearchesUpdatesAndDeletesEarnings()
     {
-        var p = NewPlace();
-        int ravi = NewEmployee(p, "Ravi"), mita = NewEmployee(p, "Mita");
+        var p = await NewPlace();
+        int ravi = await NewEmployee(p, "Ravi"), mita = await NewEmployee(p, "Mita");
         int raviEarning = await AddEarning(p, ravi, new { basicRate = 9000m, daRate = 3000m, hraRate = 1500m,
             effectiveDate = $"{Year}-01-01", bonusRate = 8.33m, bonusCapAmount = 500m, overtimeRate = 50m });
         int mitaEarning = await AddEarning(p, mita, new { basicRate = 400m, effectiveDate = $"{Year}-01-01",
@@ -186,8 +196,8 @@ public class PayrollTests : IClassFixture<ApiFactory>
     [Fact]
     public async Task InsertsListsUpdatesAndDeletesEarningDetailsByHand()
     {
-        var p = NewPlace();
-        int earning = await AddEarning(p, NewEmployee(p, "Asha"), new { basicRate = 9000m });
+        var p = await NewPlace();
+        int earning = await AddEarning(p, await NewEmployee(p, "Asha"), new { basicRate = 9000m });
         const string url = "/api/EmployeeEarningDetail";
         (await _client.PostJson(url, new { earningId = earning, earningMonth = 1, earningYear = Year, basicAmount = 9000m,
             daAmount = 1000m, hraAmount = 500m, specialAllowance = 200m, totalEarning = 10700m })).EnsureSuccessStatusCode();
@@ -225,20 +235,27 @@ public class PayrollTests : IClassFixture<ApiFactory>
     {
         int year = Year + 1;
         int pfRate = await AddPfRate(year);
-        var p = NewPlace();
-        int ravi = NewEmployee(p, "Ravi", epf: "EPF-1", esi: "ESI-1");
-        int mita = NewEmployee(p, "Mita", esi: "ESI-2");
+        var p = await NewPlace();
+        int ravi = await NewEmployee(p, "Ravi", epf: "EPF-1", esi: "ESI-1");
+        int mita = await NewEmployee(p, "Mita", esi: "ESI-2");
         int raviEarning = await AddEarning(p, ravi, new { basicRate = 9000m, daRate = 3000m, hraRate = 1500m, overtimeRate = 50m });
         int mitaEarning = await AddEarning(p, mita, new { basicRate = 400m, daRate = 100m });
-        Attendance(p, ravi, "Monthly", 6, year, attended: 20, weeklyOff: 4, paidLeave: 2, casualLeave: 1, festival: 1, overtime: 10);
-        Attendance(p, mita, "Daily", 6, year, attended: 10, weeklyOff: 2);
-        Db.Exec($"INSERT INTO EmployeeDeduction (DeductionId, EmployeeId, DeductionMonth, DeductionYear, EsiAmount) VALUES " +
-            $"(1, {ravi}, 6, {year}, 80), (1, {ravi}, 7, {year}, 999)");
-        Db.Exec("INSERT INTO EmployeeAdvance (PartyId, SiteId, WorkOrderId, EmployeeId, AdvanceAmount, NoOfInstallments, " +
-            $"IssueDate, MonthOfDeductions, YearOfDeduction) VALUES ({p.Party}, {p.Site}, {p.WorkOrder}, {ravi}, 1200, 3, " +
-            $"'{year}-05-01', '5, 6,7', {year}), ({p.Party}, {p.Site}, {p.WorkOrder}, {ravi}, 500, 2, '{year}-05-01', '7,8', {year})");
-        Db.Exec("INSERT INTO EmployeeFineAndDamage (PartyId, SiteId, WorkOrderId, EmployeeId, FineAndDamageAmount, " +
-            $"NoOfInstallments, FineAndDamageRealisationDate) VALUES ({p.Party}, {p.Site}, {p.WorkOrder}, {ravi}, 300, 2, '{year}-05-15')");
+        await Attendance(p, ravi, "Monthly", 6, year, attended: 20, weeklyOff: 4, paidLeave: 2, casualLeave: 1, festival: 1, overtime: 10);
+        await Attendance(p, mita, "Daily", 6, year, attended: 10, weeklyOff: 2);
+        foreach (var (month, esiAmount) in new[] { (6, 80m), (7, 999m) })
+            (await _client.PostJson("/api/EmployeeDeduction", new { deductionId = 1, employeeId = ravi, deductionMonth = month, deductionYear = year, esiAmount }))
+                .EnsureSuccessStatusCode();
+        foreach (var (advanceAmount, noOfInstallments, monthOfDeductions) in new[] { (1200m, 3, "5, 6,7"), (500m, 2, "7,8") })
+            (await _client.PostJson("/api/EmployeeAdvance", new
+            {
+                partyId = p.Party, siteId = p.Site, workOrderId = p.WorkOrder, employeeId = ravi, advanceAmount, noOfInstallments,
+                issueDate = $"{year}-05-01", monthOfDeductions, yearOfDeduction = year,
+            })).EnsureSuccessStatusCode();
+        (await _client.PostJson("/api/EmployeeFineAndDamage", new
+        {
+            partyId = p.Party, siteId = p.Site, workOrderId = p.WorkOrder, employeeId = ravi, fineAndDamageAmount = 300m,
+            noOfInstallments = 2, fineAndDamageRealisationDate = $"{year}-05-15",
+        })).EnsureSuccessStatusCode();
 
         (await _client.GetAsync($"/api/EmployeeEarningDetail/EarningCalculation/{ravi}/6/{year}/{raviEarning}/{p.WorkOrder}")).EnsureSuccessStatusCode();
         // June has 30 days; Ravi is paid monthly for 20 + 2 + 1 + 1 + 4 = 28 days: basic 9000 x 28/30 = 8400,
@@ -273,10 +290,10 @@ public class PayrollTests : IClassFixture<ApiFactory>
     public async Task BonusAndTheAllowancesAndDeductionsPutInByHandChangeTheTotals()
     {
         int year = Year + 2;
-        var p = NewPlace();
-        int ravi = NewEmployee(p, "Ravi");
+        var p = await NewPlace();
+        int ravi = await NewEmployee(p, "Ravi");
         int earning = await AddEarning(p, ravi, new { basicRate = 9000m, daRate = 3000m, bonusRate = 8.33m, bonusCapAmount = 500m });
-        Attendance(p, ravi, "Monthly", 4, year, attended: 26, weeklyOff: 4);
+        await Attendance(p, ravi, "Monthly", 4, year, attended: 26, weeklyOff: 4);
         (await _client.GetAsync($"/api/EmployeeEarningDetail/EarningCalculation/{ravi}/4/{year}/{earning}/{p.WorkOrder}")).EnsureSuccessStatusCode();
         var april = await Month(earning, 4, year);
         int detailId = Id(april, "earningDetailsId"), deductionId = Id(april, "deductionDetailId");
@@ -318,15 +335,15 @@ public class PayrollTests : IClassFixture<ApiFactory>
     {
         int year = Year + 3;
         int pfRate = await AddPfRate(year);
-        var p = NewPlace();
-        int ravi = NewEmployee(p, "Ravi", epf: "EPF-1", esi: "ESI-1");
-        int mita = NewEmployee(p, "Mita");
-        int noEarning = NewEmployee(p, "Nobody");
+        var p = await NewPlace();
+        int ravi = await NewEmployee(p, "Ravi", epf: "EPF-1", esi: "ESI-1");
+        int mita = await NewEmployee(p, "Mita");
+        int noEarning = await NewEmployee(p, "Nobody");
         await AddEarning(p, ravi, new { basicRate = 9000m, daRate = 3000m, hraRate = 1500m, overtimeRate = 50m });
         await AddEarning(p, mita, new { basicRate = 400m });
-        Attendance(p, ravi, "Monthly", 6, year, attended: 20, weeklyOff: 4, paidLeave: 2, casualLeave: 1, festival: 1, overtime: 10);
-        Attendance(p, mita, "Daily", 6, year, attended: 10, weeklyOff: 2);
-        Attendance(p, noEarning, "Daily", 6, year, attended: 5, weeklyOff: 1);
+        await Attendance(p, ravi, "Monthly", 6, year, attended: 20, weeklyOff: 4, paidLeave: 2, casualLeave: 1, festival: 1, overtime: 10);
+        await Attendance(p, mita, "Daily", 6, year, attended: 10, weeklyOff: 2);
+        await Attendance(p, noEarning, "Daily", 6, year, attended: 5, weeklyOff: 1);
         (await _client.PostJson("/api/EmployeeEarning/GenerateEarning", new
         {
             siteId = p.Site, workOrderId = p.WorkOrder, earningMonth = 6, earningYear = year,
@@ -361,16 +378,16 @@ public class PayrollTests : IClassFixture<ApiFactory>
     public async Task PTaxReportsSumTheTaxDeductedByEmployeeMonthAndSlab()
     {
         int year = Year + 4;
-        var p = NewPlace();
-        int asha = NewEmployee(p, "Asha"), bina = NewEmployee(p, "Bina");
+        var p = await NewPlace();
+        int asha = await NewEmployee(p, "Asha"), bina = await NewEmployee(p, "Bina");
         await AddEarning(p, asha, new { basicRate = 12000m });
         await AddEarning(p, bina, new { basicRate = 20000m });
         // April (30 days): Asha 12000 (tax 150), Bina half the month, 10000 (below every slab).
         // May (31 days): Asha 12000 (150), Bina 20000 (200).
-        Attendance(p, asha, "Monthly", 4, year, attended: 26, weeklyOff: 4);
-        Attendance(p, bina, "Monthly", 4, year, attended: 13, weeklyOff: 2);
-        Attendance(p, asha, "Monthly", 5, year, attended: 27, weeklyOff: 4);
-        Attendance(p, bina, "Monthly", 5, year, attended: 27, weeklyOff: 4);
+        await Attendance(p, asha, "Monthly", 4, year, attended: 26, weeklyOff: 4);
+        await Attendance(p, bina, "Monthly", 4, year, attended: 13, weeklyOff: 2);
+        await Attendance(p, asha, "Monthly", 5, year, attended: 27, weeklyOff: 4);
+        await Attendance(p, bina, "Monthly", 5, year, attended: 27, weeklyOff: 4);
         foreach (int month in new[] { 4, 5 })
             (await _client.PostJson("/api/EmployeeEarning/GenerateEarning", new
             {

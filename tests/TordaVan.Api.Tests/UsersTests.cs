@@ -154,7 +154,7 @@ public class UsersTests : IClassFixture<ApiFactory>
     public async Task ListsACompanysUsersAndSwitchesThemOff()
     {
         int companyId = Db.Insert($"INSERT INTO Company (CompanyName) VALUES ('Company {_run}')");
-        int roleId = Db.Insert($"INSERT INTO Role (RoleName) VALUES ('Supervisor {_run}')");
+        int roleId = await Jobs.AddRole(_client, "Supervisor " + _run);
         string erin = "erin" + _run, finn = "finn" + _run;
         foreach (var name in new[] { erin, finn })
             (await _client.PostJson("/api/Users/register", new { userName = name, password = "pw", companyId, roleIds = roleId.ToString(), emailTo = "u@example.test", subject = "Hi " + name }))
