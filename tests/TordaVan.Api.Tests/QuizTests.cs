@@ -155,8 +155,8 @@ public class QuizTests : IClassFixture<ApiFactory>
     int NewQuiz(string title) => Db.Insert($"INSERT INTO selsanix_quiz.Quiz (quizTitle, categoryId) VALUES ('{title} {_tag}', 1)");
 
     async Task AddQuestion(int quizId, string question, string answer) =>
-        (await _client.PostJson("/api/QuizQuestionOption/QuestionOptionInsert",
-            new { categoryId = quizId, question, optionA = answer, optionB = "0", optionC = "-1", optionD = "1000", correctAnswer = answer })).EnsureSuccessStatusCode();
+        Assert.Equal(1, (await Json(await _client.PostJson("/api/QuizQuestionOption/QuestionOptionInsert",
+            new { categoryId = quizId, question, optionA = answer, optionB = "0", optionC = "-1", optionD = "1000", correctAnswer = answer }))).GetProperty("status").GetInt32());
 
     [Fact]
     public async Task QuestionsAreAddedUpdatedDeactivatedAndDeleted()
