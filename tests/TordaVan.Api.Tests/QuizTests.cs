@@ -134,6 +134,7 @@ public class QuizTests : IClassFixture<ApiFactory>
         Assert.Equal(0, wrong.GetProperty("status").GetInt32());
         Assert.Equal(0, wrong.GetProperty("quizLogin").GetProperty("value").GetProperty("id").GetInt32());
         Assert.Equal("No Record Found", (await _client.GetJson("/api/QuizLogin")).GetProperty("message").GetString());
+        Assert.Equal("No Record Found", (await _client.GetJson($"/api/QuizLogin?mobileno={ashaMobile}")).GetProperty("message").GetString());
 
         async Task<(JsonElement Counts, JsonElement Users)> Read() =>
             ((await _client.GetJson("/api/QuizLogin/count")).GetProperty("data").GetProperty("value"),

@@ -20,7 +20,7 @@ namespace TordaVan.Api.Controllers
         [HttpGet]
         public async Task<ActionResult<QuizLoginModel>> GetLoginDetails(string mobileno, string Password, string token)
         {
-            if (mobileno != null || Password != null)
+            if (mobileno != null && Password != null)
             {
                 var quizLogin = await _quizLoginRepository.GetQuizLoginDetails(mobileno, Password, token);
                 if (quizLogin.Value.Id != 0)
