@@ -184,6 +184,8 @@ END //
 --   (month numbers, comma separated, of YearOfDeduction) hold the month;
 -- - fine: an instalment (amount / instalments) of each fine or damage on the work order, from the month of its
 --   realisation date on, for as many months as instalments;
+-- - each of those instalments is recorded as paid on the month's last day (EmployeeAdvanceDetail,
+--   EmployeeFineAndDamageDetail), in place of the ones of the employee's month on the work order;
 -- - then the totals and the professional tax (EarningDetailsTotal).
 CREATE OR REPLACE PROCEDURE EarningDetailsCalculate(IN p_EmployeeId INT, IN p_EarningMonth INT, IN p_EarningYear INT,
     IN p_EarningId INT, IN p_WorkOrderId INT, IN p_UserId INT)
@@ -278,6 +280,26 @@ BEGIN
                   AND YEAR(f.FineAndDamageRealisationDate) * 12 + MONTH(f.FineAndDamageRealisationDate)
                       + GREATEST(f.NoOfInstallments, 1) - 1), 0)
     WHERE x.EarningDetailsId = v_EarningDetailsId;
+
+    DELETE dd FROM EmployeeAdvanceDetail dd
+    JOIN EmployeeAdvance ad ON ad.EmployeeAdvanceId = dd.EmployeeAdvanceId
+    WHERE ad.EmployeeId = p_EmployeeId AND ad.WorkOrderId = p_WorkOrderId AND dd.PaidDate BETWEEN v_From AND LAST_DAY(v_From);
+    INSERT INTO EmployeeAdvanceDetail (EmployeeAdvanceId, PaidAmount, PaidDate)
+    SELECT ad.EmployeeAdvanceId, ROUND(ad.AdvanceAmount / GREATEST(IFNULL(ad.NoOfInstallments, 1), 1), 2), LAST_DAY(v_From)
+    FROM EmployeeAdvance ad
+    WHERE ad.EmployeeId = p_EmployeeId AND ad.WorkOrderId = p_WorkOrderId
+      AND ad.YearOfDeduction = p_EarningYear
+      AND FIND_IN_SET(p_EarningMonth, REPLACE(ad.MonthOfDeductions, ' ', '')) > 0;
+    DELETE fd FROM EmployeeFineAndDamageDetail fd
+    JOIN EmployeeFineAndDamage f ON f.FineAndDamageId = fd.FineAndDamageId
+    WHERE f.EmployeeId = p_EmployeeId AND f.WorkOrderId = p_WorkOrderId AND fd.PaidDate BETWEEN v_From AND LAST_DAY(v_From);
+    INSERT INTO EmployeeFineAndDamageDetail (FineAndDamageId, PaidAmount, PaidDate)
+    SELECT f.FineAndDamageId, ROUND(f.FineAndDamageAmount / GREATEST(f.NoOfInstallments, 1), 2), LAST_DAY(v_From)
+    FROM EmployeeFineAndDamage f
+    WHERE f.EmployeeId = p_EmployeeId AND f.WorkOrderId = p_WorkOrderId
+      AND v_MonthNo BETWEEN YEAR(f.FineAndDamageRealisationDate) * 12 + MONTH(f.FineAndDamageRealisationDate)
+          AND YEAR(f.FineAndDamageRealisationDate) * 12 + MONTH(f.FineAndDamageRealisationDate)
+              + GREATEST(f.NoOfInstallments, 1) - 1;
 
     CALL EarningDetailsTotal(v_EarningDetailsId);
 END //

@@ -393,12 +393,23 @@ public class EmployeesTests : IClassFixture<ApiFactory>
         Assert.Equal("Monthly", kept.GetProperty("payType").GetString());
     }
 
+    // Works the employee's months of 2024 out on the world's work order, under an earning of its own, as salaries
+    // are made: that records the advances' and fines' instalments.
+    async Task WorkOut(World w, int employeeId, params int[] months)
+    {
+        (await _client.PostJson("/api/EmployeeEarning", new { companyId = w.Company, employeeId, workOrderId = w.WorkOrder, basicRate = 0m, effectiveDate = "2024-01-01" }))
+            .EnsureSuccessStatusCode();
+        int earning = Id((await _client.GetJson($"/api/EmployeeEarning/List/{w.Company}")).Single("employeeId", employeeId.ToString()), "earningId");
+        foreach (int month in months)
+            (await _client.GetAsync($"/api/EmployeeEarningDetail/EarningCalculation/{employeeId}/{month}/2024/{earning}/{w.WorkOrder}")).EnsureSuccessStatusCode();
+    }
+
     static object Advance(World w, int employeeId, decimal advanceAmount, string purposeOfAdvance,
         int employeeAdvanceId = 0) => new
     {
         employeeAdvanceId, partyId = w.Party, siteId = w.Site, workOrderId = w.WorkOrder, employeeId, advanceAmount,
         noOfInstallments = 5, issueDate = "2024-08-10", remainingAmount = advanceAmount, purposeOfAdvance,
-        monthOfDeductions = "September", yearOfDeduction = 2024,
+        monthOfDeductions = "9,10", yearOfDeduction = 2024,
     };
 
     [Fact]
@@ -441,13 +452,12 @@ public class EmployeesTests : IClassFixture<ApiFactory>
     {
         var w = await NewWorld();
         int ravi = await NewEmployee(w, $"I1-{w.Tag}", "Ravi");
-        (await _client.PostJson("/api/EmployeeAdvance", Advance(w, ravi, 3000, $"Rent {w.Tag}"))).EnsureSuccessStatusCode();
-        (await _client.PostJson("/api/EmployeeAdvance", Advance(w, ravi, 900, $"Fees {w.Tag}"))).EnsureSuccessStatusCode();
+        (await _client.PostJson("/api/EmployeeAdvance", Advance(w, ravi, 5000, $"Rent {w.Tag}"))).EnsureSuccessStatusCode();
+        (await _client.PostJson("/api/EmployeeAdvance", Advance(w, ravi, 1500, $"Fees {w.Tag}"))).EnsureSuccessStatusCode();
         var advances = await _client.GetJson($"/api/EmployeeAdvance/List/{w.Company}");
         int rent = Id(advances.Single("purposeOfAdvance", $"Rent {w.Tag}"), "employeeAdvanceId");
         int fees = Id(advances.Single("purposeOfAdvance", $"Fees {w.Tag}"), "employeeAdvanceId");
-        // Instalments are recorded when salaries are made, which no job here does.
-        Db.Exec($"INSERT INTO EmployeeAdvanceDetail (EmployeeAdvanceId, PaidAmount, PaidDate) VALUES ({rent}, 1000, '2024-10-31'), ({rent}, 1000, '2024-09-30'), ({fees}, 300, '2024-09-30')");
+        await WorkOut(w, ravi, 9, 10, 9); // September again replaces its instalments
 
         var instalments = (await _client.GetJson($"/api/EmployeeAdvanceDetail/List/{rent}")).EnumerateArray().ToList();
         Assert.Equal(new[] { new DateTime(2024, 9, 30), new DateTime(2024, 10, 31) }, instalments.Select(i => i.GetProperty("paidDate").GetDateTime()));
@@ -537,12 +547,11 @@ public class EmployeesTests : IClassFixture<ApiFactory>
         var w = await NewWorld();
         int ravi = await NewEmployee(w, $"G1-{w.Tag}", "Ravi");
         (await _client.PostJson("/api/EmployeeFineAndDamage", FineOrDamage(w, ravi, "Damage", $"Door {w.Tag}", 600))).EnsureSuccessStatusCode();
-        (await _client.PostJson("/api/EmployeeFineAndDamage", FineOrDamage(w, ravi, "Damage", $"Lock {w.Tag}", 90))).EnsureSuccessStatusCode();
+        (await _client.PostJson("/api/EmployeeFineAndDamage", FineOrDamage(w, ravi, "Damage", $"Lock {w.Tag}", 270))).EnsureSuccessStatusCode();
         var damages = await _client.GetJson("/api/EmployeeFineAndDamage/List/Damage");
         int door = Id(damages.Single("activity", $"Door {w.Tag}"), "fineAndDamageId");
         int lockId = Id(damages.Single("activity", $"Lock {w.Tag}"), "fineAndDamageId");
-        // Instalments are recorded when salaries are made, which no job here does.
-        Db.Exec($"INSERT INTO EmployeeFineAndDamageDetail (FineAndDamageId, PaidAmount, PaidDate) VALUES ({door}, 200, '2024-10-31'), ({door}, 200, '2024-09-30'), ({lockId}, 90, '2024-09-30')");
+        await WorkOut(w, ravi, 9, 10);
 
         var instalments = (await _client.GetJson($"/api/EmployeeFineAndDamageDetail/List/{door}")).EnumerateArray().ToList();
         Assert.Equal(new[] { new DateTime(2024, 9, 30), new DateTime(2024, 10, 31) }, instalments.Select(i => i.GetProperty("paidDate").GetDateTime()));
