@@ -1,9 +1,7 @@
 namespace TordaVan.Api.Models
 {
+    // Named by IServiceTypeRepository; nothing reads or writes a member of it yet.
     public class ServiceTypeModel
     {
-        public int ServiceTypeId { get; set; }
-        public string ServiceTypeName { get; set; } = null!;
-        public int? UserId { get; set; }
     }
 }

@@ -1,11 +1,7 @@
 namespace TordaVan.Api.Models
 {
+    // Named by ISiteAuditRepository; nothing reads or writes a member of it yet.
     public class SiteAuditModel
     {
-        public int SiteAuditId { get; set; }
-        public int SiteId { get; set; }
-        public DateTime AuditDate { get; set; }
-        public string Remarks { get; set; }
-        public int UserId { get; set; }
     }
 }
