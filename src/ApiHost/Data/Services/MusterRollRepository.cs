@@ -95,7 +95,7 @@ namespace TordaVan.Api.Data.Services
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@MusterRollId", musterRollId));
 
-                    var response = new MusterRollModel();
+                    MusterRollModel? response = null;
                     try
                     {
                         await sql.OpenAsync();
