@@ -125,9 +125,9 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@NoOfInstallments", objEmployeeLoan.NoOfInstallments));
                     cmd.Parameters.Add(new SqlParameter("@RateOfInterest", objEmployeeLoan.RateOfInterest));
                     cmd.Parameters.Add(new SqlParameter("@ApprovedStatus", objEmployeeLoan.ApprovedStatus));
-                    cmd.Parameters.Add(new SqlParameter("@LoanApprovedBy", objEmployeeLoan.LoanApprovedBy));
-                    cmd.Parameters.Add(new SqlParameter("@LoanApplyDate", objEmployeeLoan.LoanApplyDate));
-                    cmd.Parameters.Add(new SqlParameter("@LoanApprovedDate", objEmployeeLoan.LoanApprovedDate));
+                    cmd.Parameters.Add(new SqlParameter("@LoanApprovedBy", (object)objEmployeeLoan.LoanApprovedBy ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@LoanApplyDate", (object)objEmployeeLoan.LoanApplyDate ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@LoanApprovedDate", (object)objEmployeeLoan.LoanApprovedDate ?? DBNull.Value));
 
                     await sql.OpenAsync();
                     await cmd.ExecuteNonQueryAsync();
@@ -152,9 +152,9 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@NoOfInstallments", objEmployeeLoan.NoOfInstallments));
                     cmd.Parameters.Add(new SqlParameter("@RateOfInterest", objEmployeeLoan.RateOfInterest));
                     cmd.Parameters.Add(new SqlParameter("@ApprovedStatus", objEmployeeLoan.ApprovedStatus));
-                    cmd.Parameters.Add(new SqlParameter("@LoanApprovedBy", objEmployeeLoan.LoanApprovedBy));
-                    cmd.Parameters.Add(new SqlParameter("@LoanApplyDate", objEmployeeLoan.LoanApplyDate));
-                    cmd.Parameters.Add(new SqlParameter("@LoanApprovedDate", objEmployeeLoan.LoanApprovedDate));
+                    cmd.Parameters.Add(new SqlParameter("@LoanApprovedBy", (object)objEmployeeLoan.LoanApprovedBy ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@LoanApplyDate", (object)objEmployeeLoan.LoanApplyDate ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@LoanApprovedDate", (object)objEmployeeLoan.LoanApprovedDate ?? DBNull.Value));
 
                     await sql.OpenAsync();
                     await cmd.ExecuteNonQueryAsync();
