@@ -108,7 +108,7 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@ModeOfTravel", objEmployeePettyExpenseDetail.ModeOfTravel));
                     cmd.Parameters.Add(new SqlParameter("@Cost", objEmployeePettyExpenseDetail.Cost));
                     cmd.Parameters.Add(new SqlParameter("@MiscellaneousExpense", objEmployeePettyExpenseDetail.MiscellaneousExpense));
-                    cmd.Parameters.Add(new SqlParameter("@MiscellaneousCost", objEmployeePettyExpenseDetail.MiscellaneousCost));
+                    cmd.Parameters.Add(new SqlParameter("@MiscellaneousCost", (object)objEmployeePettyExpenseDetail.MiscellaneousCost ?? DBNull.Value));
                     cmd.Parameters.Add(new SqlParameter("@AllowanceType", objEmployeePettyExpenseDetail.AllowanceType));
                     cmd.Parameters.Add(new SqlParameter("@TotalExpense", objEmployeePettyExpenseDetail.TotalExpense));
 
