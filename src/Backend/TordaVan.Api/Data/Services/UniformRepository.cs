@@ -83,7 +83,7 @@ namespace TordaVan.Api.Data.Services
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@UniformId", uniformId));
-                    UniformModel response = new UniformModel();
+                    UniformModel response = null;
                     try
                     {
                         await sql.OpenAsync();
