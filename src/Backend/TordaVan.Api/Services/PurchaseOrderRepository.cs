@@ -228,9 +228,9 @@ namespace TordaVan.Api.Data.Services
                 DestinationId = (int)reader["DestinationId"],
 
                 GstApplicable = (bool)reader["GstApplicable"],
-                CgstPercentage = (decimal)reader["CgstPercentage"],
-                IgstPercentage = (decimal)reader["IgstPercentage"],
-                SgstPercentage = (decimal)reader["SgstPercentage"],
+                CgstPercentage = Convert.IsDBNull(reader["CgstPercentage"]) ? 0 : (decimal)reader["CgstPercentage"],
+                IgstPercentage = Convert.IsDBNull(reader["IgstPercentage"]) ? 0 : (decimal)reader["IgstPercentage"],
+                SgstPercentage = Convert.IsDBNull(reader["SgstPercentage"]) ? 0 : (decimal)reader["SgstPercentage"],
 
 
                 TotalOrderValue = (decimal)reader["TotalOrderValue"],
