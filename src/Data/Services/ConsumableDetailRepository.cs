@@ -83,8 +83,8 @@ namespace TordaVan.Api.Data.Services
                 using SqlCommand cmd = new SqlCommand("udspConsumableDetailInsert", sql);
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(new SqlParameter("@ConsumableId",objConsumableDetail.ConsumableId) );
-                cmd.Parameters.Add(new SqlParameter("@Quantity",objConsumableDetail.Quantity) );
-                cmd.Parameters.Add(new SqlParameter("@Mrp",objConsumableDetail.Mrp) );
+                cmd.Parameters.Add(new SqlParameter("@Quantity",(object)objConsumableDetail.Quantity ?? DBNull.Value) );
+                cmd.Parameters.Add(new SqlParameter("@Mrp",(object)objConsumableDetail.Mrp ?? DBNull.Value) );
                 cmd.Parameters.Add(new SqlParameter("@PurchaseRate",objConsumableDetail.PurchaseRate) );
                 cmd.Parameters.Add(new SqlParameter("@RateActiveDate",objConsumableDetail.RateActiveDate) );
                 cmd.Parameters.Add(new SqlParameter("@UserId",objConsumableDetail.UserId) );
@@ -99,8 +99,8 @@ namespace TordaVan.Api.Data.Services
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(new SqlParameter("@ConsumableDetailId",objConsumableDetail.ConsumableDetailId) );
                 cmd.Parameters.Add(new SqlParameter("@ConsumableId",objConsumableDetail.ConsumableId) );
-                cmd.Parameters.Add(new SqlParameter("@Quantity",objConsumableDetail.Quantity) );
-                cmd.Parameters.Add(new SqlParameter("@Mrp",objConsumableDetail.Mrp) );
+                cmd.Parameters.Add(new SqlParameter("@Quantity",(object)objConsumableDetail.Quantity ?? DBNull.Value) );
+                cmd.Parameters.Add(new SqlParameter("@Mrp",(object)objConsumableDetail.Mrp ?? DBNull.Value) );
                 cmd.Parameters.Add(new SqlParameter("@PurchaseRate",objConsumableDetail.PurchaseRate) );
                 cmd.Parameters.Add(new SqlParameter("@RateActiveDate",objConsumableDetail.RateActiveDate) );
                 cmd.Parameters.Add(new SqlParameter("@UserId",objConsumableDetail.UserId) );
