@@ -124,15 +124,15 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@ConsumableName", objConsumable.ConsumableName));
                     cmd.Parameters.Add(new SqlParameter("@ConsumableDesc", objConsumable.ConsumableDesc));
                     cmd.Parameters.Add(new SqlParameter("@UnitOfMeasurementId", objConsumable.UnitOfMeasurementId));
-                    cmd.Parameters.Add(new SqlParameter("@StockGroupId", objConsumable.StockGroupId));
-                    cmd.Parameters.Add(new SqlParameter("@LatestRate", objConsumable.LatestRate));
-                    cmd.Parameters.Add(new SqlParameter("@HsnCode", objConsumable.HsnCode));
-                    cmd.Parameters.Add(new SqlParameter("@SacCode", objConsumable.SacCode));
+                    cmd.Parameters.Add(new SqlParameter("@StockGroupId", (object)objConsumable.StockGroupId ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@LatestRate", (object)objConsumable.LatestRate ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@HsnCode", (object)objConsumable.HsnCode ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@SacCode", (object)objConsumable.SacCode ?? DBNull.Value));
                     cmd.Parameters.Add(new SqlParameter("@GstApplicable", objConsumable.GstApplicable));
-                    cmd.Parameters.Add(new SqlParameter("@RateOfDuty", objConsumable.RateOfDuty));
-                    cmd.Parameters.Add(new SqlParameter("@CgstPercentage", objConsumable.CgstPercentage));
-                    cmd.Parameters.Add(new SqlParameter("@IgstPercentage", objConsumable.IgstPercentage));
-                    cmd.Parameters.Add(new SqlParameter("@SgstPercentage", objConsumable.SgstPercentage));
+                    cmd.Parameters.Add(new SqlParameter("@RateOfDuty", (object)objConsumable.RateOfDuty ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@CgstPercentage", (object)objConsumable.CgstPercentage ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@IgstPercentage", (object)objConsumable.IgstPercentage ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@SgstPercentage", (object)objConsumable.SgstPercentage ?? DBNull.Value));
 
                     await sql.OpenAsync();
 
