@@ -49,7 +49,7 @@ namespace TordaVan.Api.Data.Services
                 ComplaintId = (int)reader["ComplaintId"],
                 SiteId = (int)reader["SiteId"],
                 SiteName = reader["SiteName"]!.ToString(),
-                WorkOrderId = (int?)reader["WorkOrderId"],
+                WorkOrderId = Convert.IsDBNull(reader["WorkOrderId"]) ? null : (int?)reader["WorkOrderId"],
                 WorkOrderNo = reader["WorkOrderNo"]!.ToString(),
                 PartyName = reader["PartyName"]!.ToString(),
                 Complainant = reader["Complainant"]!.ToString(),
