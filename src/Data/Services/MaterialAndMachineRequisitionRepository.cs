@@ -113,9 +113,9 @@ namespace TordaVan.Api.Data.Services
             cmd.Parameters.Add(new SqlParameter("@WorkOrderId", objMaterialAndMachineRequisition.WorkOrderId));
             cmd.Parameters.Add(new SqlParameter("@RequisitionNo", objMaterialAndMachineRequisition.RequisitionNo));
             cmd.Parameters.Add(new SqlParameter("@RequisitionDate", objMaterialAndMachineRequisition.RequisitionDate));
-            cmd.Parameters.Add(new SqlParameter("@TotalBudget", objMaterialAndMachineRequisition.TotalBudget));
-            cmd.Parameters.Add(new SqlParameter("@GoodsBudget", objMaterialAndMachineRequisition.GoodsBudget));
-            cmd.Parameters.Add(new SqlParameter("@MachineryBudget", objMaterialAndMachineRequisition.MachineryBudget));
+            cmd.Parameters.Add(new SqlParameter("@TotalBudget", (object)objMaterialAndMachineRequisition.TotalBudget ?? DBNull.Value));
+            cmd.Parameters.Add(new SqlParameter("@GoodsBudget", (object)objMaterialAndMachineRequisition.GoodsBudget ?? DBNull.Value));
+            cmd.Parameters.Add(new SqlParameter("@MachineryBudget", (object)objMaterialAndMachineRequisition.MachineryBudget ?? DBNull.Value));
             cmd.Parameters.Add(new SqlParameter("@UserId", objMaterialAndMachineRequisition.UserId));
 
             await sql.OpenAsync();
@@ -138,9 +138,9 @@ namespace TordaVan.Api.Data.Services
             cmd.Parameters.Add(new SqlParameter("@WorkOrderId", objMaterialAndMachineRequisition.WorkOrderId));
             cmd.Parameters.Add(new SqlParameter("@RequisitionNo", objMaterialAndMachineRequisition.RequisitionNo));
             cmd.Parameters.Add(new SqlParameter("@RequisitionDate", objMaterialAndMachineRequisition.RequisitionDate));
-            cmd.Parameters.Add(new SqlParameter("@TotalBudget", objMaterialAndMachineRequisition.TotalBudget));
-            cmd.Parameters.Add(new SqlParameter("@GoodsBudget", objMaterialAndMachineRequisition.GoodsBudget));
-            cmd.Parameters.Add(new SqlParameter("@MachineryBudget", objMaterialAndMachineRequisition.MachineryBudget));
+            cmd.Parameters.Add(new SqlParameter("@TotalBudget", (object)objMaterialAndMachineRequisition.TotalBudget ?? DBNull.Value));
+            cmd.Parameters.Add(new SqlParameter("@GoodsBudget", (object)objMaterialAndMachineRequisition.GoodsBudget ?? DBNull.Value));
+            cmd.Parameters.Add(new SqlParameter("@MachineryBudget", (object)objMaterialAndMachineRequisition.MachineryBudget ?? DBNull.Value));
             cmd.Parameters.Add(new SqlParameter("@UserId", objMaterialAndMachineRequisition.UserId));
 
             await sql.OpenAsync();
