@@ -86,7 +86,7 @@ namespace TordaVan.Api.Data.Services
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@SalesInvoiceId", salesInvoiceId));
-                   SalesInvoiceModel response = new SalesInvoiceModel();
+                   SalesInvoiceModel response = null;
                     try
                     {
                         await sql.OpenAsync();
