@@ -91,7 +91,7 @@ namespace TordaVan.Api.Data.Services
             {
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(new SqlParameter("@SparePartsId", sparePartsId));
-                SparePartsModel response = new SparePartsModel();
+                SparePartsModel response = null;
                 try
                 {
                     await sql.OpenAsync();
