@@ -90,7 +90,7 @@ namespace TordaVan.Api.Data.Services
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@StateName", objState.StateName));
-                    cmd.Parameters.Add(new SqlParameter("@StateCode", objState.StateCode));
+                    cmd.Parameters.Add(new SqlParameter("@StateCode", (object)objState.StateCode ?? DBNull.Value));
                     cmd.Parameters.Add(new SqlParameter("@CountryId", objState.CountryId));
                     cmd.Parameters.Add(new SqlParameter("@UserId", objState.UserId));
                     await sql.OpenAsync();
@@ -108,7 +108,7 @@ namespace TordaVan.Api.Data.Services
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@StateId", objState.StateId));
                     cmd.Parameters.Add(new SqlParameter("@StateName", objState.StateName));
-                    cmd.Parameters.Add(new SqlParameter("@StateCode", objState.StateCode));
+                    cmd.Parameters.Add(new SqlParameter("@StateCode", (object)objState.StateCode ?? DBNull.Value));
                     cmd.Parameters.Add(new SqlParameter("@CountryId", objState.CountryId));
                     cmd.Parameters.Add(new SqlParameter("@UserId", objState.UserId));
                     await sql.OpenAsync();
