@@ -173,7 +173,7 @@ namespace TordaVan.Api.Data.Services
             cmd.Parameters.Add(new SqlParameter("@CompanyId", objTrainer.CompanyId));
             cmd.Parameters.Add(new SqlParameter("@PartyId", objTrainer.PartyId));
             cmd.Parameters.Add(new SqlParameter("@SiteId", objTrainer.SiteId));
-            cmd.Parameters.Add(new SqlParameter("@EmployeeId", objTrainer.EmployeeId));
+            cmd.Parameters.Add(new SqlParameter("@EmployeeId", (object)objTrainer.EmployeeId ?? DBNull.Value));
             cmd.Parameters.Add(new SqlParameter("@Outsider", objTrainer.Outsider));
             cmd.Parameters.Add(new SqlParameter("@OutsiderName", objTrainer.OutsiderName));
             cmd.Parameters.Add(new SqlParameter("@OutsiderEmailId", objTrainer.OutsiderEmailId));
@@ -224,7 +224,7 @@ namespace TordaVan.Api.Data.Services
             cmd.Parameters.Add(new SqlParameter("@CompanyId", objTrainer.CompanyId));
             cmd.Parameters.Add(new SqlParameter("@PartyId", objTrainer.PartyId));
             cmd.Parameters.Add(new SqlParameter("@SiteId", objTrainer.SiteId));
-            cmd.Parameters.Add(new SqlParameter("@EmployeeId", objTrainer.EmployeeId));
+            cmd.Parameters.Add(new SqlParameter("@EmployeeId", (object)objTrainer.EmployeeId ?? DBNull.Value));
             cmd.Parameters.Add(new SqlParameter("@Outsider", objTrainer.Outsider));
             cmd.Parameters.Add(new SqlParameter("@OutsiderCode", objTrainer.OutsiderCode));
             cmd.Parameters.Add(new SqlParameter("@OutsiderName", objTrainer.OutsiderName));
