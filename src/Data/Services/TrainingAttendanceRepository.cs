@@ -112,7 +112,7 @@ namespace TordaVan.Api.Data.Services
             cmd.CommandType = System.Data.CommandType.StoredProcedure;
             cmd.Parameters.Add(new SqlParameter("@TrainingAttendanceId", trainingAttendanceId));
 
-            TrainingAttendanceModel Response = new TrainingAttendanceModel();
+            TrainingAttendanceModel Response = null;
             try
             {
                 // Open connection
