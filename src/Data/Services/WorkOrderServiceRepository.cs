@@ -243,6 +243,7 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@Uniform", objWorkOrderService.Uniform));
                     cmd.Parameters.Add(new SqlParameter("@LeavePayType", objWorkOrderService.LeavePayType));
                     cmd.Parameters.Add(new SqlParameter("@UserId", objWorkOrderService.UserId));
+                    foreach (SqlParameter p in cmd.Parameters) { if (p.Value == null) p.Value = DBNull.Value; }
 
 
                     await sql.OpenAsync();
@@ -304,6 +305,7 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@Uniform", objWorkOrderService.Uniform));
                     cmd.Parameters.Add(new SqlParameter("@LeavePayType", objWorkOrderService.LeavePayType));
                     cmd.Parameters.Add(new SqlParameter("@UserId", objWorkOrderService.UserId));
+                    foreach (SqlParameter p in cmd.Parameters) { if (p.Value == null) p.Value = DBNull.Value; }
                     await sql.OpenAsync();
                     await cmd.ExecuteNonQueryAsync();
                     return;
