@@ -200,7 +200,7 @@ namespace TordaVan.Api.Data.Services
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@HomeExpenseId", HomeExpenseId));
-                    HomeAllowanceModel response = new HomeAllowanceModel();
+                    List<HomeAllowanceModel> response = new List<HomeAllowanceModel>();
 
                     try
                     {
@@ -210,10 +210,10 @@ namespace TordaVan.Api.Data.Services
 
                             while (await reader.ReadAsync())
                             {
-                                response = MapToDetail(reader);
+                                response.Add(MapToDetail(reader));
                             }
                         }
-                        if (response != null)
+                        if (response.Count > 0)
                         {
                             return new ResultMessage() { StatusCode = MessageStatus.Success, MessageBody = response };
                         }
