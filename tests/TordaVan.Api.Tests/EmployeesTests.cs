@@ -110,6 +110,14 @@ public class EmployeesTests : IClassFixture<ApiFactory>
         var noName = await _client.PostJson("/api/Employee", EmployeeBody(w, $"E3-{w.Tag}", null!, w.Company));
         Assert.Equal(HttpStatusCode.InternalServerError, noName.StatusCode);
         Assert.Equal(1, (await CompanyEmployees(w.Company)).GetArrayLength());
+
+        // An employee without ESI and EPF start dates has a profile too.
+        var noEsi = JsonSerializer.SerializeToNode(EmployeeBody(w, $"E4-{w.Tag}", "Asha", w.Company))!.AsObject();
+        noEsi.Remove("esiStartDate");
+        noEsi.Remove("epfStartDate");
+        int ashaId = await Jobs.AddEmployee(_client, w.Company, $"E4-{w.Tag}", noEsi);
+        var asha = (await _client.GetJson($"/api/Employee/Profile/{ashaId}")).GetProperty("data")[0];
+        Assert.Equal(JsonValueKind.Null, asha.GetProperty("esiStartDate").ValueKind);
     }
 
     [Fact]

@@ -9,7 +9,7 @@ namespace TordaVan.Api.DataTransferObjects
         public string FirstName { get; set; } = null!;
         public string? MiddleName { get; set; }
         public string? LastName { get; set; }
-        public int SiteId { get; set; }
+        public int? SiteId { get; set; }
         public string? SiteName { get; set; }
         public string? EmployeeStatus { get; set; }
         public int DesignationId { get; set; }
@@ -28,8 +28,8 @@ namespace TordaVan.Api.DataTransferObjects
         public string? BranchCode { get; set; }
         public string? EsiNumber { get; set; }
         public string? EpfNumber { get; set; } = null!;
-        public DateTime EsiStartDate { get; set; }
-        public DateTime EpfStartDate { get; set; }
+        public DateTime? EsiStartDate { get; set; }
+        public DateTime? EpfStartDate { get; set; }
         public string? ShoeSize { get; set; }
         public string? ShirtSize { get; set; }
         public string? PantSize { get; set; }

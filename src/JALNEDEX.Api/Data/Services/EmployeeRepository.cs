@@ -73,7 +73,7 @@ namespace TordaVan.Api.Data.Services
                 FirstName = reader["FirstName"].ToString(),
                 MiddleName = reader["MiddleName"].ToString(),
                 LastName = reader["LastName"].ToString(),
-                SiteId = (int)reader["SiteId"],
+                SiteId = !Convert.IsDBNull(reader["SiteId"]) ? (int?)reader["SiteId"] : null,
                 SiteName = reader["SiteName"].ToString(),
                 EmployeeStatus = reader["EmployeeStatus"].ToString(),
                 DesignationId = (int)reader["DesignationId"],
@@ -93,8 +93,8 @@ namespace TordaVan.Api.Data.Services
                 BranchCode = reader["BranchCode"].ToString(),
                 EsiNumber = reader["EsiNumber"].ToString(),
                 EpfNumber = reader["EpfNumber"].ToString(),
-                EsiStartDate = (DateTime)reader["EsiStartDate"],
-                EpfStartDate = (DateTime)reader["EpfStartDate"],
+                EsiStartDate = !Convert.IsDBNull(reader["EsiStartDate"]) ? (DateTime?)reader["EsiStartDate"] : null,
+                EpfStartDate = !Convert.IsDBNull(reader["EpfStartDate"]) ? (DateTime?)reader["EpfStartDate"] : null,
                 ShoeSize = reader["ShoeSize"].ToString(),
                 ShirtSize = reader["ShirtSize"].ToString(),
                 PantSize = reader["PantSize"].ToString(),
@@ -636,6 +636,10 @@ namespace TordaVan.Api.Data.Services
 
                     cmd.Parameters.Add(new SqlParameter("@PermanentLandmark", objEmployee.PermanentLandmark));
                     cmd.Parameters.Add(new SqlParameter("@TemporaryLandmark", objEmployee.TemporaryLandmark));
+                    foreach (SqlParameter p in cmd.Parameters)
+                    {
+                        if (p.Value == null) p.Value = DBNull.Value;
+                    }
                     await sql.OpenAsync();
                     await cmd.ExecuteNonQueryAsync();
                 }
@@ -738,6 +742,10 @@ namespace TordaVan.Api.Data.Services
 
                     cmd.Parameters.Add(new SqlParameter("@PermanentLandmark", objEmployee.PermanentLandmark));
                     cmd.Parameters.Add(new SqlParameter("@TemporaryLandmark", objEmployee.TemporaryLandmark));
+                    foreach (SqlParameter p in cmd.Parameters)
+                    {
+                        if (p.Value == null) p.Value = DBNull.Value;
+                    }
 
                     await sql.OpenAsync();
                     await cmd.ExecuteNonQueryAsync();
