@@ -83,7 +83,7 @@ namespace TordaVan.Api.Data.Services
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(new SqlParameter("@IssueDetailId", issueDetailId));
 
-                var response = new MaterialIssueDetailModel();
+                MaterialIssueDetailModel response = null;
 
                 try
                 {
@@ -139,13 +139,13 @@ namespace TordaVan.Api.Data.Services
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(new SqlParameter("@IssueId", objMaterialIssueDetail.IssueId));
                 cmd.Parameters.Add(new SqlParameter("@ItemTypeId", objMaterialIssueDetail.ItemTypeId));
-                cmd.Parameters.Add(new SqlParameter("@ConsumableId", objMaterialIssueDetail.ConsumableId));
-                cmd.Parameters.Add(new SqlParameter("@MachineId", objMaterialIssueDetail.MachineId));
-                cmd.Parameters.Add(new SqlParameter("@AccessoryId", objMaterialIssueDetail.AccessoryId));
-                cmd.Parameters.Add(new SqlParameter("@SparePartsId", objMaterialIssueDetail.SparePartsId));
-                cmd.Parameters.Add(new SqlParameter("@RequiredQuantity", objMaterialIssueDetail.RequiredQuantity));
-                cmd.Parameters.Add(new SqlParameter("@UnitOfMeasurementId", objMaterialIssueDetail.UnitOfMeasurementId));
-                cmd.Parameters.Add(new SqlParameter("@UnitRate", objMaterialIssueDetail.UnitRate));
+                cmd.Parameters.Add(new SqlParameter("@ConsumableId", (object)objMaterialIssueDetail.ConsumableId ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@MachineId", (object)objMaterialIssueDetail.MachineId ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@AccessoryId", (object)objMaterialIssueDetail.AccessoryId ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@SparePartsId", (object)objMaterialIssueDetail.SparePartsId ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@RequiredQuantity", (object)objMaterialIssueDetail.RequiredQuantity ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@UnitOfMeasurementId", (object)objMaterialIssueDetail.UnitOfMeasurementId ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@UnitRate", (object)objMaterialIssueDetail.UnitRate ?? DBNull.Value));
                 cmd.Parameters.Add(new SqlParameter("@Amount", objMaterialIssueDetail.Amount));
                 cmd.Parameters.Add(new SqlParameter("@IndividualIssuedQuantity", objMaterialIssueDetail.IndividualIssuedQuantity));
 
@@ -178,13 +178,13 @@ namespace TordaVan.Api.Data.Services
                 cmd.Parameters.Add(new SqlParameter("@IssueDetailId", objMaterialIssueDetail.IssueDetailId));
                 cmd.Parameters.Add(new SqlParameter("@IssueId", objMaterialIssueDetail.IssueId));
                 cmd.Parameters.Add(new SqlParameter("@ItemTypeId", objMaterialIssueDetail.ItemTypeId));
-                cmd.Parameters.Add(new SqlParameter("@ConsumableId", objMaterialIssueDetail.ConsumableId));
-                cmd.Parameters.Add(new SqlParameter("@MachineId", objMaterialIssueDetail.MachineId));
-                cmd.Parameters.Add(new SqlParameter("@AccessoryId", objMaterialIssueDetail.AccessoryId));
-                cmd.Parameters.Add(new SqlParameter("@SparePartsId", objMaterialIssueDetail.SparePartsId));
-                cmd.Parameters.Add(new SqlParameter("@RequiredQuantity", objMaterialIssueDetail.RequiredQuantity));
-                cmd.Parameters.Add(new SqlParameter("@UnitOfMeasurementId", objMaterialIssueDetail.UnitOfMeasurementId));
-                cmd.Parameters.Add(new SqlParameter("@UnitRate", objMaterialIssueDetail.UnitRate));
+                cmd.Parameters.Add(new SqlParameter("@ConsumableId", (object)objMaterialIssueDetail.ConsumableId ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@MachineId", (object)objMaterialIssueDetail.MachineId ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@AccessoryId", (object)objMaterialIssueDetail.AccessoryId ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@SparePartsId", (object)objMaterialIssueDetail.SparePartsId ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@RequiredQuantity", (object)objMaterialIssueDetail.RequiredQuantity ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@UnitOfMeasurementId", (object)objMaterialIssueDetail.UnitOfMeasurementId ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@UnitRate", (object)objMaterialIssueDetail.UnitRate ?? DBNull.Value));
                 cmd.Parameters.Add(new SqlParameter("@Amount", objMaterialIssueDetail.Amount));
                 cmd.Parameters.Add(new SqlParameter("@IndividualIssuedQuantity", objMaterialIssueDetail.IndividualIssuedQuantity));
 
