@@ -74,7 +74,7 @@ namespace TordaVan.Api.Data.Services
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(new SqlParameter("@IssueId", issueId));
 
-                var response = new MaterialIssueModel();
+                MaterialIssueModel response = null;
 
                 try
                 {
