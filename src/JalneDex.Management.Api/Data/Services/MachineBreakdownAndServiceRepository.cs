@@ -69,7 +69,7 @@ namespace TordaVan.Api.Data.Services
                 MachineTypeId = (int)reader["MachineTypeId"],
                 MachineId = (int)reader["MachineId"],
                 NatureOfComplaint = reader["NatureOfComplaint"]!.ToString(),
-                ComplaintReceivedDate = (DateTime?)reader["ComplaintReceivedDate"],
+                ComplaintReceivedDate = Convert.IsDBNull(reader["ComplaintReceivedDate"]) ? null : (DateTime?)reader["ComplaintReceivedDate"],
                 ResolveStatus = (bool)reader["ResolveStatus"],
                 AttendedDate = Convert.IsDBNull(reader["AttendedDate"]) ? null : (DateTime?)reader["AttendedDate"],
                 EngineerName=reader["EngineerName"]!.ToString(),
