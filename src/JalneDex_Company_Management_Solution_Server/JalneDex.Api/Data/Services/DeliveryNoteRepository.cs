@@ -114,7 +114,7 @@ namespace TordaVan.Api.Data.Services
                     //Parameters
                     cmd.Parameters.Add(new SqlParameter("@DeliveryNoteId", deliveryNoteId));
 
-                    DeliveryNoteModel response = new DeliveryNoteModel();
+                    DeliveryNoteModel response = null;
 
                     try
                     {
@@ -194,7 +194,7 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@CompanySiteId", objDeliveryNote.CompanySiteId));
                     cmd.Parameters.Add(new SqlParameter("@ConsigneePartyId", objDeliveryNote.ConsigneePartyId));
                     cmd.Parameters.Add(new SqlParameter("@ConsigneeSiteId", objDeliveryNote.ConsigneeSiteId));
-                    cmd.Parameters.Add(new SqlParameter("@ConsigneeWorkOrderId", objDeliveryNote.ConsigneeWorkOrderId));
+                    cmd.Parameters.Add(new SqlParameter("@ConsigneeWorkOrderId", (object)objDeliveryNote.ConsigneeWorkOrderId ?? DBNull.Value));
                     cmd.Parameters.Add(new SqlParameter("@ConsigneeRequisitionId", objDeliveryNote.ConsigneeRequisitionId));
                     cmd.Parameters.Add(new SqlParameter("@BuyerPartyId", objDeliveryNote.BuyerPartyId));
                     cmd.Parameters.Add(new SqlParameter("@BuyerSiteId", objDeliveryNote.BuyerSiteId));
@@ -247,7 +247,7 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@CompanySiteId", objDeliveryNote.CompanySiteId));
                     cmd.Parameters.Add(new SqlParameter("@ConsigneePartyId", objDeliveryNote.ConsigneePartyId));
                     cmd.Parameters.Add(new SqlParameter("@ConsigneeSiteId", objDeliveryNote.ConsigneeSiteId));
-                    cmd.Parameters.Add(new SqlParameter("@ConsigneeWorkOrderId", objDeliveryNote.ConsigneeWorkOrderId));
+                    cmd.Parameters.Add(new SqlParameter("@ConsigneeWorkOrderId", (object)objDeliveryNote.ConsigneeWorkOrderId ?? DBNull.Value));
                     cmd.Parameters.Add(new SqlParameter("@ConsigneeRequisitionId", objDeliveryNote.ConsigneeRequisitionId));
                     cmd.Parameters.Add(new SqlParameter("@BuyerPartyId", objDeliveryNote.BuyerPartyId));
                     cmd.Parameters.Add(new SqlParameter("@BuyerSiteId", objDeliveryNote.BuyerSiteId));
