@@ -437,7 +437,7 @@ public class MastersTests : IClassFixture<ApiFactory>
 
         Assert.Equal(1, (await Result(_client.DeleteAsync($"{url}/{supervisorId}"))).Status);
         Assert.False(HasId(await Body($"{url}/List"), "roleId", supervisorId));
-        Assert.Equal(0, (await Body($"{url}/{supervisorId}")).GetProperty("roleId").GetInt32());
+        Assert.Equal(2, (await Result(_client.GetAsync($"{url}/{supervisorId}"))).Status);
         await Result(_client.DeleteAsync($"{url}/{adminId}"));
     }
 

@@ -72,7 +72,7 @@ namespace TordaVan.Api.Data.Services
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@RoleId", roleId));
 
-                    RoleModel response = new RoleModel();
+                    RoleModel response = null;
 
                     try
                     {
