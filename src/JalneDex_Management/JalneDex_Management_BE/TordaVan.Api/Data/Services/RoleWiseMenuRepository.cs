@@ -78,7 +78,7 @@ namespace TordaVan.Api.Data.Services
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@Id", id));
 
-                    RoleWiseMenuModel response = new RoleWiseMenuModel();
+                    RoleWiseMenuModel response = null;
 
                     try
                     {
