@@ -24,8 +24,8 @@ namespace TordaVan.Api.Models
         public string PanNo { get; set; }= null!;
         public string FatherName { get; set; }= null!;
         public string MotherName { get; set; }= null!;
-        public int UniversalAccountNumber { get; set; }
-        public int BankAccountNumber { get; set; }
+        public string UniversalAccountNumber { get; set; }= null!;
+        public string BankAccountNumber { get; set; }= null!;
         public string BankName { get; set; }= null!;
         public string BankIfscCode { get; set; }= null!;
         public string BranchCode { get; set; }= null!;
