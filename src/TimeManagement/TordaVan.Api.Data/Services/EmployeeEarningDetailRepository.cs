@@ -155,16 +155,16 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@BasicAmount", objEmployeeEarningDetail.BasicAmount));
                     cmd.Parameters.Add(new SqlParameter("@DaAmount", objEmployeeEarningDetail.DaAmount));
                     cmd.Parameters.Add(new SqlParameter("@HraAmount", objEmployeeEarningDetail.HraAmount));
-                    cmd.Parameters.Add(new SqlParameter("@SpecialAllowance", objEmployeeEarningDetail.SpecialAllowance));
-                    cmd.Parameters.Add(new SqlParameter("@ConveyanceAmount", objEmployeeEarningDetail.ConveyanceAmount));
-                    cmd.Parameters.Add(new SqlParameter("@GroomingAllowanceAmount", objEmployeeEarningDetail.GroomingAllowanceAmount));
-                    cmd.Parameters.Add(new SqlParameter("@WelfareAllowanceAmount", objEmployeeEarningDetail.WelfareAllowanceAmount));
-                    cmd.Parameters.Add(new SqlParameter("@EducationAllowanceAmount", objEmployeeEarningDetail.EducationAllowanceAmount));
-                    cmd.Parameters.Add(new SqlParameter("@OtherAllowance", objEmployeeEarningDetail.OtherAllowance));
-                    cmd.Parameters.Add(new SqlParameter("@OverTimeAmount", objEmployeeEarningDetail.OverTimeAmount));
-                    cmd.Parameters.Add(new SqlParameter("@LeaveEncashment", objEmployeeEarningDetail.LeaveEncashment));
-                    cmd.Parameters.Add(new SqlParameter("@BonusAmount", objEmployeeEarningDetail.BonusAmount));
-                    cmd.Parameters.Add(new SqlParameter("@TotalEarning", objEmployeeEarningDetail.TotalEarning));
+                    cmd.Parameters.Add(new SqlParameter("@SpecialAllowance", (object)objEmployeeEarningDetail.SpecialAllowance ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@ConveyanceAmount", (object)objEmployeeEarningDetail.ConveyanceAmount ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@GroomingAllowanceAmount", (object)objEmployeeEarningDetail.GroomingAllowanceAmount ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@WelfareAllowanceAmount", (object)objEmployeeEarningDetail.WelfareAllowanceAmount ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@EducationAllowanceAmount", (object)objEmployeeEarningDetail.EducationAllowanceAmount ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@OtherAllowance", (object)objEmployeeEarningDetail.OtherAllowance ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@OverTimeAmount", (object)objEmployeeEarningDetail.OverTimeAmount ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@LeaveEncashment", (object)objEmployeeEarningDetail.LeaveEncashment ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@BonusAmount", (object)objEmployeeEarningDetail.BonusAmount ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@TotalEarning", (object)objEmployeeEarningDetail.TotalEarning ?? DBNull.Value));
 
                     await sql.OpenAsync();
                     await cmd.ExecuteNonQueryAsync();
@@ -184,16 +184,16 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@BasicAmount", objEmployeeEarningDetail.BasicAmount));
                     cmd.Parameters.Add(new SqlParameter("@DaAmount", objEmployeeEarningDetail.DaAmount));
                     cmd.Parameters.Add(new SqlParameter("@HraAmount", objEmployeeEarningDetail.HraAmount));
-                    cmd.Parameters.Add(new SqlParameter("@SpecialAllowance", objEmployeeEarningDetail.SpecialAllowance));
-                    cmd.Parameters.Add(new SqlParameter("@ConveyanceAmount", objEmployeeEarningDetail.ConveyanceAmount));
-                    cmd.Parameters.Add(new SqlParameter("@GroomingAllowanceAmount", objEmployeeEarningDetail.GroomingAllowanceAmount));
-                    cmd.Parameters.Add(new SqlParameter("@WelfareAllowanceAmount", objEmployeeEarningDetail.WelfareAllowanceAmount));
-                    cmd.Parameters.Add(new SqlParameter("@EducationAllowanceAmount", objEmployeeEarningDetail.EducationAllowanceAmount));
-                    cmd.Parameters.Add(new SqlParameter("@OtherAllowance", objEmployeeEarningDetail.OtherAllowance));
-                    cmd.Parameters.Add(new SqlParameter("@OverTimeAmount", objEmployeeEarningDetail.OverTimeAmount));
-                    cmd.Parameters.Add(new SqlParameter("@LeaveEncashment", objEmployeeEarningDetail.LeaveEncashment));
-                    cmd.Parameters.Add(new SqlParameter("@BonusAmount", objEmployeeEarningDetail.BonusAmount));
-                    cmd.Parameters.Add(new SqlParameter("@TotalEarning", objEmployeeEarningDetail.TotalEarning));
+                    cmd.Parameters.Add(new SqlParameter("@SpecialAllowance", (object)objEmployeeEarningDetail.SpecialAllowance ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@ConveyanceAmount", (object)objEmployeeEarningDetail.ConveyanceAmount ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@GroomingAllowanceAmount", (object)objEmployeeEarningDetail.GroomingAllowanceAmount ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@WelfareAllowanceAmount", (object)objEmployeeEarningDetail.WelfareAllowanceAmount ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@EducationAllowanceAmount", (object)objEmployeeEarningDetail.EducationAllowanceAmount ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@OtherAllowance", (object)objEmployeeEarningDetail.OtherAllowance ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@OverTimeAmount", (object)objEmployeeEarningDetail.OverTimeAmount ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@LeaveEncashment", (object)objEmployeeEarningDetail.LeaveEncashment ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@BonusAmount", (object)objEmployeeEarningDetail.BonusAmount ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@TotalEarning", (object)objEmployeeEarningDetail.TotalEarning ?? DBNull.Value));
                     await sql.OpenAsync();
                     await cmd.ExecuteNonQueryAsync();
                 }
@@ -363,9 +363,9 @@ namespace TordaVan.Api.Data.Services
             return new EmployeeEarningDetailSaveModel()
             {
                 EarningDetailsId = (int)reader["EarningDetailsId"],
-                OtherAllowance1 = (decimal)reader["OtherAllowance1"],
-                OtherAllowance2 = (decimal)reader["OtherAllowance2"],
-                OtherAllowance3 = (decimal)reader["OtherAllowance3"],
+                OtherAllowance1 = Convert.IsDBNull(reader["OtherAllowance1"]) ? null : (decimal?)reader["OtherAllowance1"],
+                OtherAllowance2 = Convert.IsDBNull(reader["OtherAllowance2"]) ? null : (decimal?)reader["OtherAllowance2"],
+                OtherAllowance3 = Convert.IsDBNull(reader["OtherAllowance3"]) ? null : (decimal?)reader["OtherAllowance3"],
                 Reason = reader["Reason"].ToString()
             };
         }
