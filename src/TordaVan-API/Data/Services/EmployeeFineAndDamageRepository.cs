@@ -130,8 +130,8 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@FineAndDamageAmount", objEmployeeFineAndDamage.FineAndDamageAmount));
                     cmd.Parameters.Add(new SqlParameter("@NoOfInstallments", objEmployeeFineAndDamage.NoOfInstallments));
                     cmd.Parameters.Add(new SqlParameter("@FineAndDamageRealisationDate", objEmployeeFineAndDamage.FineAndDamageRealisationDate));
-                    cmd.Parameters.Add(new SqlParameter("@Remarks", objEmployeeFineAndDamage.Remarks));
-                    cmd.Parameters.Add(new SqlParameter("@RemainingAmount", objEmployeeFineAndDamage.RemainingAmount));
+                    cmd.Parameters.Add(new SqlParameter("@Remarks", (object)objEmployeeFineAndDamage.Remarks ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@RemainingAmount", (object)objEmployeeFineAndDamage.RemainingAmount ?? DBNull.Value));
                     cmd.Parameters.Add(new SqlParameter("@Type", objEmployeeFineAndDamage.Type));
 
                     await sql.OpenAsync();
@@ -159,8 +159,8 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@FineAndDamageAmount", objEmployeeFineAndDamage.FineAndDamageAmount));
                     cmd.Parameters.Add(new SqlParameter("@NoOfInstallments", objEmployeeFineAndDamage.NoOfInstallments));
                     cmd.Parameters.Add(new SqlParameter("@FineAndDamageRealisationDate", objEmployeeFineAndDamage.FineAndDamageRealisationDate));
-                    cmd.Parameters.Add(new SqlParameter("@Remarks", objEmployeeFineAndDamage.Remarks));
-                    cmd.Parameters.Add(new SqlParameter("@RemainingAmount", objEmployeeFineAndDamage.RemainingAmount));
+                    cmd.Parameters.Add(new SqlParameter("@Remarks", (object)objEmployeeFineAndDamage.Remarks ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@RemainingAmount", (object)objEmployeeFineAndDamage.RemainingAmount ?? DBNull.Value));
                     cmd.Parameters.Add(new SqlParameter("@Type", objEmployeeFineAndDamage.Type));
 
                     await sql.OpenAsync();
