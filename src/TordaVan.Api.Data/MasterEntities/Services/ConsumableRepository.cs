@@ -106,7 +106,7 @@ namespace TordaVan.Api.Data.Services
                 cmd.Parameters.Add(new SqlParameter("@VendorId", objConsumable.VendorId));
                 cmd.Parameters.Add(new SqlParameter("@ConsumableName", objConsumable.ConsumableName));
                 cmd.Parameters.Add(new SqlParameter("@UnitId", objConsumable.UnitId));
-                cmd.Parameters.Add(new SqlParameter("@HsnCode", objConsumable.HsnCode));
+                cmd.Parameters.Add(new SqlParameter("@HsnCode", (object)objConsumable.HsnCode ?? DBNull.Value));
                 cmd.Parameters.Add(new SqlParameter("@UserId", objConsumable.UserId));
 
                 await sql.OpenAsync();
@@ -126,7 +126,7 @@ namespace TordaVan.Api.Data.Services
                 cmd.Parameters.Add(new SqlParameter("@VendorId", objConsumable.VendorId));
                 cmd.Parameters.Add(new SqlParameter("@ConsumableName", objConsumable.ConsumableName));
                 cmd.Parameters.Add(new SqlParameter("@UnitId", objConsumable.UnitId));
-                cmd.Parameters.Add(new SqlParameter("@HsnCode", objConsumable.HsnCode));
+                cmd.Parameters.Add(new SqlParameter("@HsnCode", (object)objConsumable.HsnCode ?? DBNull.Value));
                 cmd.Parameters.Add(new SqlParameter("@UserId", objConsumable.UserId));
 
                 await sql.OpenAsync();
