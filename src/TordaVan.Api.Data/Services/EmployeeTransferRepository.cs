@@ -92,7 +92,7 @@ namespace TordaVan.Api.Data.Services
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@TransferId", transferId));
-                    EmployeeTransferUpdateModel response = new EmployeeTransferUpdateModel();
+                    EmployeeTransferUpdateModel response = null;
                     try
                     {
                         await sql.OpenAsync();
