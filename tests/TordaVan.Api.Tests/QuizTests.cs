@@ -71,6 +71,10 @@ public class QuizTests : IClassFixture<ApiFactory>
         string worksheetUrl = document.GetProperty("docDetails").GetString()!;
         var noPdf = await _client.PostAsync($"{url}/LibDocumentInsert", Form(null, ("title", "Empty"), ("categoryDetailId", detailId.ToString())));
         Assert.Equal(HttpStatusCode.BadRequest, noPdf.StatusCode);
+        // A file that is not a PDF is refused and not listed.
+        var notes = new MultipartFormDataContent { { new StringContent("Notes"), "title" },
+            { new StringContent(detailId.ToString()), "libCategoryDetailId" }, { new ByteArrayContent(pdf), "pdfFile", "notes.txt" } };
+        Assert.Equal(0, (await Json(await _client.PostAsync($"{url}/LibDetailInsert", notes))).GetProperty("statusCode").GetInt32());
 
         var documents = await _client.GetJson($"{url}/Document/{detailId}");
         Assert.Equal(2, documents.GetArrayLength());

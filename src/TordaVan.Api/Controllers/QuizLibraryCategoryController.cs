@@ -105,6 +105,8 @@ namespace TordaVan.Api.Controllers
                         Directory.CreateDirectory(folderPath);
 
                     var fileName = Path.GetFileName(request.pdfFile.FileName);
+                    if (!string.Equals(Path.GetExtension(fileName), ".pdf", StringComparison.OrdinalIgnoreCase))
+                        return Ok(new { StatusCode = 0, Message = "Only PDF files are allowed" });
                     fileName = $"{Guid.NewGuid()}_{fileName}";
                     var filePath = Path.Combine(folderPath, fileName);
 
