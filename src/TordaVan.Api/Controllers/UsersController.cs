@@ -114,7 +114,8 @@ namespace TordaVan.Api.Controllers
             try
             {
                 var result = _userRepo.Register(userDto, userDto.Password);
-                if(result.Status== System.Threading.Tasks.TaskStatus.WaitingForActivation)
+                await result;
+                if(result.Status== System.Threading.Tasks.TaskStatus.RanToCompletion)
                 {
                     await mailService.SendEmailAsync(userDto);
                 }
