@@ -80,7 +80,7 @@ namespace TordaVan.Api.Data.Services
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@AccessoryId", accessoryId));
-                    var response = new AccessoriesModel();
+                    AccessoriesModel? response = null;
                     try
                     {
                         await sql.OpenAsync();
