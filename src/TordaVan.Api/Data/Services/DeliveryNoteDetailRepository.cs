@@ -86,7 +86,7 @@ namespace TordaVan.Api.Data.Services
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@DeliveryNoteDetailId", deliveryNoteDetailId));
 
-                    DeliveryNoteDetailModel response = new DeliveryNoteDetailModel();
+                    DeliveryNoteDetailModel response = null;
                     try
                     {
                         await sql.OpenAsync();
