@@ -208,6 +208,7 @@ public class UsersTests : IClassFixture<ApiFactory>
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             string mail = Mail(subject);
             Assert.Contains("Sender: " + sender, mail);
+            Assert.Contains("From: " + sender, mail);
             Assert.Contains("To: trainee@example.test", mail);
             Assert.Contains("<p>Monday 10:00</p>", mail);
         }

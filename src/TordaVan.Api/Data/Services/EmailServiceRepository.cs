@@ -35,6 +35,7 @@ namespace TordaVan.Api.Data.Services
                 message.Sender = MailboxAddress.Parse(_mailSettings.BmktEmail);
             }
 
+            message.From.Add(message.Sender);
             message.To.Add(MailboxAddress.Parse(emailInfo.EmailTo));
             message.Subject = emailInfo.Subject;
             var builder = new BodyBuilder();
@@ -75,6 +76,7 @@ namespace TordaVan.Api.Data.Services
                 message.Sender = MailboxAddress.Parse(_mailSettings.BmktEmail);
             }
 
+            message.From.Add(message.Sender);
             message.To.Add(MailboxAddress.Parse(emailInfo.EmailTo));
             message.Subject = emailInfo.Subject;
             var builder = new BodyBuilder();
