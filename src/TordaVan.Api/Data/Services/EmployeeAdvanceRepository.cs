@@ -123,9 +123,9 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@WorkOrderId", objEmployeeAdvance.WorkOrderId));
                     cmd.Parameters.Add(new SqlParameter("@EmployeeId", objEmployeeAdvance.EmployeeId));
                     cmd.Parameters.Add(new SqlParameter("@AdvanceAmount", objEmployeeAdvance.AdvanceAmount));
-                    cmd.Parameters.Add(new SqlParameter("@NoOfInstallments", objEmployeeAdvance.NoOfInstallments));
+                    cmd.Parameters.Add(new SqlParameter("@NoOfInstallments", (object?)objEmployeeAdvance.NoOfInstallments ?? DBNull.Value));
                     cmd.Parameters.Add(new SqlParameter("@IssueDate", objEmployeeAdvance.IssueDate));
-                    cmd.Parameters.Add(new SqlParameter("@RemainingAmount", objEmployeeAdvance.RemainingAmount));
+                    cmd.Parameters.Add(new SqlParameter("@RemainingAmount", (object?)objEmployeeAdvance.RemainingAmount ?? DBNull.Value));
                     cmd.Parameters.Add(new SqlParameter("@PurposeOfAdvance", objEmployeeAdvance.PurposeOfAdvance));
                     cmd.Parameters.Add(new SqlParameter("@Remarks", objEmployeeAdvance.Remarks));
                     cmd.Parameters.Add(new SqlParameter("@MonthOfDeductions", objEmployeeAdvance.MonthOfDeductions));
@@ -151,9 +151,9 @@ namespace TordaVan.Api.Data.Services
                     cmd.Parameters.Add(new SqlParameter("@WorkOrderId", objEmployeeAdvance.WorkOrderId));
                     cmd.Parameters.Add(new SqlParameter("@EmployeeId", objEmployeeAdvance.EmployeeId));
                     cmd.Parameters.Add(new SqlParameter("@AdvanceAmount", objEmployeeAdvance.AdvanceAmount));
-                    cmd.Parameters.Add(new SqlParameter("@NoOfInstallments", objEmployeeAdvance.NoOfInstallments));
+                    cmd.Parameters.Add(new SqlParameter("@NoOfInstallments", (object?)objEmployeeAdvance.NoOfInstallments ?? DBNull.Value));
                     cmd.Parameters.Add(new SqlParameter("@IssueDate", objEmployeeAdvance.IssueDate));
-                    cmd.Parameters.Add(new SqlParameter("@RemainingAmount", objEmployeeAdvance.RemainingAmount));
+                    cmd.Parameters.Add(new SqlParameter("@RemainingAmount", (object?)objEmployeeAdvance.RemainingAmount ?? DBNull.Value));
                     cmd.Parameters.Add(new SqlParameter("@PurposeOfAdvance", objEmployeeAdvance.PurposeOfAdvance));
                     cmd.Parameters.Add(new SqlParameter("@Remarks", objEmployeeAdvance.Remarks));
                     cmd.Parameters.Add(new SqlParameter("@MonthOfDeductions", objEmployeeAdvance.MonthOfDeductions));
