@@ -90,7 +90,7 @@ namespace TordaVan.Api.Data.Services
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@TripDetailId", tripDetailId));
 
-                    EmployeeTourExpenseDetailModel response = new EmployeeTourExpenseDetailModel();
+                    EmployeeTourExpenseDetailModel? response = null;
 
                     try
                     {
