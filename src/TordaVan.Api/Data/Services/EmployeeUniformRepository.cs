@@ -106,7 +106,7 @@ namespace TordaVan.Api.Data.Services
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@EmployeeUniformId", employeeUniformId));
 
-                    EmployeeUniformModel response = new EmployeeUniformModel();
+                    EmployeeUniformModel response = null;
 
                     try
                     {
