@@ -73,7 +73,7 @@ namespace TordaVan.Api.Data.Services
             response.PartyName = reader["PartyName"].ToString();
             response.SiteId = (int)reader["SiteId"];
             response.SiteName = reader["SiteName"].ToString();
-            response.WorkOrderId = (int)reader["WorkOrderId"];
+            if (reader["WorkOrderId"] != DBNull.Value) response.WorkOrderId = (int)reader["WorkOrderId"];
             response.WorkOrderNo = reader["WorkOrderNo"].ToString();
 
             response.MachineGroupId = (int)reader["MachineGroupId"];
@@ -83,16 +83,16 @@ namespace TordaVan.Api.Data.Services
             response.MachineTypeName = reader["MachineTypeName"].ToString();
             response.MachineId = (int)reader["MachineId"];
             response.MachineNo = reader["MachineNo"].ToString();
-            response.OperatingHours = (decimal)reader["OperatingHours"];
+            if (reader["OperatingHours"] != DBNull.Value) response.OperatingHours = (decimal)reader["OperatingHours"];
             response.OperatedBy = reader["OperatedBy"].ToString();
             response.Status = reader["Status"].ToString();
-            response.UserId = (int)reader["UserId"];
+            if (reader["UserId"] != DBNull.Value) response.UserId = (int)reader["UserId"];
             response.UserName = reader["UserName"].ToString();
             response.Remarks = reader["Remarks"].ToString();
             response.HandedOverTo = reader["HandedOverTo"].ToString();
             response.LogDate = (DateTime)reader["LogDate"];
             response.MachineStartTime = (DateTime)reader["MachineStartTime"];
-            response.MachineEndTime = (DateTime)reader["MachineEndTime"];
+            if (reader["MachineEndTime"] != DBNull.Value) response.MachineEndTime = (DateTime)reader["MachineEndTime"];
             response.AreaName = reader["AreaName"].ToString();
 
             return response;
