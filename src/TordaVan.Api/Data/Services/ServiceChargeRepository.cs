@@ -79,7 +79,7 @@ namespace TordaVan.Api.Data.Services
 
                     cmd.Parameters.Add(new SqlParameter("@ServiceChargeId", serviceChargeId));
 
-                    ServiceChargeModel response = new ServiceChargeModel();
+                    ServiceChargeModel response = null;
                     try
                     {
                         await sql.OpenAsync();
