@@ -78,7 +78,7 @@ namespace TordaVan.Api.Data.Services
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.Add(new SqlParameter("@SparePartsDetailId", sparePartsDetailId));
 
-            var response = new SparePartsDetailModel();
+            SparePartsDetailModel? response = null;
 
             try
             {
