@@ -78,7 +78,7 @@ namespace TordaVan.Api.Data.Services
             using SqlCommand cmd = new SqlCommand("udspTrainingScheduleSelect", sql);
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.Add(new SqlParameter("@TrainingScheduleId", trainingScheduleId));
-            var response = new TrainingScheduleModel();
+            TrainingScheduleModel response = null;
             try
             {
                 await sql.OpenAsync();
@@ -251,7 +251,7 @@ namespace TordaVan.Api.Data.Services
             using SqlCommand cmd = new SqlCommand("udspTrainingScheduleSelectForEmployeeTraining", sql);
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.Add(new SqlParameter("@TrainingScheduleId", trainingScheduleId));
-            var response = new TrainingScheduleSelectForTrainingModel();
+            TrainingScheduleSelectForTrainingModel response = null;
             try
             {
                 await sql.OpenAsync();
