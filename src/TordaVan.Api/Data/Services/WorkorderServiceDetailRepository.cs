@@ -140,13 +140,13 @@ namespace TordaVan.Api.Data.Services
                 cmd.Parameters.Add(new SqlParameter("@NumberOfEmployees", objServiceDetail.NumberOfEmployees));
                 cmd.Parameters.Add(new SqlParameter("@UnitRate", objServiceDetail.UnitRate));
                 cmd.Parameters.Add(new SqlParameter("@Amount", objServiceDetail.Amount));
-                cmd.Parameters.Add(new SqlParameter("@BasicRate", objServiceDetail.BasicRate));
-                cmd.Parameters.Add(new SqlParameter("@DaRate", objServiceDetail.DaRate));
-                cmd.Parameters.Add(new SqlParameter("@HraRate", objServiceDetail.HraRate));
-                cmd.Parameters.Add(new SqlParameter("@OtherAllowance", objServiceDetail.OtherAllowance));
-                cmd.Parameters.Add(new SqlParameter("@LeaveRate", objServiceDetail.LeaveRate));
-                cmd.Parameters.Add(new SqlParameter("@BonusAmount", objServiceDetail.BonusAmount));
-                cmd.Parameters.Add(new SqlParameter("@RateEffectiveDate", objServiceDetail.RateEffectiveDate));
+                cmd.Parameters.Add(new SqlParameter("@BasicRate", (object)objServiceDetail.BasicRate ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@DaRate", (object)objServiceDetail.DaRate ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@HraRate", (object)objServiceDetail.HraRate ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@OtherAllowance", (object)objServiceDetail.OtherAllowance ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@LeaveRate", (object)objServiceDetail.LeaveRate ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@BonusAmount", (object)objServiceDetail.BonusAmount ?? DBNull.Value));
+                cmd.Parameters.Add(new SqlParameter("@RateEffectiveDate", (object)objServiceDetail.RateEffectiveDate ?? DBNull.Value));
                 cmd.Parameters.Add(new SqlParameter("@RevisedOrNewRate", objServiceDetail.RevisedOrNewRate));
                 cmd.Parameters.Add(new SqlParameter("@UserId", objServiceDetail.UserId));
 
