@@ -138,6 +138,9 @@ public class UsersTests : IClassFixture<ApiFactory>
     {
         Assert.Equal(HttpStatusCode.Unauthorized, (await _client.GetAsync("/api/Users")).StatusCode);
         Assert.Equal(HttpStatusCode.Unauthorized, (await _client.GetAsync("/api/Values")).StatusCode);
+        // Only a signed-in user may list the uploaded files.
+        Assert.Equal(HttpStatusCode.NotFound, (await _client.GetAsync("/Uploads/QrCode/")).StatusCode);
+        Assert.Equal(HttpStatusCode.OK, (await _client.SendAsync(Authorized(HttpMethod.Get, "/Uploads/QrCode/"))).StatusCode);
 
         var forged = new HttpRequestMessage(HttpMethod.Get, "/api/Values");
         forged.Headers.Authorization = new AuthenticationHeaderValue("Bearer", Token("admin") + "x");

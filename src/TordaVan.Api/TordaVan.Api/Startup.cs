@@ -92,11 +92,11 @@ namespace TordaVan.Api
                 FileProvider = new PhysicalFileProvider(Path.Combine(Directory.GetCurrentDirectory(), "wwwroot")),
                 RequestPath = new PathString("/Uploads/QrCode")
             });
-            app.UseDirectoryBrowser(new DirectoryBrowserOptions()
+            app.UseWhen(context => context.User?.Identity != null && context.User.Identity.IsAuthenticated, branch => branch.UseDirectoryBrowser(new DirectoryBrowserOptions()
             {
                 FileProvider = new PhysicalFileProvider(Path.Combine(Directory.GetCurrentDirectory(), "wwwroot")),
                 RequestPath = new PathString("/Uploads/QrCode")
-            });
+            }));
             app.UseMvc();
             app.Use(async (context, next) =>
             {
