@@ -258,6 +258,11 @@ namespace TordaVan.Api.Data.Services
         }
         private async Task<string> UploadPdfAsync(IFormFile file)
         {
+            if (!string.Equals(Path.GetExtension(file.FileName), ".pdf", StringComparison.OrdinalIgnoreCase))
+            {
+                throw new InvalidOperationException("Only PDF files are allowed.");
+            }
+
             string uploadPath = Path.Combine(Directory.GetCurrentDirectory(), "wwwroot", "Uploads", "pdfs");
 
             if (!Directory.Exists(uploadPath))
