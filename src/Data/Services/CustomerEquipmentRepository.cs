@@ -81,7 +81,7 @@ namespace TordaVan.Api.Data.Services
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@EquipmentId", equipmentId));
-                    CustomerEquipmentModel response = new CustomerEquipmentModel();
+                    CustomerEquipmentModel response = null;
                     try
                     {
                         await sql.OpenAsync();

@@ -90,7 +90,7 @@ namespace TordaVan.Api.Data.Services
             using SqlCommand cmd = new SqlCommand("udspPurchaseOrderDetailSelect", sql);
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.Add(new SqlParameter("@PurchaseDetailId", purchaseDetailId));
-            PurchaseOrderDetailModel response = new PurchaseOrderDetailModel();
+            PurchaseOrderDetailModel response = null;
 
             try
             {

@@ -104,7 +104,7 @@ namespace TordaVan.Api.Data.Services
             cmd.CommandType = System.Data.CommandType.StoredProcedure;
             cmd.Parameters.Add(new SqlParameter("@TrainerId", trainerId));
 
-            TrainerModel Response = new TrainerModel();
+            TrainerModel Response = null;
             try
             {
                 // Open connection

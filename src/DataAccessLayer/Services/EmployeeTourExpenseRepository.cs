@@ -99,7 +99,7 @@ namespace TordaVan.Api.Data.Services
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@TripId", tripId));
-                    EmployeeTourExpenseModel response = new EmployeeTourExpenseModel();
+                    EmployeeTourExpenseModel response = null;
                     try
                     {
                         await sql.OpenAsync();

@@ -77,7 +77,7 @@ namespace TordaVan.Api.Data.Services
             using SqlCommand cmd = new SqlCommand("udspAccessoriesDetailSelect", sql) { CommandType = CommandType.StoredProcedure };
             cmd.Parameters.Add(new SqlParameter("@AccessoryDetailId", accessoryDetailId));
 
-            AccessoriesDetailModel response = new AccessoriesDetailModel();
+            AccessoriesDetailModel response = null;
 
             try
             {

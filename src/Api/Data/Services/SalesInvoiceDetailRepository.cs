@@ -87,7 +87,7 @@ namespace TordaVan.Api.Data.Services
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@SalesInvoiceDetailId", salesInvoiceDetailId));
-                    var response = new SalesInvoiceDetailModel();
+                    SalesInvoiceDetailModel response = null;
                     try
                     {
                         await sql.OpenAsync();

@@ -24,7 +24,7 @@ namespace TordaVan.Api.Data.Services
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(new SqlParameter("@PurchaseId", purchaseId));
 
-                PurchaseOrderSelectForInvoiceDto response = new PurchaseOrderSelectForInvoiceDto();
+                PurchaseOrderSelectForInvoiceDto response = null;
                 try
                 {
                     await sql.OpenAsync();

@@ -83,7 +83,7 @@ namespace TordaVan.Api.Data.Services
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@BillingDetailsId", billingDetailsId));
 
-                    BillingDetailModel response = new BillingDetailModel();
+                    BillingDetailModel response = null;
                     try
                     {
                         await sql.OpenAsync();

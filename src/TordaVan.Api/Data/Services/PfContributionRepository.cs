@@ -93,7 +93,7 @@ namespace TordaVan.Api.Data.Services
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@ContributionId", contributionId));
-                    PfContributionModel response = new PfContributionModel();
+                    PfContributionModel response = null;
                     try
                     {
                         await sql.OpenAsync();

@@ -104,7 +104,7 @@ namespace TordaVan.Api.Data.Services
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@BillingId", billingId));
-                    BillingModel response = new BillingModel();
+                    BillingModel response = null;
                     try
                     {
                         await sql.OpenAsync();

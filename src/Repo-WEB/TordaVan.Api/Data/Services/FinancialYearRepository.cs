@@ -59,7 +59,7 @@ namespace TordaVan.Api.Data.Services
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@FinancialYearId", financialYearId));
-                    FinancialYearModel response = new FinancialYearModel();
+                    FinancialYearModel response = null;
                     try
                     {
                         await sql.OpenAsync();
