@@ -99,8 +99,7 @@ namespace TordaVan.Api.Data.Services
                         await sql.OpenAsync();
                         object result = await cmd.ExecuteScalarAsync();
 
-                        var response = result;
-                        int data = Convert.ToInt32(response.ToString());
+                        int data = Convert.ToInt32(result.ToString());
                         if (data > 0)
                         {
                             return new ResultMessage() { StatusCode = MessageStatus.Success, MessageBody = data };
@@ -132,9 +131,8 @@ namespace TordaVan.Api.Data.Services
                     {
 
                         await sql.OpenAsync();
-                        int response = await cmd.ExecuteNonQueryAsync();
+                        int result = await cmd.ExecuteNonQueryAsync();
 
-                        var result = response;
                         if (result < 0)
                         {
                             return new ResultMessage() { StatusCode = MessageStatus.Success, MessageBody = result };
@@ -172,9 +170,8 @@ namespace TordaVan.Api.Data.Services
                     {
 
                         await sql.OpenAsync();
-                        int response = await cmd.ExecuteNonQueryAsync();
+                        int result = await cmd.ExecuteNonQueryAsync();
 
-                        var result = response;
                         if (result < 0)
                         {
                             return new ResultMessage() { StatusCode = MessageStatus.Success, MessageBody = result };
