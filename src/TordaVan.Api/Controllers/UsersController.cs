@@ -113,12 +113,8 @@ namespace TordaVan.Api.Controllers
         {
             try
             {
-                var result = _userRepo.Register(userDto, userDto.Password);
-                await result;
-                if(result.Status== System.Threading.Tasks.TaskStatus.RanToCompletion)
-                {
-                    await mailService.SendEmailAsync(userDto);
-                }
+                await _userRepo.Register(userDto, userDto.Password);
+                await mailService.SendEmailAsync(userDto);
                 return Ok();
             }
             catch (AppException ex)
