@@ -92,7 +92,7 @@ namespace TordaVan.Api
                 FileProvider = new PhysicalFileProvider(Path.Combine(Directory.GetCurrentDirectory(), "wwwroot")),
                 RequestPath = new PathString("/Uploads/QrCode")
             });
-            app.UseWhen(context => context.User?.Identity != null && context.User.Identity.IsAuthenticated, branch => branch.UseDirectoryBrowser(new DirectoryBrowserOptions()
+            app.UseWhen(context => context.User.Identity?.IsAuthenticated == true, branch => branch.UseDirectoryBrowser(new DirectoryBrowserOptions()
             {
                 FileProvider = new PhysicalFileProvider(Path.Combine(Directory.GetCurrentDirectory(), "wwwroot")),
                 RequestPath = new PathString("/Uploads/QrCode")
