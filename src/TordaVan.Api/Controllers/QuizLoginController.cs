@@ -17,8 +17,8 @@ namespace TordaVan.Api.Controllers
             _quizLoginRepository = quizloginRepository ?? throw new ArgumentNullException(nameof(quizloginRepository));
         }
 
-        [HttpGet]
-        public async Task<ActionResult<QuizLoginModel>> GetLoginDetails(string mobileno, string Password, string token)
+        [HttpPost]
+        public async Task<ActionResult<QuizLoginModel>> GetLoginDetails([FromForm] string mobileno, [FromForm] string Password, [FromForm] string token)
         {
             if (mobileno != null && Password != null)
             {
