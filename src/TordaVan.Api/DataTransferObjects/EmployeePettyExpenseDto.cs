@@ -13,7 +13,7 @@ namespace TordaVan.Api.DataTransferObjects
         public string EmployeeName { get; set; } = null!;
         public string WorkOrderNo { get; set; } = null!;
         public string SiteName { get; set; } = null!;
-        public EmployeePettyExpenseDetailDto DetailList { get; set; } = null!;  
+        public List<EmployeePettyExpenseDetailDto> DetailList { get; set; } = null!;  
     }
 
     public class EmployeePettyExpenseDetailDto
