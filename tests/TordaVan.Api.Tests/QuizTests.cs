@@ -127,20 +127,20 @@ public class QuizTests : IClassFixture<ApiFactory>
         string ashaMobile = await Register($"Asha{_tag}", "secret-1", "Goa");
         string raviMobile = await Register($"Ravi{_tag}", "secret-2", "Kerala");
 
-        async Task<JsonElement> LogIn(params string[] fields) => await Json(await _client.PostAsync("/api/QuizLogin",
-            new FormUrlEncodedContent(fields.Chunk(2).Select(f => KeyValuePair.Create(f[0], f[1])))));
-        var login = await LogIn("mobileno", ashaMobile, "Password", "secret-1", "token", "device-2");
+        async Task<JsonElement> LogIn(params (string Name, string Value)[] fields) =>
+            await Json(await _client.PostAsync("/api/QuizLogin", new FormUrlEncodedContent(fields.ToDictionary(f => f.Name, f => f.Value))));
+        var login = await LogIn(("mobileno", ashaMobile), ("Password", "secret-1"), ("token", "device-2"));
         Assert.Equal(1, login.GetProperty("status").GetInt32());
         var user = login.GetProperty("quizLogin").GetProperty("value");
         Assert.Equal($"Asha{_tag}", user.GetProperty("userName").GetString());
         Assert.Equal("device-2", user.GetProperty("token").GetString());
         int ashaId = user.GetProperty("id").GetInt32();
 
-        var wrong = await LogIn("mobileno", ashaMobile, "Password", "secret-2");
+        var wrong = await LogIn(("mobileno", ashaMobile), ("Password", "secret-2"));
         Assert.Equal(0, wrong.GetProperty("status").GetInt32());
         Assert.Equal(0, wrong.GetProperty("quizLogin").GetProperty("value").GetProperty("id").GetInt32());
         Assert.Equal("No Record Found", (await LogIn()).GetProperty("message").GetString());
-        Assert.Equal("No Record Found", (await LogIn("mobileno", ashaMobile)).GetProperty("message").GetString());
+        Assert.Equal("No Record Found", (await LogIn(("mobileno", ashaMobile))).GetProperty("message").GetString());
         Assert.False((await _client.GetAsync($"/api/QuizLogin?mobileno={ashaMobile}&Password=secret-1")).IsSuccessStatusCode); // no password in a URL
 
         async Task<(JsonElement Counts, JsonElement Users)> Read() =>
